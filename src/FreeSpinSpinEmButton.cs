@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FreeSpinSpinEmButton : MonoBehaviour
+{
+	void OnClick()
+	{
+		FreeSpinUI.Instance.OnStartFreeSpinPressed();
+	}
+}
