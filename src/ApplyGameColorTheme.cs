@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ApplyGameColorTheme : SetColorFromMachineTheme {
+    public void ApplyColorTheme() {
+        SetColor();
+    }
+}

@@ -1,0 +1,3 @@
+public static class ClubManager {
+    public static decimal clubUserContribution;
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class ConnectionlessPopupSingleton<T> : MonoSingleton<T> where T : MonoBehaviour {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CurrencyStatView : MonoBehaviour {
+    public Transform spritePosition;
+}

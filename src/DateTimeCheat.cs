@@ -1,0 +1,16 @@
+using System;
+
+/// <summary>
+/// The game's clock: the system time moved by the days that debug code sets.
+/// </summary>
+public static class DateTimeCheat {
+    public static double Days = 0;
+
+    public static DateTime Now {
+        get { return DateTime.Now.AddDays(Days); }
+    }
+
+    public static DateTime UtcNow {
+        get { return DateTime.UtcNow.AddDays(Days); }
+    }
+}

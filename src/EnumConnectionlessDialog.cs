@@ -1,0 +1,4 @@
+// Dialog priorities for ConnectionlessPopupManager.EnableWindow.
+public static class EnumConnectionlessDialog {
+    public const int WatchVideosForCredits = 128;
+}

@@ -1,0 +1,8 @@
+public enum GoalUIType {
+    Text,
+    DefaultButton,
+    MachineButton,
+    StoreButton,
+    FacebookButton,
+    TwitterButton
+}

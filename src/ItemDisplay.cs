@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class ItemDisplay : MonoBehaviour {
+    [SerializeField] private UISprite icon;
+    [SerializeField] private UILabel amountLabel;
+    [SerializeField] private UILabel priceLabel;
+
+    private PurchaseModel package;
+
+    public static string GetTextureName(Consumable item, int quantity) {
+        string name = "store_" + item.ToString().Replace("special_", "");
+        return quantity > 1 ? name + "_stack" : name;
+    }
+
+    public void Show(PurchaseModel purchase) {
+        package = purchase;
+        icon.spriteName = GetTextureName(purchase.PurchaseType, 1);
+        amountLabel.text = purchase.Credits.ToString(Game.numberFormatInt);
+        priceLabel.text = "$" + purchase.SalePrice.ToString("0.00");
+        NGUITools.SetActive(gameObject, true);
+    }
+
+    void OnClick() {
+        if (package != null) {
+            PurchaseProxy.Purchase(package.Id);
+        }
+    }
+}

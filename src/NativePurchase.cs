@@ -1,0 +1,7 @@
+public class NativePurchase {
+    public string Sku;
+
+    public NativePurchase(string sku) {
+        Sku = sku;
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class PopupCloseAnimation : MonoBehaviour {
+    public UITweener openTween;
+
+    // Plays the popup's open tween backwards; optionally hides the popup once it has finished.
+    public void DoCloseAnimation(bool hideWhenDone) {
+        openTween.Play(false);
+        if (hideWhenDone)
+            Invoke("Hide", openTween.duration + openTween.delay);
+    }
+
+    private void Hide() {
+        NGUITools.SetActive(gameObject, false);
+    }
+}

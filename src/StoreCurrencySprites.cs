@@ -1,0 +1,7 @@
+public enum StoreCurrencySprites {
+    Coins,
+    Credits,
+    Chips,
+    Cash,
+    GoldChips
+}

@@ -1,0 +1,4 @@
+public enum StoreOpenedContext {
+    NONE,
+    OUT_OF_CREDITS
+}

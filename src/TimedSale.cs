@@ -1,0 +1,7 @@
+using System;
+
+public class TimedSale {
+    public SaleType saleType;
+    public DateTime endTime;
+    public bool isVipPerk;
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TimedSalesHandler : DefaultHandler<TimedSalesHandler> {
+    const string Key = "timed_sales";
+
+    public bool IsFeatureEnabled = true;
+
+    List<TimedSale> sales;
+
+    // Minutes a limited-time offer of the type stays active.
+    public static int ChooseDurationForSaleType(SaleType type) {
+        return type == SaleType.TimedSale2_Tournament ? 120 : 60;
+    }
+
+    public TimedSale[] GetAllTimedSales() {
+        return Active().ToArray();
+    }
+
+    public float GetPricePointForLTO(SaleType type) {
+        return StoreController.GetTargetPackageToPrice(Consumable.sale, App.Player.LastPurchasePrice).SalePrice;
+    }
+
+    public void GiveFreePerk(SaleType type, int minutes, bool isVipPerk) {
+        Add(type, minutes, isVipPerk);
+    }
+
+    public void GrantSale(SaleType type, int minutes, float price) {
+        Add(type, minutes > 0 ? minutes : ChooseDurationForSaleType(type), false);
+    }
+
+    public bool IsTimedSaleActive(SaleType type) {
+        return Active().Exists(s => s.saleType == type);
+    }
+
+    public void QAHACK_resetAllLTO() {
+        sales = new List<TimedSale>();
+        Save();
+    }
+
+    void Add(SaleType type, int minutes, bool isVipPerk) {
+        Active().RemoveAll(s => s.saleType == type);
+        sales.Add(new TimedSale { saleType = type, endTime = DateTimeCheat.UtcNow.AddMinutes(minutes), isVipPerk = isVipPerk });
+        Save();
+    }
+
+    List<TimedSale> Active() {
+        if (sales == null) {
+            sales = new List<TimedSale>();
+            foreach (string entry in PlayerPrefs.GetString(Key, string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)) {
+                string[] parts = entry.Split(',');
+                sales.Add(new TimedSale { saleType = (SaleType)int.Parse(parts[0]), endTime = new DateTime(long.Parse(parts[1]), DateTimeKind.Utc), isVipPerk = parts[2] == "1" });
+            }
+        }
+        sales.RemoveAll(s => s.endTime <= DateTimeCheat.UtcNow);
+        return sales;
+    }
+
+    void Save() {
+        List<string> entries = new List<string>();
+        foreach (TimedSale s in sales) {
+            entries.Add((int)s.saleType + "," + s.endTime.Ticks + "," + (s.isVipPerk ? 1 : 0));
+        }
+        PlayerPrefs.SetString(Key, string.Join(";", entries.ToArray()));
+        PlayerPrefs.Save();
+    }
+}

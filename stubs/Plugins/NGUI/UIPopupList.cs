@@ -1,0 +1,42 @@
+// Stand-in for NGUI's UIPopupList: a list of items with one selection, shown on a label.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIPopupList : MonoBehaviour {
+    public delegate void OnItemPressed(string item);
+
+    public List<string> items = new List<string>();
+    public UILabel textLabel;
+    public Color backgroundColor = Color.white;
+    public Color highlightColor = Color.white;
+    public OnItemPressed onItemPressed;
+
+    string mSelectedItem;
+
+    // Setting a different item shows it and tells onItemPressed.
+    public string selection {
+        get { return mSelectedItem; }
+        set {
+            if (mSelectedItem == value) return;
+            SelectWithoutNotifying(value);
+            if (onItemPressed != null) onItemPressed(value);
+        }
+    }
+
+    public void SelectWithoutNotifying(string item) {
+        mSelectedItem = item;
+        SetLabelText(item);
+    }
+
+    public void SetLabelText(string text) {
+        if (textLabel != null) textLabel.text = text;
+    }
+
+    public int GetSelectedIndex() {
+        return items.IndexOf(mSelectedItem);
+    }
+
+    public string GetItemsAsString() {
+        return string.Join(", ", items);
+    }
+}

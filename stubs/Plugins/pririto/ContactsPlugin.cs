@@ -1,0 +1,10 @@
+// Stand-in for the pririto contacts plug-in: there is no address book to pick from here.
+using UnityEngine;
+
+namespace pririto.plugins {
+    public static class ContactsPlugin {
+        public static void SelectContacts(bool multiple, int minCount, int maxCount, string title, string prompt, string smsText, string emailSubject, string emailBody) {
+            Debug.Log("ContactsPlugin: no contacts to invite from (" + title + ")");
+        }
+    }
+}
