@@ -70,10 +70,6 @@ namespace UnityEngine {
             localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
         }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
         public Transform Find(string name) {
             Transform current = this;
             foreach (string part in name.Split('/')) {

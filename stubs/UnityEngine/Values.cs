@@ -133,7 +133,7 @@ namespace UnityEngine {
 
     [Serializable]
     public struct JointSpring {
-        public float spring, damper, targetPosition;
+        public float damper;
     }
 
     public struct RaycastHit {

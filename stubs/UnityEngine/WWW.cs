@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
@@ -12,7 +11,6 @@ namespace UnityEngine {
         Texture2D loadedTexture;
 
         public WWW(string url) {
-            this.url = url;
             download = Task.Run(() => Fetch(url));
         }
 
@@ -25,20 +23,7 @@ namespace UnityEngine {
             }
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return download.IsCompleted; } }
-
-        // Reading a result waits for the download to finish.
-        public byte[] bytes { get { return Wait() ? download.Result : new byte[0]; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
-
-        public string error {
-            get {
-                if (Wait()) return null;
-                Exception e = download.Exception.GetBaseException();
-                return e.Message;
-            }
-        }
 
         public Texture2D texture {
             get {
