@@ -1,6 +1,6 @@
 // Stands in for the ads service: no ads are shown; it only tells whether the player ever paid.
 public static class AdsWrapper {
     public static bool IsPurchaser() {
-        return App.Player != null && App.Player.TotalPurchase > 0;
+        return App.Player.TotalPurchase > 0;
     }
 }

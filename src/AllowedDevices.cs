@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// The company's test devices, which get the debug tools. The list ships empty.
-/// </summary>
+// The company's test devices, which get the debug tools. The list ships empty.
 public static class AllowedDevices {
 
     private static readonly HashSet<string> companyDevices = new HashSet<string>();

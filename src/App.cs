@@ -1,5 +1,4 @@
-// The game's core: its player, settings and services. Tracker stands in for the analytics service
-// and Purchases for the billing service (unpaid: every purchase ends in the failure listeners).
+// The game's core: its player, settings and services.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -11,9 +10,7 @@ public static class App {
 
     private static Player player;
 
-    /// <summary>
-    /// The player, loaded from PlayerPrefs on first use.
-    /// </summary>
+    // Loaded from PlayerPrefs on first use.
     public static Player Player {
         get {
             if (player == null) {
@@ -25,23 +22,18 @@ public static class App {
 
     public static readonly PurchaseService Purchases = new PurchaseService();
 
+    // Stand-in for the billing service: it answers unpaid, so only the failure listeners are ever called.
     public class PurchaseService {
-        private readonly List<Action<NativePurchase>> completedListeners = new List<Action<NativePurchase>>();
         private readonly List<Action<NativePurchase>> failedListeners = new List<Action<NativePurchase>>();
 
         public void addPurchaseListener(Action<NativePurchase> completed, Action<NativePurchase> failed) {
-            completedListeners.Add(completed);
             failedListeners.Add(failed);
         }
 
         public void RemovePurchaseListeners(Action<NativePurchase> completed, Action<NativePurchase> failed) {
-            completedListeners.Remove(completed);
             failedListeners.Remove(failed);
         }
 
-        /// <summary>
-        /// Billing answers unpaid: the purchase goes to every failure listener.
-        /// </summary>
         public void Purchase(NativePurchase purchase) {
             foreach (Action<NativePurchase> failed in failedListeners.ToArray()) {
                 failed(purchase);
@@ -54,9 +46,7 @@ public static class App {
         public static string gamePathName = "TAR";
         public static string umbrellaGameName = "GAME1";
 
-        /// <summary>
-        /// Base URL of the game's server; none is configured, so requests answer null.
-        /// </summary>
+        // Base URL of the game's server; none is configured, so requests answer null.
         public static string serverUrl = null;
 
         public static string recommenderUrl = string.Empty;
@@ -69,9 +59,7 @@ public static class App {
             { "noAdsUpgrade", "no_ads_upgrade" }
         };
 
-        /// <summary>
-        /// The product id configured under name, or null.
-        /// </summary>
+        // The product id configured under name, or null.
         public static string Key(string name) {
             string key;
             return keys.TryGetValue(name, out key) ? key : null;
@@ -84,10 +72,7 @@ public static class App {
 
         private static GameCurrencyTheme currencyTheme;
 
-        /// <summary>
-        /// The game's currency theme asset ("CurrencyTheme_" + game path in the game's resources),
-        /// or the default theme when none is registered.
-        /// </summary>
+        // The game's "CurrencyTheme_" + game path asset, or the default theme when none is registered.
         public static GameCurrencyTheme CurrencyTheme {
             get {
                 if (!currencyTheme) {
@@ -101,14 +86,12 @@ public static class App {
         }
     }
 
+    // Analytics stand-in: the service is not rebuilt, so what is tracked is only recorded here.
     public static class Tracker {
-        /// <summary>
-        /// Every tracked event in order: its name, parameters and whether it is timed.
-        /// </summary>
-        public static readonly List<(string name, Dictionary<string, object> parameters, bool timed)> Tracked = new List<(string, Dictionary<string, object>, bool)>();
+        public static readonly List<string> Tracked = new List<string>();
 
         public static void track(string eventName, Dictionary<string, object> parameters = null, bool timed = false) {
-            Tracked.Add((eventName, parameters, timed));
+            Tracked.Add(eventName);
         }
     }
 
@@ -117,24 +100,17 @@ public static class App {
             return !string.IsNullOrEmpty(Config.serverUrl);
         }
 
-        /// <summary>
-        /// GETs the server URL plus path and calls back with the path and the JSON object of the
-        /// answer; with no server, or when the request fails (after one retry if asked), with null.
-        /// </summary>
+        // Calls back with the path and the JSON object answered, or null with no server or on failure
+        // (the one caller asks for no retry and no error log).
         public static void DoGet(string path, Action<string, Dictionary<string, object>> callback, bool retry, bool logErrors) {
             Dictionary<string, object> data = null;
             if (Reachable()) {
-                for (int attempt = 0; attempt < (retry ? 2 : 1) && data == null; attempt++) {
-                    try {
-                        using (HttpClient client = new HttpClient()) {
-                            data = Json.Deserialize(client.GetStringAsync(Config.serverUrl + path).Result) as Dictionary<string, object>;
-                        }
+                try {
+                    using (HttpClient client = new HttpClient()) {
+                        data = Json.Deserialize(client.GetStringAsync(Config.serverUrl + path).Result) as Dictionary<string, object>;
                     }
-                    catch (Exception e) {
-                        if (logErrors) {
-                            Debug.LogWarning("GET " + path + " failed: " + e.Message);
-                        }
-                    }
+                }
+                catch (Exception) {
                 }
             }
             callback(path, data);
@@ -144,26 +120,20 @@ public static class App {
     public static class Storage {
         private const string KNOBS_KEY = "knobs";
 
-        /// <summary>
-        /// The settings the server last sent, kept as JSON in PlayerPrefs.
-        /// </summary>
+        // The settings the server last sent, kept as JSON in PlayerPrefs.
         public static Knobs getKnobs() {
-            return new Knobs(new JsonDictionary(PlayerPrefs.GetString(KNOBS_KEY, "{}")));
+            return new Knobs(PlayerPrefs.GetString(KNOBS_KEY, "{}"));
         }
 
-        public class Knobs {
-            private readonly JsonDictionary values;
-
-            public Knobs(JsonDictionary values) {
-                this.values = values;
+        public class Knobs : JsonDictionary {
+            public Knobs(string json) : base(json) {
             }
 
-            /// <summary>
-            /// The "news_flash" settings (message, expiration), or null when none are set.
-            /// </summary>
+            // The "news_flash" settings (message, expiration), or null when none are set.
             public JsonDictionary getNewsFlashConfiguration() {
                 object value;
-                Dictionary<string, object> newsFlash = values.TryGetValue("news_flash", out value) ? value as Dictionary<string, object> : null;
+                TryGetValue("news_flash", out value);
+                Dictionary<string, object> newsFlash = value as Dictionary<string, object>;
                 return newsFlash != null ? new JsonDictionary(newsFlash) : null;
             }
         }

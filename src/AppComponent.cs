@@ -1,7 +1,4 @@
-/// <summary>
-/// A part of the app that is set up for one game; RunInMainThread tells whether its
-/// initializeOnMainThread must run on the main thread.
-/// </summary>
+// A part of the app that is set up for one game.
 public abstract class AppComponent {
     protected readonly string gameName;
     protected readonly string gameObjectName;

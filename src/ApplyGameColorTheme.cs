@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class ApplyGameColorTheme : SetColorFromMachineTheme {
     public void ApplyColorTheme() {
         SetColor();

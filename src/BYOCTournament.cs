@@ -113,7 +113,7 @@ public class BYOCTournament {
 
     // The paid places share the prize, 1st taking paidPlaces parts, 2nd one less, and so on.
     public int getPlayerPayout() {
-        if (playerScore <= 0 || paidPlaces <= 0)
+        if (playerScore <= 0)
             return 0;
         int place = getPlayerPlace();
         if (place > paidPlaces)

@@ -46,11 +46,9 @@ public class BYOCTournamentDef {
         DateTime now = DateTime.Now;
         Random random = new Random();
         List<object> bots = new List<object>();
-        int botCount = random.Next(Math.Min(minBots, maxBots), Math.Max(minBots, maxBots) + 1);
+        int botCount = random.Next(minBots, maxBots + 1);
         for (int i = 0; i < botCount; i++) {
-            int bet = random.Next(Math.Min(botMinBet, botMaxBet), Math.Max(botMinBet, botMaxBet) + 1);
-            int spins = random.Next(Math.Min(botMinSpinsPerMinute, botMaxSpinsPerMinute), Math.Max(botMinSpinsPerMinute, botMaxSpinsPerMinute) + 1);
-            bots.Add(new List<object> { bet, spins, "0" });
+            bots.Add(new List<object> { random.Next(botMinBet, botMaxBet + 1), random.Next(botMinSpinsPerMinute, botMaxSpinsPerMinute + 1), "0" });
         }
 
         Dictionary<string, object> data = new Dictionary<string, object>();

@@ -1,8 +1,5 @@
 public class BirthdaySlotMachine : SlotMachine {
-
-    /// <summary>
-    /// Index of the feature set the player chose for the party bonus; -1 until one is chosen.
-    /// </summary>
+    // The feature set the player chose for the party bonus; -1 until one is chosen.
     public int featureSet = -1;
 
     public void SelectFeatureSet(int index) {

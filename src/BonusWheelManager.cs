@@ -1,10 +1,9 @@
 using System;
 using UnityEngine;
 
-// The bonus wheel: one free spin a day plus the spins bought in its packs.
+// The bonus wheel: one free spin a day (spins bought in its packs never come, as billing answers unpaid).
 public class BonusWheelManager : MonoSingleton<BonusWheelManager> {
     const string NextFreeKey = "bonus_wheel_next_free";
-    const string BoughtSpinsKey = "bonus_wheel_spins";
 
     [SerializeField] private GameObject wheelWindow;
 
@@ -19,7 +18,7 @@ public class BonusWheelManager : MonoSingleton<BonusWheelManager> {
     }
 
     public int NumberOfSpins {
-        get { return PlayerPrefs.GetInt(BoughtSpinsKey, 0) + (NextFreeSpin <= DateTimeCheat.UtcNow ? 1 : 0); }
+        get { return NextFreeSpin <= DateTimeCheat.UtcNow ? 1 : 0; }
     }
 
     public string TimerMessage {
@@ -41,13 +40,13 @@ public class BonusWheelManager : MonoSingleton<BonusWheelManager> {
         }
     }
 
-    // Shows the wheel, or the spin packs first when asked to or when no spin is left.
+    // Shows the wheel, or the spin packs first when asked to or when no spin is left (callers only show).
     public void QueShowWindow(bool show) {
-        if (show && (openStoreFirst || NumberOfSpins == 0)) {
+        if (openStoreFirst || NumberOfSpins == 0) {
             openStoreFirst = false;
             ConnectionlessPopupManager.EnableWindow<BonusWheelBuyWindow>(128, true);
             return;
         }
-        NGUITools.SetActive(wheelWindow, show);
+        NGUITools.SetActive(wheelWindow, true);
     }
 }

@@ -12,18 +12,14 @@ public class ChallengeTask {
     public decimal amount;
     public string machine;
     public decimal progress;
-    public bool persistent;
-    public bool notifyOnComplete;
 
-    public ChallengeTask(int id, ChallengeType type, string notificationName, decimal goalCount, decimal amount, string machine, bool persistent, bool notifyOnComplete) {
+    public ChallengeTask(int id, ChallengeType type, string notificationName, decimal goalCount, decimal amount, string machine) {
         this.id = id;
         this.type = type;
         this.notificationName = notificationName;
         this.goalCount = goalCount;
         this.amount = amount;
         this.machine = machine;
-        this.persistent = persistent;
-        this.notifyOnComplete = notifyOnComplete;
     }
 
     public ChallengeTask(Dictionary<string, object> data) {
@@ -34,8 +30,6 @@ public class ChallengeTask {
         amount = decimal.Parse((string)data["amount"], CultureInfo.InvariantCulture);
         machine = (string)data["machine"];
         progress = decimal.Parse((string)data["progress"], CultureInfo.InvariantCulture);
-        persistent = true;
-        notifyOnComplete = (bool)data["notify"];
     }
 
     public bool isComplete() {
@@ -59,7 +53,6 @@ public class ChallengeTask {
         data["amount"] = amount.ToString(CultureInfo.InvariantCulture);
         data["machine"] = machine;
         data["progress"] = progress.ToString(CultureInfo.InvariantCulture);
-        data["notify"] = notifyOnComplete;
         return data;
     }
 }

@@ -28,10 +28,11 @@ public class ChallengeTracker : MonoSingletonSelfGenerating<ChallengeTracker> {
         }
     }
 
+    // Every caller asks for a persistent task that notifies on completion.
     public int addChallenge(ChallengeType type, string notificationName, decimal goalCount, decimal amount, string machine, bool persistent, bool notifyOnComplete) {
         int id = PlayerPrefs.GetInt(NEXT_ID_KEY, 1);
         PlayerPrefs.SetInt(NEXT_ID_KEY, id + 1);
-        Tasks.Add(new ChallengeTask(id, type, notificationName, goalCount, amount, machine, persistent, notifyOnComplete));
+        Tasks.Add(new ChallengeTask(id, type, notificationName, goalCount, amount, machine));
         Save();
         return id;
     }
@@ -102,19 +103,15 @@ public class ChallengeTracker : MonoSingletonSelfGenerating<ChallengeTracker> {
 
     private void Complete(ChallengeTask task) {
         task.progress = task.goalCount;
-        if (task.notifyOnComplete) {
-            Hashtable data = new Hashtable();
-            data["ChallengeTask"] = task;
-            NotificationCenter.DefaultCenter.PostNotification(this, task.notificationName, data);
-        }
+        Hashtable data = new Hashtable();
+        data["ChallengeTask"] = task;
+        NotificationCenter.DefaultCenter.PostNotification(this, task.notificationName, data);
     }
 
     private void Save() {
         List<object> saved = new List<object>();
-        foreach (ChallengeTask task in Tasks) {
-            if (task.persistent)
-                saved.Add(task.Serialize());
-        }
+        foreach (ChallengeTask task in Tasks)
+            saved.Add(task.Serialize());
         PlayerPrefs.SetString(TASKS_KEY, Json.Serialize(saved));
         PlayerPrefs.Save();
     }

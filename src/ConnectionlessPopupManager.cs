@@ -10,9 +10,7 @@ public class ConnectionlessPopupManager {
 
     private static Dictionary<Type, Component> windows = new Dictionary<Type, Component>();
 
-    /// <summary>
-    /// Shows the window of type T (see GetWindow).
-    /// </summary>
+    // Shows the window at once: no popup queue is kept, so priority and respectMonolith order nothing.
     public static void EnableWindow<T>(int priority = 0, bool respectMonolith = false) where T : Component {
         T window = GetWindow<T>();
         if (window == null) {
@@ -22,10 +20,8 @@ public class ConnectionlessPopupManager {
         window.gameObject.SetActive(true);
     }
 
-    /// <summary>
-    /// The window already found, else one in the scene, else a clone of the prefab registered in
-    /// Resources under the type's name; null when there is none.
-    /// </summary>
+    // The window already found (it may be inactive now), else one in the scene, else a clone of the
+    // prefab registered in Resources under the type's name.
     public static T GetWindow<T>() where T : Component {
         Component known;
         if (windows.TryGetValue(typeof(T), out known) && known) {

@@ -1,8 +1,6 @@
 using System;
 
-/// <summary>
-/// The game's clock: the system time moved by the days that debug code sets.
-/// </summary>
+// The game's clock: the system time moved by a debug offset of Days.
 public static class DateTimeCheat {
     public static double Days = 0;
 

@@ -1,7 +1,5 @@
-using UnityEngine;
-
 // The sale a deep link asked for, shown by SaleWindowManager and then cleared.
-public class DeeplinkComponent : MonoBehaviour {
+public static class DeeplinkComponent {
     public static SaleType Promo = SaleType.none;
     public static float PromoPrice = 1.99f;
 }

@@ -5,12 +5,8 @@ public class ErrorPopup : MonoSingleton<ErrorPopup> {
     public UILabel messageLabel;
     public GameObject okButton;
 
-    // With no popup in the scene the error goes to the log.
+    // With no popup in the scene the error goes to the log. The one caller passes plain text, not keys.
     public static void ShowErrorPopup(string title, string message, bool showOkButton, bool isLocalizationKey) {
-        if (isLocalizationKey) {
-            title = Localization.Localize(title, title);
-            message = Localization.Localize(message, message);
-        }
         ErrorPopup popup = Instance;
         if (popup == null) {
             Debug.LogError(title + ": " + message);

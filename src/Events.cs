@@ -1,6 +1,4 @@
-/// <summary>
-/// Names of the analytics events.
-/// </summary>
+// Names of the analytics events.
 public static class Events {
     public const string BUY_BUTTON = "Buy Button";
     public const string CHANGE_BET_FTUX = "Change Bet FTUX";

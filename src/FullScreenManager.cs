@@ -4,12 +4,7 @@ using UnityEngine;
 public class FullScreenManager : MonoSingletonSelfGenerating<FullScreenManager> {
     public GameObject[] hudElements = new GameObject[0];
 
-    private bool isFullScreen;
-
     public void ToggleFullScreen(bool fullScreen, bool force) {
-        if (fullScreen == isFullScreen && !force)
-            return;
-        isFullScreen = fullScreen;
         foreach (GameObject hud in hudElements)
             NGUITools.SetActive(hud, !fullScreen);
     }

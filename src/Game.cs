@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Game-wide settings and state.
-/// </summary>
 public static class Game {
 
     public enum GameScenes {
@@ -11,29 +8,21 @@ public static class Game {
         game
     }
 
-    /// <summary>
-    /// The scene being shown; whoever loads a scene sets it.
-    /// </summary>
+    // Whoever loads a scene sets it.
     public static GameScenes currentScene = GameScenes.mainMenu;
 
     public static string numberFormatInt = "#,##0";
     public static bool useMetricDisplay = false;
     public static int numberOfBonusSpins = 5;
 
-    /// <summary>
-    /// Prize per tournament rank (index 0 = first place) as a multiple of the fee. A 100-player
-    /// pool pays 90 fees: ranks 1, 2, 3-4, 5-10 and 11-50 take 25, 15, 2 x 7.5, 6 x 2.5 and 40 x 0.5.
-    /// </summary>
+    // Prize per tournament rank (index 0 = first place) as a multiple of the fee. A 100-player
+    // pool pays 90 fees: ranks 1, 2, 3-4, 5-10 and 11-50 take 25, 15, 2 x 7.5, 6 x 2.5 and 40 x 0.5.
     public static List<decimal> tournamentPayoutMults = new List<decimal> { 25m, 15m, 7.5m, 7.5m, 2.5m, 2.5m, 2.5m, 2.5m, 2.5m, 2.5m, 0.5m };
 
-    /// <summary>
-    /// Experience per tournament rank as a multiple of the fee.
-    /// </summary>
+    // Experience per tournament rank as a multiple of the fee.
     public static List<decimal> tournamentExpMults = new List<decimal> { 10m, 8m, 6m, 6m, 4m, 4m, 4m, 4m, 4m, 4m, 2m };
 
-    /// <summary>
-    /// The average of the bets unlocked for the player.
-    /// </summary>
+    // The average of the bets unlocked for the player.
     public static decimal GetAverageBet() {
         int count = Economy.getBetCount();
         decimal total = 0;
@@ -43,10 +32,8 @@ public static class Game {
         return count > 0 ? total / count : 0;
     }
 
-    /// <summary>
-    /// The double-up card game: the player guesses a colour (pays 2x) or a suit (pays 4x) of the
-    /// next card; a wrong guess loses the amount.
-    /// </summary>
+    // The double-up card game: the player guesses a colour (pays 2x) or a suit (pays 4x) of the
+    // next card; a wrong guess loses the amount.
     public static class DubZilch {
         public const int SPADE = 1;
         public const int HEART = 2;
@@ -55,21 +42,15 @@ public static class Game {
         public const int BLACK = SPADE | CLUB;
         public const int RED = HEART | DIAMOND;
 
-        /// <summary>
-        /// The amount at stake.
-        /// </summary>
+        // The amount at stake.
         public static decimal last_awarded_amount;
 
-        /// <summary>
-        /// Suit of the last card drawn.
-        /// </summary>
+        // Suit of the last card drawn.
         public static int cardDrawn;
 
         private static bool cheat;
 
-        /// <summary>
-        /// Debug: while on, every draw matches the guess.
-        /// </summary>
+        // Debug: while on, every draw matches the guess.
         public static void CheatToggle() {
             cheat = !cheat;
         }

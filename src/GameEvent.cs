@@ -19,9 +19,7 @@ public class GameEvent {
     public int currencyExchange = 1;
     public int lastWinPoints;
 
-    /// <summary>
-    /// The first reward whose target the score has not reached yet, else the last one.
-    /// </summary>
+    // The first reward whose target the score has not reached yet, else the last one.
     public Reward getCurrentReward() {
         foreach (Reward reward in rewards) {
             if (score < reward.softCurrencyTarget) {
@@ -31,9 +29,7 @@ public class GameEvent {
         return rewards.Count > 0 ? rewards[rewards.Count - 1] : null;
     }
 
-    /// <summary>
-    /// Share (0 to 1) of the current reward's target that the score has reached.
-    /// </summary>
+    // Share (0 to 1) of the current reward's target that the score has reached.
     public decimal getCurrentProgress() {
         Reward reward = getCurrentReward();
         if (reward == null || reward.softCurrencyTarget <= 0) {

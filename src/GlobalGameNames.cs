@@ -16,9 +16,6 @@ public static class GlobalGameNames {
         UMBEDWB
     }
 
-    /// <summary>
-    /// The game this build is (App.Config.gameName).
-    /// </summary>
     public static GameNames currentGame {
         get {
             return (GameNames)Enum.Parse(typeof(GameNames), App.Config.gameName);

@@ -45,8 +45,6 @@ public class GoalInfo {
     public void setUp() {
         completed = false;
         challengeId = 0;
-        foreach (string key in ParameterKeys)
-            parameters[key] = null;
 
         decimal difficulty = 0;
         string[] options = goalValues.Split(',');

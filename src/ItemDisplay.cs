@@ -7,9 +7,9 @@ public class ItemDisplay : MonoBehaviour {
 
     private PurchaseModel package;
 
+    // Every caller shows a single item, so quantity picks no other texture.
     public static string GetTextureName(Consumable item, int quantity) {
-        string name = "store_" + item.ToString().Replace("special_", "");
-        return quantity > 1 ? name + "_stack" : name;
+        return "store_" + item.ToString().Replace("special_", "");
     }
 
     public void Show(PurchaseModel purchase) {

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public static class LimitedTimePerksDisplay {
     public static string getIconName(SaleType type) {
         return "lto_icon_" + type.ToString().ToLower();

@@ -2,9 +2,7 @@ using UnityEngine;
 
 public class MachineStateManager : MonoSingleton<MachineStateManager> {
 
-    /// <summary>
-    /// True once the lobby's machines exist (from the first frame on); "OnMachinesCreated" is posted then.
-    /// </summary>
+    // True once the lobby's machines exist (from the first frame on); "OnMachinesCreated" is posted then.
     public bool MachinesCreated { get; private set; }
 
     private bool launchingAllowed = true;
@@ -18,9 +16,6 @@ public class MachineStateManager : MonoSingleton<MachineStateManager> {
         launchingAllowed = allow;
     }
 
-    /// <summary>
-    /// Launches the clicked machine when launching is allowed and the machine can be played now.
-    /// </summary>
     public void HandleUnlockedMachineClicked(string machineName) {
         LevelDefinition level = LevelManager.Instance.GetLevelDefinition(machineName);
         if (!launchingAllowed || level == null || !level.IsAvailableRightNow) {

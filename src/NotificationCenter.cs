@@ -37,10 +37,8 @@ public class NotificationCenter {
         }
     }
 
-    /// <summary>
-    /// Calls the method named after the notification on each observer, as SendMessage would: destroyed
-    /// observers are dropped, inactive ones skipped, and a method taking a Notification gets one.
-    /// </summary>
+    // Calls the method named after the notification on each observer, as SendMessage would: destroyed
+    // observers are dropped, inactive ones skipped, and a method taking a Notification gets one.
     public void PostNotification(object sender, string name, Hashtable data = null) {
         List<object> list;
         if (!observers.TryGetValue(name, out list)) {

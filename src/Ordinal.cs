@@ -1,17 +1,11 @@
 using UnityEngine;
 
-/// <summary>
-/// Shows the ordinal suffix of a place ("st", "nd", "rd", "th") on the label beside it.
-/// </summary>
 public class Ordinal : MonoBehaviour {
 
     public void SetOrdinalString(int place) {
         GetComponent<UILabel>().text = Suffix(place);
     }
 
-    /// <summary>
-    /// The place with its suffix, e.g. "1st", "12th", "23rd".
-    /// </summary>
     public static string GetOrdinalFormat(int place) {
         return place + Suffix(place);
     }

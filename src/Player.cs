@@ -4,9 +4,7 @@ using System.Globalization;
 using MiniJSON;
 using UnityEngine;
 
-/// <summary>
-/// The player's state, loaded from PlayerPrefs when created and stored there by SaveState.
-/// </summary>
+// The player's state, loaded from PlayerPrefs when created and stored there by SaveState.
 public class Player {
 
     private const string CREDITS_KEY = "player_credits";
@@ -34,32 +32,14 @@ public class Player {
     public long experience;
     public string Email;
     public int VipPonts;
-
-    /// <summary>
-    /// Money spent on purchases so far.
-    /// </summary>
     public float TotalPurchase;
     public float LastPurchasePrice;
-
-    /// <summary>
-    /// Id of the largest item purchased; " " when none was.
-    /// </summary>
+    // Id of the largest item purchased; " " when none was.
     public string MaxItemPurchased;
-
-    /// <summary>
-    /// When daily credits were last collected and the last purchase was made (UTC).
-    /// </summary>
     public DateTime last_daily_credits;
     public DateTime last_purchase;
-
-    /// <summary>
-    /// When the player was loaded before this session (now for a new player).
-    /// </summary>
+    // When the player was loaded before this session (now for a new player).
     public DateTime lastLoad;
-
-    /// <summary>
-    /// True when no saved state was found at load.
-    /// </summary>
     public bool isNew;
 
     public Dictionary<string, int> PLAYER_STATS = new Dictionary<string, int>();

@@ -7,9 +7,7 @@ public class PlayerScore : MonoSingleton<PlayerScore> {
     public UILabel creditsLabel;
     public UILabel levelLabel;
 
-    /// <summary>
-    /// Shown while a bet unlocked by levelling up has not been looked at in the bet list.
-    /// </summary>
+    // Shown while a bet unlocked by levelling up has not been looked at in the bet list.
     public GameObject newBetAvailable;
 
     void Start() {
@@ -22,23 +20,16 @@ public class PlayerScore : MonoSingleton<PlayerScore> {
         UpdateCreditsText();
     }
 
-    /// <summary>
-    /// Adds credits; the label follows after labelDelay seconds. postStats tells the listeners of
-    /// "UpdatePlayerStats"; save stores the player.
-    /// </summary>
+    // Adds credits and saves the player; the label follows after labelDelay seconds. Every caller
+    // passes postStats false and save true.
     public void AddCredits(decimal amount, float labelDelay, bool postStats = false, bool save = true) {
         App.Player.credits += amount;
-        if (save) {
-            App.Player.SaveState();
-        }
+        App.Player.SaveState();
         if (labelDelay > 0) {
             Invoke("UpdateCreditsText", labelDelay);
         }
         else {
             UpdateCreditsText();
-        }
-        if (postStats) {
-            NotificationCenter.DefaultCenter.PostNotification(this, "UpdatePlayerStats");
         }
     }
 
@@ -49,27 +40,19 @@ public class PlayerScore : MonoSingleton<PlayerScore> {
     }
 
     public void UpdatePlayerLevelText() {
-        if (levelLabel) {
-            levelLabel.text = App.Player.level.ToString(Game.numberFormatInt);
-        }
+        levelLabel.text = App.Player.level.ToString(Game.numberFormatInt);
         if (!PlayerPrefs.HasKey(SeenBetCountKey)) {
             PlayerPrefs.SetInt(SeenBetCountKey, Economy.getBetCount());
         }
-        if (newBetAvailable) {
-            NGUITools.SetActive(newBetAvailable, Economy.getBetCount() > PlayerPrefs.GetInt(SeenBetCountKey));
-        }
+        NGUITools.SetActive(newBetAvailable, Economy.getBetCount() > PlayerPrefs.GetInt(SeenBetCountKey));
     }
 
     public void ClearNewBetAvailable() {
         PlayerPrefs.SetInt(SeenBetCountKey, Economy.getBetCount());
-        if (newBetAvailable) {
-            NGUITools.SetActive(newBetAvailable, false);
-        }
+        NGUITools.SetActive(newBetAvailable, false);
     }
 
     private void UpdateCreditsText() {
-        if (creditsLabel) {
-            creditsLabel.text = App.Player.credits.ToString(Game.numberFormatInt);
-        }
+        creditsLabel.text = App.Player.credits.ToString(Game.numberFormatInt);
     }
 }

@@ -19,8 +19,6 @@ public class ProgressiveJackpot {
     }
 
     public decimal jackpotTotalForBetLevel(decimal bet) {
-        if (!DataReady())
-            return 0;
         return decimal.Parse(PlayerPrefs.GetString(Key), CultureInfo.InvariantCulture) * bet;
     }
 }

@@ -16,9 +16,7 @@ public class SaleWindow : MonoBehaviour {
             return;
         }
         ShowCountdown();
-        if (priceLabel != null) {
-            priceLabel.text = "$" + StoreController.GetNearestPackagesToPrice(Consumable.sale, sale.price, 1)[0].SalePrice.ToString("0.00");
-        }
+        priceLabel.text = "$" + StoreController.GetNearestPackagesToPrice(Consumable.sale, sale.price, 1)[0].SalePrice.ToString("0.00");
     }
 
     public void Show() {
@@ -42,9 +40,7 @@ public class SaleWindow : MonoBehaviour {
 
     void ShowCountdown() {
         TimeSpan left = sale.RemainingTime;
-        if (countdownLabel != null) {
-            countdownLabel.text = string.Format("{0:00}:{1:00}:{2:00}", (int)left.TotalHours, left.Minutes, left.Seconds);
-        }
+        countdownLabel.text = string.Format("{0:00}:{1:00}:{2:00}", (int)left.TotalHours, left.Minutes, left.Seconds);
     }
 
     void Update() {

@@ -15,19 +15,13 @@ public class SlotMachine {
 
     public MachineType type = MachineType.ReelsOne;
 
-    /// <summary>
-    /// Credits one spin costs per unit of bet: Economy's bets 1 to 100 cost 100 to 10,000 credits.
-    /// </summary>
+    // Credits one spin costs per unit of bet: Economy's bets 1 to 100 cost 100 to 10,000 credits.
     public decimal betBaseMult = 100;
 
-    /// <summary>
-    /// Price of one spin at the engine's selected bet; SlotsEngine keeps it current.
-    /// </summary>
+    // Price of one spin at the engine's selected bet; SlotsEngine keeps it current.
     public decimal currentPlayPrice;
 
-    /// <summary>
-    /// Spins awarded and still to be played, in order.
-    /// </summary>
+    // Spins awarded and still to be played, in order.
     public List<SpinType> tokens = new List<SpinType>();
 
     public decimal PlayPriceForBetLevel(decimal betLevel) {

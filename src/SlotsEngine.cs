@@ -1,26 +1,22 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine> {
 
     public enum State {
-        AUTOSPIN,
-        OVERLAY
+        AUTOSPIN
     }
 
     public SlotMachine machine = new SlotMachine();
 
-    /// <summary>
-    /// The selected bet: a bet of Economy's ladder, or during a game event a level from 1 to 10.
-    /// </summary>
+    // The selected bet: a bet of Economy's ladder, or during a game event a level from 1 to 10.
     public decimal betLevelSelection;
 
-    /// <summary>
-    /// The running game event, or null in normal play.
-    /// </summary>
     public GameEvent currentGameEvent;
 
-    private HashSet<State> states = new HashSet<State>();
+    // Covers the machine while a level transition runs; LevelManager lifts it when the level is loaded.
+    public GameObject overlay;
+
+    private bool autoSpinning;
 
     void Awake() {
         SetBetLevel(Economy.getBet(0));
@@ -29,21 +25,18 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine> {
     }
 
     void OnAutoSpinStart() {
-        states.Add(State.AUTOSPIN);
+        autoSpinning = true;
     }
 
     void OnAutoSpinEnd() {
-        states.Remove(State.AUTOSPIN);
+        autoSpinning = false;
     }
 
     public bool HasState(State state) {
-        return states.Contains(state);
+        return autoSpinning;
     }
 
-    /// <summary>
-    /// Selects the highest unlocked bet of the ladder that does not exceed bet (the lowest bet if
-    /// all do).
-    /// </summary>
+    // Selects the highest unlocked bet of the ladder that does not exceed bet (the lowest bet if all do).
     public void SetBetLevel(decimal bet) {
         ApplyBet(Economy.getBet(LadderIndex(bet)));
     }
@@ -56,9 +49,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine> {
         ApplyBet(Economy.getBet(Mathf.Max(LadderIndex(betLevelSelection) - 1, 0)));
     }
 
-    /// <summary>
-    /// Sets the bet level as given, off the ladder (game events bet levels 1 to 10).
-    /// </summary>
+    // Sets the bet level as given, off the ladder (game events bet levels 1 to 10).
     public void AdjustBetLevel(decimal level) {
         ApplyBet(level);
     }
@@ -78,25 +69,19 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine> {
         return index;
     }
 
-    /// <summary>
-    /// Stops auto-spin and the auto spins still pending, telling the listeners.
-    /// </summary>
     public void CancelAutoAndPending() {
-        if (HasState(State.AUTOSPIN)) {
+        if (autoSpinning) {
             NotificationCenter.DefaultCenter.PostNotification(this, "OnAutoSpinEnd");
         }
-        states.Remove(State.AUTOSPIN);
+        autoSpinning = false;
     }
 
-    /// <summary>
-    /// Covers the machine while a level transition runs; LevelManager removes it when the level is loaded.
-    /// </summary>
     public void AddOverlay() {
-        states.Add(State.OVERLAY);
+        NGUITools.SetActive(overlay, true);
     }
 
     public void RemoveOverlay() {
-        states.Remove(State.OVERLAY);
+        NGUITools.SetActive(overlay, false);
     }
 
     public int GetGameEventCurrencyExchange() {
@@ -107,15 +92,9 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine> {
         return currentGameEvent != null ? currentGameEvent.spinCurrency : 0;
     }
 
-    /// <summary>
-    /// The running event's score; eventType names the event (empty for the running one), any other
-    /// event scores 0.
-    /// </summary>
+    // The running event's score (its one caller passes an empty eventType).
     public long GetGameEventScore(string eventType) {
-        if (currentGameEvent == null || (!string.IsNullOrEmpty(eventType) && eventType != currentGameEvent.type.ToString())) {
-            return 0;
-        }
-        return currentGameEvent.score;
+        return currentGameEvent != null ? currentGameEvent.score : 0;
     }
 
     public int GetLastWinPoints() {

@@ -15,16 +15,11 @@ public static class SlotsRNGGod {
     public static int incentiveDay;
     public static bool returningUserBonusWheelBoost;
 
-    /// <summary>
-    /// Engagement incentives, one per incentive day: a big win, then a wheel jackpot, then a 10x free spin.
-    /// </summary>
+    // Engagement incentives, one per incentive day: a big win, then a wheel jackpot, then a 10x free spin.
     public static bool engagementBigWin { get { return incentiveDay == 1; } }
     public static bool engagementWheelJackpot { get { return incentiveDay == 2; } }
     public static bool engagement10XFreespin { get { return incentiveDay == 3; } }
 
-    /// <summary>
-    /// A player back after a week or more gets lucky spins and a boosted next bonus wheel.
-    /// </summary>
     public static void setReturningUser(TimeSpan timeAway) {
         if (timeAway.TotalDays >= ReturningUserDays) {
             luckySpins = ReturningUserLuckySpins;
@@ -32,10 +27,7 @@ public static class SlotsRNGGod {
         }
     }
 
-    /// <summary>
-    /// Starts a session: when the last one (PlayerPrefs "player_last_session") began hours ago, the
-    /// first spins of this one are early-session spins.
-    /// </summary>
+    // When the last session began hours ago, the first spins of this one are early-session spins.
     public static void setPlayerSession() {
         DateTime lastSession;
         if (DateTime.TryParse(PlayerPrefs.GetString("player_last_session", string.Empty), out lastSession)

@@ -4,8 +4,6 @@ public class StageHandler : MonoSingleton<StageHandler> {
     public GameObject[] stages;
 
     public void ShowStage(int stageIndex, bool hideOthers) {
-        if (stageIndex < 0 || stageIndex >= stages.Length)
-            return;
         for (int i = 0; i < stages.Length; i++) {
             if (i == stageIndex)
                 NGUITools.SetActive(stages[i], true);

@@ -6,7 +6,7 @@ public class StatViewReplicator : MonoBehaviour {
 
     public void SetStatViewActive(bool active, bool refresh = true) {
         NGUITools.SetActive(StatViewDuplicateParent, active);
-        if (active && refresh && creditsLabel != null) {
+        if (active && refresh) {
             creditsLabel.text = App.Player.credits.ToString(Game.numberFormatInt);
         }
     }

@@ -29,9 +29,7 @@ public class StoreViewUI : MonoSingleton<StoreViewUI> {
     }
 
     void Awake() {
-        if (closeButton != null) {
-            UIEventListener.Get(closeButton.gameObject).onClick += OnCloseClicked;
-        }
+        UIEventListener.Get(closeButton.gameObject).onClick += OnCloseClicked;
     }
 
     public void OpenStore(Consumable tab = Consumable.credits) {
@@ -52,7 +50,7 @@ public class StoreViewUI : MonoSingleton<StoreViewUI> {
     }
 
     public bool StoreCameraActive() {
-        return storeCamera != null && storeCamera.activeInHierarchy;
+        return storeCamera.activeInHierarchy;
     }
 
     public void ShowNotification(string message, PromptType prompt, bool messageIsLocalizationKey) {
@@ -81,7 +79,7 @@ public class StoreViewUI : MonoSingleton<StoreViewUI> {
         if (amount != null) {
             receiptDisplay.Show(amount.Key, amount.Value, 1, ReceiptType.PURCHASE);
         } else {
-            receiptDisplay.Show(ItemDisplay.GetTextureName(purchased.PurchaseType, 1), 0m, 1, ReceiptType.PURCHASE);
+            receiptDisplay.Show(purchased.PurchaseType, 0m, 1, ReceiptType.PURCHASE);
         }
         StoreWindowManager.Instance.Add(receiptDisplay.gameObject);
     }

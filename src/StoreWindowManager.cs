@@ -7,24 +7,14 @@ public class StoreWindowManager : MonoSingletonSelfGenerating<StoreWindowManager
     GameObject current;
 
     public void Add(GameObject window) {
-        if (window == null) {
-            return;
-        }
-        if (current == null || !current.activeSelf) {
-            Show(window);
-        } else {
-            queue.Enqueue(window);
-        }
+        queue.Enqueue(window);
+        Update();
     }
 
     void Update() {
         if ((current == null || !current.activeSelf) && queue.Count > 0) {
-            Show(queue.Dequeue());
+            current = queue.Dequeue();
+            NGUITools.SetActive(current, true);
         }
-    }
-
-    void Show(GameObject window) {
-        current = window;
-        NGUITools.SetActive(window, true);
     }
 }

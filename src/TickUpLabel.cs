@@ -7,7 +7,7 @@ public class TickUpLabel : MonoBehaviour {
         TickDownOnly
     }
 
-    [SerializeField] private float duration = 1f;
+    public float Duration = 1f;
 
     private UILabel label;
     private string format = "#,##0";
@@ -16,10 +16,6 @@ public class TickUpLabel : MonoBehaviour {
     private decimal to;
     private float elapsed;
     private bool ticking;
-
-    public float Duration {
-        get { return duration; }
-    }
 
     public void SetText(decimal value, string format) {
         ticking = false;
@@ -52,11 +48,11 @@ public class TickUpLabel : MonoBehaviour {
         if (elapsed < 0f) {
             return;
         }
-        if (elapsed >= duration) {
+        if (elapsed >= Duration) {
             ticking = false;
             Show(to);
         } else {
-            Show(decimal.Round(from + (to - from) * (decimal)(elapsed / duration)));
+            Show(decimal.Round(from + (to - from) * (decimal)(elapsed / Duration)));
         }
     }
 

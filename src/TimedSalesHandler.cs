@@ -23,11 +23,13 @@ public class TimedSalesHandler : DefaultHandler<TimedSalesHandler> {
     }
 
     public void GiveFreePerk(SaleType type, int minutes, bool isVipPerk) {
-        Add(type, minutes, isVipPerk);
+        Active().RemoveAll(s => s.saleType == type);
+        sales.Add(new TimedSale { saleType = type, endTime = DateTimeCheat.UtcNow.AddMinutes(minutes), isVipPerk = isVipPerk });
+        Save();
     }
 
     public void GrantSale(SaleType type, int minutes, float price) {
-        Add(type, minutes > 0 ? minutes : ChooseDurationForSaleType(type), false);
+        GiveFreePerk(type, ChooseDurationForSaleType(type), false);
     }
 
     public bool IsTimedSaleActive(SaleType type) {
@@ -36,12 +38,6 @@ public class TimedSalesHandler : DefaultHandler<TimedSalesHandler> {
 
     public void QAHACK_resetAllLTO() {
         sales = new List<TimedSale>();
-        Save();
-    }
-
-    void Add(SaleType type, int minutes, bool isVipPerk) {
-        Active().RemoveAll(s => s.saleType == type);
-        sales.Add(new TimedSale { saleType = type, endTime = DateTimeCheat.UtcNow.AddMinutes(minutes), isVipPerk = isVipPerk });
         Save();
     }
 

@@ -1,13 +1,9 @@
 using System;
 
-/// <summary>
-/// VIP levels from the player's VIP points, and the purchase bonus each level gives.
-/// </summary>
+// VIP levels from the player's VIP points, and the purchase bonus each level gives.
 public class VipHandler : DefaultHandler<VipHandler> {
 
-    /// <summary>
-    /// Points needed for VIP level i + 1 and the share each level adds to purchases.
-    /// </summary>
+    // Points needed for VIP level i + 1 and the share each level adds to purchases.
     private static readonly int[] levelPoints = { 0, 500, 2000, 5000, 15000, 40000, 100000, 250000 };
     private static readonly float[] levelPurchasePercent = { 0f, 0.05f, 0.1f, 0.15f, 0.2f, 0.3f, 0.4f, 0.5f };
 
@@ -18,24 +14,16 @@ public class VipHandler : DefaultHandler<VipHandler> {
         get { return App.Player.VipPonts; }
     }
 
-    /// <summary>
-    /// The VIP level (from 1) for points, or for the player's points when points is -1.
-    /// </summary>
+    // The player's VIP level, from 1 (callers pass points -1 or nothing: the player's points).
     public int GetVIPLevel(int points = -1) {
-        if (points == -1) {
-            points = TotalPlayerPoints;
-        }
         int level = 1;
-        while (level < levelPoints.Length && points >= levelPoints[level]) {
+        while (level < levelPoints.Length && TotalPlayerPoints >= levelPoints[level]) {
             level++;
         }
         return level;
     }
 
-    /// <summary>
-    /// Share the player's VIP level adds to purchases, plus the first-purchase bonus while the
-    /// player has bought nothing.
-    /// </summary>
+    // Plus the first-purchase bonus while the player has bought nothing.
     public float GetPurchasePercentByLevel() {
         return GetPurchasePercentWithoutFirst() + (App.Player.TotalPurchase <= 0 ? FIRST_PURCHASE_PERCENT : 0f);
     }
@@ -44,16 +32,10 @@ public class VipHandler : DefaultHandler<VipHandler> {
         return levelPurchasePercent[GetVIPLevel() - 1];
     }
 
-    /// <summary>
-    /// The VIP extra on amount.
-    /// </summary>
     public float GetAdditionalAmountByAmount(int amount) {
         return amount * GetPurchasePercentWithoutFirst();
     }
 
-    /// <summary>
-    /// The player's VIP points after buying purchase.
-    /// </summary>
     public int HypothesizeTotalVIPPointsFromPurchase(PurchaseModel purchase) {
         return TotalPlayerPoints + (int)Math.Round(purchase.SalePrice * POINTS_PER_DOLLAR);
     }

@@ -13,8 +13,7 @@ public class WindowsManager : MonoSingletonSelfGenerating<WindowsManager> {
 
     public void ClearQueueAndDisableCurrentWindow() {
         queue.Clear();
-        if (current)
-            NGUITools.SetActive(current, false);
+        NGUITools.SetActive(current, false);
         current = null;
     }
 

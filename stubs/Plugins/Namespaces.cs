@@ -1,5 +1,4 @@
-// Stand-in for namespaces that the game's files import but take nothing from.
-// A namespace reaches another assembly only through a type in it, so each holds one internal marker.
+// Stand-in for namespaces that the game's files import but take nothing from (each holds a marker type so it exists).
 namespace SimpleJSON {
     internal static class NamespaceMarker {
     }

@@ -5,8 +5,6 @@ using System.Reflection;
 
 namespace UnityEngine {
     public enum RuntimePlatform {
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         Android = 11,
         LinuxPlayer = 13
     }
@@ -15,13 +13,7 @@ namespace UnityEngine {
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
 
-        public static RuntimePlatform platform {
-            get {
-                if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsPlayer;
-                if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXPlayer;
-                return RuntimePlatform.LinuxPlayer;
-            }
-        }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
         public static string version {
             get {
@@ -31,10 +23,8 @@ namespace UnityEngine {
             }
         }
 
-        // A player quits after telling every behaviour; the host decides what happens to the process.
-        public static void Quit() {
-            foreach (MonoBehaviour b in Host.behaviours.ToArray()) Host.Call(b, "OnApplicationQuit");
-        }
+        // The host decides what happens to the process.
+        public static void Quit() { }
     }
 
     public static class Debug {
@@ -66,20 +56,17 @@ namespace UnityEngine {
         }
 
         // Nothing is held apart from what the host registered, so there is nothing to unload.
-        public static AsyncOperation UnloadUnusedAssets() {
-            return new AsyncOperation { isDone = true };
-        }
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 
     // As on a desktop build: there is no Java side, so calls do nothing and answer the default.
     public class AndroidJavaObject {
-        public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+        public void Call(string methodName) { }
+        public T Call<T>(string methodName) { return default(T); }
     }
 
     public class AndroidJavaClass : AndroidJavaObject {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) { }
+        public T CallStatic<T>(string methodName) { return default(T); }
     }
 }

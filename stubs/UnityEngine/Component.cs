@@ -14,14 +14,9 @@ namespace UnityEngine {
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentsInChildren(type, includeInactive); }
+        public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
 
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
         public void SendMessageUpwards(string methodName) { gameObject.SendMessageUpwards(methodName); }
     }
 
@@ -42,7 +37,7 @@ namespace UnityEngine {
         internal bool awoken, started, live;
 
         public void Invoke(string methodName, float time) {
-            Host.invokes.Add(new Host.Invocation { target = this, method = methodName, due = Time.time + time, repeat = -1f });
+            InvokeRepeating(methodName, time, 0f);
         }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) {
@@ -57,15 +52,14 @@ namespace UnityEngine {
             Host.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) {
+        public void StartCoroutine(IEnumerator routine) {
             if (!gameObject.activeInHierarchy) {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
-                return null;
+                return;
             }
             Coroutine co = new Coroutine(this, routine);
             Host.coroutines.Add(co);
             co.Step();
-            return co;
         }
 
         public void StopCoroutine(IEnumerator routine) {
@@ -89,12 +83,12 @@ namespace UnityEngine {
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
+    // Done at once: a coroutine that yields one resumes on the next frame.
     public class AsyncOperation : YieldInstruction {
-        public bool isDone { get; internal set; }
     }
 
     // A running coroutine: nested IEnumerators run to completion before their parent resumes.
-    public sealed class Coroutine : YieldInstruction {
+    internal sealed class Coroutine {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -111,21 +105,11 @@ namespace UnityEngine {
 
         internal void Stop() { done = true; }
 
-        // A coroutine that waits for this one resumes in the same frame.
-        void Finish() {
-            done = true;
-            foreach (Coroutine co in Host.coroutines.ToArray()) {
-                if (co.waitingFor == this && !co.done) co.Step();
-            }
-        }
-
         internal bool Ready {
             get {
                 if (done || lastFrame == Time.frameCount) return false;
                 if (waitingFor is WaitForSeconds) return Time.time >= resumeAt;
-                if (waitingFor is AsyncOperation op) return op.isDone;
                 if (waitingFor is WWW www) return www.isDone;
-                if (waitingFor is Coroutine co) return co.done;
                 return true;
             }
         }
@@ -144,7 +128,7 @@ namespace UnityEngine {
                 }
                 if (!more) {
                     stack.Pop();
-                    if (stack.Count == 0) Finish();
+                    done = stack.Count == 0;
                     continue;
                 }
                 object current = top.Current;

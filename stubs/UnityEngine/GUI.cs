@@ -6,10 +6,9 @@ namespace UnityEngine {
         public static GUISkin skin { get; set; }
     }
 
+    // Sizes are not laid out: nothing is drawn.
     public sealed class GUILayoutOption {
-        internal readonly string kind;
-        internal readonly float value;
-        internal GUILayoutOption(string kind, float value) { this.kind = kind; this.value = value; }
+        internal GUILayoutOption() { }
     }
 
     public static class GUILayout {
@@ -20,10 +19,10 @@ namespace UnityEngine {
 
         public static void QueueClick(string buttonText) { clicks.Add(buttonText); }
 
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption("width", width); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption("height", height); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
-        public static void Box(string text, params GUILayoutOption[] options) { Drawn.Add(text); }
+        public static void Box(string text) { Drawn.Add(text); }
 
         public static bool Button(string text, params GUILayoutOption[] options) {
             Drawn.Add(text);
@@ -34,7 +33,7 @@ namespace UnityEngine {
         public static void EndArea() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
+        public static void BeginVertical() { }
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }

@@ -5,38 +5,33 @@ using System.Collections.Generic;
 namespace UnityEngine {
     public sealed class GameObject : Object {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelfFlag = true;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name, params Type[] components) {
+        public GameObject(string name) {
             this.name = name;
             CreateComponent(typeof(Transform));
             Host.objects.Add(this);
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
 
-        public bool activeSelf {
-            get { return activeSelfFlag; }
-            internal set { activeSelfFlag = value; }
-        }
+        public bool activeSelf { get; internal set; } = true;
 
         public bool activeInHierarchy {
             get {
-                if (destroyed || !activeSelfFlag) return false;
+                if (destroyed || !activeSelf) return false;
                 Transform p = transform.parentTransform;
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
 
         public void SetActive(bool value) {
-            if (activeSelfFlag == value) return;
-            activeSelfFlag = value;
+            if (activeSelf == value) return;
+            activeSelf = value;
             Host.Refresh(this);
         }
 
@@ -61,7 +56,7 @@ namespace UnityEngine {
             return (T)AddComponent(typeof(T));
         }
 
-        public Component AddComponent(Type componentType) {
+        Component AddComponent(Type componentType) {
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
                 if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
@@ -77,12 +72,7 @@ namespace UnityEngine {
             return default(T);
         }
 
-        public Component GetComponent(Type type) {
-            foreach (Component c in components) {
-                if (type.IsInstanceOfType(c)) return c;
-            }
-            return null;
-        }
+        public Component GetComponent(Type type) { return components.Find(type.IsInstanceOfType); }
 
         public T[] GetComponents<T>() {
             var found = new List<T>();
@@ -97,26 +87,17 @@ namespace UnityEngine {
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
+        // The components of the active objects from here down, parents first.
+        public T[] GetComponentsInChildren<T>() {
             var found = new List<T>();
             foreach (GameObject go in Subtree()) {
-                if (!includeInactive && !go.activeInHierarchy) continue;
-                foreach (Component c in go.components) {
-                    if (c is T t) found.Add(t);
-                }
+                if (go.activeInHierarchy) found.AddRange(go.GetComponents<T>());
             }
             return found.ToArray();
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) {
-            var found = new List<Component>();
-            foreach (GameObject go in Subtree()) {
-                if (!includeInactive && !go.activeInHierarchy) continue;
-                foreach (Component c in go.components) {
-                    if (type.IsInstanceOfType(c)) found.Add(c);
-                }
-            }
-            return found.ToArray();
+        public Component[] GetComponentsInChildren(Type type) {
+            return Array.FindAll(GetComponentsInChildren<Component>(), type.IsInstanceOfType);
         }
 
         // This object and everything below it, parents first.
@@ -130,10 +111,6 @@ namespace UnityEngine {
 
         public void SendMessage(string methodName) {
             SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value) {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options) {
@@ -154,7 +131,7 @@ namespace UnityEngine {
             if (!activeInHierarchy) return false;
             bool received = false;
             foreach (Component c in components.ToArray()) {
-                if (c is MonoBehaviour && !c.destroyed) received |= Host.Call(c, methodName, value, true);
+                if (c is MonoBehaviour && !c.destroyed) received |= Host.Call(c, methodName, value);
             }
             return received;
         }

@@ -23,7 +23,6 @@ namespace UnityEngine {
         // due Invokes, coroutines, then the destroys requested during the frame.
         public static void RunFrame(float deltaTime) {
             Time.frameCount++;
-            Time.realtimeSinceStartup += deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Input.BeginFrame();
@@ -43,12 +42,10 @@ namespace UnityEngine {
             foreach (Invocation inv in invokes.ToArray()) {
                 if (inv.due > Time.time || !invokes.Contains(inv)) continue;
                 if (inv.repeat > 0f) inv.due += inv.repeat; else invokes.Remove(inv);
-                if (inv.target != null && !Call(inv.target, inv.method)) Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called.");
+                if (!Call(inv.target, inv.method)) Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called.");
             }
-            invokes.RemoveAll(i => i.target == null);
 
             foreach (Coroutine co in coroutines.ToArray()) {
-                if (co.owner == null) co.Stop();
                 if (co.Ready) co.Step();
             }
             coroutines.RemoveAll(c => c.done);
@@ -88,7 +85,7 @@ namespace UnityEngine {
             Screen.SetResolution(Screen.defaultWidth, Screen.defaultHeight, false);
             GUILayout.Drawn.Clear();
             GUILayout.clicks.Clear();
-            Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
+            Time.time = Time.deltaTime = 0f;
             Time.timeScale = 1f;
             Time.frameCount = 0;
         }
@@ -118,25 +115,15 @@ namespace UnityEngine {
                 b.live = false;
                 Call(b, "OnDisable");
             }
-            if (!active) StopCoroutines(b);
-        }
-
-        static void StopCoroutines(MonoBehaviour b) {
-            foreach (Coroutine co in coroutines) {
-                if (co.owner == b) co.Stop();
-            }
+            if (!active) b.StopAllCoroutines();
         }
 
         internal static void DestroyNow(Object o) {
             if (o.destroyed) return;
             if (o is GameObject go) {
                 List<GameObject> tree = go.Subtree();
-                foreach (GameObject g in tree) g.activeSelfFlag = false;
-                foreach (GameObject g in tree) {
-                    foreach (Component c in g.components.ToArray()) {
-                        if (c is MonoBehaviour mb) Refresh(mb);
-                    }
-                }
+                foreach (GameObject g in tree) g.activeSelf = false;
+                Refresh(go);
                 foreach (GameObject g in tree) {
                     foreach (Component c in g.components.ToArray()) {
                         if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, "OnDestroy");
@@ -148,10 +135,6 @@ namespace UnityEngine {
                 Transform parent = go.transform.parentTransform;
                 if (parent != null) parent.children.Remove(go.transform);
             } else if (o is Component c) {
-                if (c is Transform) {
-                    Debug.LogError("Destroying the transform component is not allowed.");
-                    return;
-                }
                 if (c is MonoBehaviour mb) {
                     mb.enabledFlag = false;
                     Refresh(mb);
@@ -169,15 +152,11 @@ namespace UnityEngine {
             if (c is MonoBehaviour mb) {
                 behaviours.Remove(mb);
                 invokes.RemoveAll(i => i.target == (object)mb);
-                StopCoroutines(mb);
+                mb.StopAllCoroutines();
             }
         }
 
-        internal static bool Call(object target, string method) {
-            return Call(target, method, null, out object ignored);
-        }
-
-        internal static bool Call(object target, string method, object arg, bool hasArg) {
+        internal static bool Call(object target, string method, object arg = null) {
             return Call(target, method, arg, out object ignored);
         }
 
@@ -223,7 +202,6 @@ namespace UnityEngine {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
     }
 }

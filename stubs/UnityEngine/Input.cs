@@ -8,12 +8,12 @@ namespace UnityEngine {
 
         public static int touchCount { get; private set; }
 
-        public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString().ToLowerInvariant()); }
+        public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
         public static bool GetKeyDown(string name) { return down.Contains(name.ToLowerInvariant()); }
 
         // Host API: the touch count stays until changed; a pressed key is down during the next frame.
         public static void SetTouchCount(int count) { touchCount = count; }
-        public static void PressKey(KeyCode key) { queued.Add(key.ToString().ToLowerInvariant()); }
+        public static void PressKey(KeyCode key) { PressKey(key.ToString()); }
         public static void PressKey(string name) { queued.Add(name.ToLowerInvariant()); }
 
         internal static void BeginFrame() {
@@ -31,7 +31,6 @@ namespace UnityEngine {
     }
 
     public enum KeyCode {
-        None = 0,
         BackQuote = 96,
         L = 108
     }
@@ -41,12 +40,11 @@ namespace UnityEngine {
 
         public static int width { get; private set; } = defaultWidth;
         public static int height { get; private set; } = defaultHeight;
-        public static bool fullScreen { get; set; }
 
+        // Host API; a window or full screen looks the same here.
         public static void SetResolution(int width, int height, bool fullscreen) {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine {
     public class Object {
         string objectName;
         internal bool destroyed;
-        internal bool keepOnLoad;
 
         public string name {
             get { return this is Component c && c.gameObject != null ? c.gameObject.name : objectName; }
@@ -35,14 +34,12 @@ namespace UnityEngine {
             if (obj != null) Host.DestroyNow(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target) {
-            if (target != null) target.keepOnLoad = true;
-        }
+        // There is one scene and no loading, so everything stays.
+        public static void DontDestroyOnLoad(Object target) { }
 
         public static Object FindObjectOfType(Type type) {
             foreach (GameObject go in Host.objects.ToArray()) {
                 if (!go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) return go;
                 foreach (Component c in go.components) {
                     if (type.IsInstanceOfType(c)) return c;
                 }
@@ -54,39 +51,16 @@ namespace UnityEngine {
             return (T)FindObjectOfType(typeof(T));
         }
 
-        public static T Instantiate<T>(T original) where T : Object {
-            return (T)Instantiate((Object)original);
-        }
-
-        public static Object Instantiate(Object original) {
-            if (original is GameObject go) return Clone(go, new Dictionary<Object, Object>());
-            if (original is Component comp) {
-                var map = new Dictionary<Object, Object>();
-                Clone(comp.gameObject, map);
-                return map[comp];
-            }
-            if (original is ScriptableObject) {
-                Object so = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, so, original.GetType(), new Dictionary<Object, Object>());
-                so.objectName = original.objectName + "(Clone)";
-                Host.Call(so, "Awake");
-                Host.Call(so, "OnEnable");
-                return so;
-            }
-            Object copy = (Object)original.MemberwiseClone();
-            copy.objectName = original.objectName + "(Clone)";
-            return copy;
-        }
-
         // Unity's clone: the hierarchy and its components' serialized fields, with references that point
         // inside the copied hierarchy remapped to the clones; then Awake/OnEnable as for any new object.
-        static GameObject Clone(GameObject original, Dictionary<Object, Object> map) {
+        public static GameObject Instantiate(GameObject original) {
+            var map = new Dictionary<Object, Object>();
             GameObject root = CopyTree(original, null, map);
             root.name = original.name + "(Clone)";
             root.transform.localPosition = original.transform.position;
             root.transform.localRotation = original.transform.rotation;
             foreach (KeyValuePair<Object, Object> pair in map) {
-                if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, from.GetType(), map);
+                if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
             }
             Host.Refresh(root);
             return root;
@@ -115,10 +89,10 @@ namespace UnityEngine {
             return go;
         }
 
-        static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject) };
+        static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 
-        static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map) {
-            for (Type t = type; t != null && Array.IndexOf(engineBases, t) < 0 && t != typeof(object) && t != typeof(ValueType); t = t.BaseType) {
+        static void CopyFields(object from, object to, Dictionary<Object, Object> map) {
+            for (Type t = from.GetType(); t != null && Array.IndexOf(engineBases, t) < 0 && t != typeof(object) && t != typeof(ValueType); t = t.BaseType) {
                 bool engineType = t.Assembly == typeof(Object).Assembly;
                 bool pluginType = !engineType && t.Assembly.GetName().Name != "Assembly-CSharp";
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
@@ -162,7 +136,7 @@ namespace UnityEngine {
             }
             if (t.Assembly == typeof(object).Assembly) return value;
             object clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
-            CopyFields(value, clone, t, map);
+            CopyFields(value, clone, map);
             return clone;
         }
     }

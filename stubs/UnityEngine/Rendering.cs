@@ -1,33 +1,17 @@
 // Part of the stand-in for the Unity engine: renderer-side objects that keep the values set on them.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine {
     public class Shader : Object {
-        static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
-
-        public static Shader Find(string name) {
-            if (!shaders.TryGetValue(name, out Shader s)) {
-                s = new Shader { name = name };
-                shaders[name] = s;
-            }
-            return s;
-        }
+        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object {
-        public Material(Shader shader) {
-            this.shader = shader;
-            name = shader != null ? shader.name : "";
-        }
+        public Material(Shader shader) { name = shader.name; }
 
         public Material(Material source) {
-            shader = source.shader;
             renderQueue = source.renderQueue;
             name = source.name;
         }
 
-        public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
     }
 
@@ -35,8 +19,8 @@ namespace UnityEngine {
     }
 
     public class Texture : Object {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; set; }
+        public int height { get; set; }
     }
 
     public class Texture2D : Texture {
@@ -72,12 +56,8 @@ namespace UnityEngine {
 
     public class Animation : Behaviour {
         public AnimationClip clip { get; set; }
-        public bool isPlaying { get; private set; }
 
-        public bool Play() {
-            isPlaying = clip != null;
-            return isPlaying;
-        }
+        public void Play() { }
     }
 
     public class Camera : Behaviour {
@@ -100,7 +80,6 @@ namespace UnityEngine {
     public class Renderer : Component {
         bool ownMaterial;
 
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
 
         // Like Unity: the first read makes this renderer's own copy of the shared material.
@@ -112,10 +91,6 @@ namespace UnityEngine {
                 }
                 return sharedMaterial;
             }
-            set {
-                sharedMaterial = value;
-                ownMaterial = true;
-            }
         }
     }
 
@@ -123,20 +98,11 @@ namespace UnityEngine {
         public float duration { get; set; } = 5f;
         public float startLifetime { get; set; } = 5f;
         public Color startColor { get; set; } = Color.white;
-        public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
 
-        public void Play() { Play(true); }
-
-        public void Play(bool withChildren) {
-            isPlaying = true;
-            if (!withChildren) return;
-            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>()) {
-                if (ps != this) ps.isPlaying = true;
-            }
-        }
-
-        public void Emit(int count) { particleCount += count; }
+        // Nothing is drawn, so there is nothing to play or emit.
+        public void Play() { }
+        public void Play(bool withChildren) { }
+        public void Emit(int count) { }
     }
 
     public class GUISkin : ScriptableObject {

@@ -11,32 +11,26 @@ namespace UnityEngine {
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
+        // The world position, rotation and scale stay as they were.
         public Transform parent {
             get { return parentTransform; }
-            set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform parent) {
-            SetParent(parent, true);
-        }
-
-        public void SetParent(Transform parent, bool worldPositionStays) {
-            if (parent == parentTransform) return;
-            Vector3 pos = position, scale = lossyScale;
-            Quaternion rot = rotation;
-            if (parentTransform != null) parentTransform.children.Remove(this);
-            parentTransform = parent;
-            if (parent != null) parent.children.Add(this);
-            if (worldPositionStays) {
+            set {
+                if (value == parentTransform) return;
+                Vector3 pos = position, scale = lossyScale;
+                Quaternion rot = rotation;
+                if (parentTransform != null) parentTransform.children.Remove(this);
+                parentTransform = value;
+                if (value != null) value.children.Add(this);
                 position = pos;
                 rotation = rot;
-                Vector3 ps = parent != null ? parent.lossyScale : Vector3.one;
-                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                localScale = Divide(scale, value != null ? value.lossyScale : Vector3.one);
+                Host.Refresh(gameObject);
             }
-            Host.Refresh(gameObject);
         }
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+
+        static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z)); }
 
         public Vector3 position {
             get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
@@ -48,12 +42,7 @@ namespace UnityEngine {
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 eulerAngles {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 lossyScale {
+        Vector3 lossyScale {
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }
 
@@ -62,8 +51,7 @@ namespace UnityEngine {
         }
 
         internal Vector3 InverseTransformPoint(Vector3 p) {
-            Vector3 s = lossyScale, local = Quaternion.Inverse(rotation) * (p - position);
-            return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
+            return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale);
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle) {

@@ -13,14 +13,12 @@ public static class EventExtension {
     }
 
     sealed class EventObject : IEventObject {
-        public string eventName { get; set; }
-        public object data { get; set; }
     }
 
     static readonly List<Listener> listeners = new List<Listener>();
 
     // Listens, on behalf of listener, to eventName dispatched by dispatcher.
-    public static void AddEventListener(this GameObject listener, string eventName, GameObject dispatcher, Action<IEventObject> callback, int priority = 0) {
+    public static void AddEventListener(this GameObject listener, string eventName, GameObject dispatcher, Action<IEventObject> callback, int priority) {
         Add(new Listener { owner = listener, dispatcher = dispatcher, eventName = eventName, callback = callback, priority = priority });
     }
 
@@ -38,13 +36,13 @@ public static class EventExtension {
     }
 
     // Calls, highest priority first, the listeners of dispatcher for eventName.
-    public static void DispatchEvent(this GameObject dispatcher, string eventName, object data = null) {
-        Dispatch(dispatcher, eventName, data);
+    public static void DispatchEvent(this GameObject dispatcher, string eventName) {
+        Dispatch(dispatcher, eventName);
     }
 
     // Calls, highest priority first, the global listeners for eventName.
-    public static void DispatchGlobalEvent(string eventName, object data = null) {
-        Dispatch(null, eventName, data);
+    public static void DispatchGlobalEvent(string eventName) {
+        Dispatch(null, eventName);
     }
 
     static void Add(Listener listener) {
@@ -52,9 +50,9 @@ public static class EventExtension {
         listeners.Insert(i < 0 ? listeners.Count : i, listener);
     }
 
-    static void Dispatch(GameObject dispatcher, string eventName, object data) {
+    static void Dispatch(GameObject dispatcher, string eventName) {
         listeners.RemoveAll(l => !l.owner);
-        EventObject e = new EventObject { eventName = eventName, data = data };
+        EventObject e = new EventObject();
         foreach (Listener l in listeners.ToArray()) {
             if (l.eventName == eventName && (object)l.dispatcher == dispatcher && listeners.Contains(l)) l.callback(e);
         }

@@ -1,5 +1,3 @@
-// Stand-in for EpixEvents' IEventObject: what a listener receives about a dispatched event.
+// Stand-in for EpixEvents' IEventObject: what a listener receives for a dispatched event (the game's listeners read nothing from it).
 public interface IEventObject {
-    string eventName { get; }
-    object data { get; }
 }

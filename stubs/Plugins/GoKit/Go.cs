@@ -6,10 +6,8 @@ public class Go : MonoBehaviour {
     static Go instance;
     static readonly List<AbstractGoTween> tweens = new List<AbstractGoTween>();
 
-    public static GoTween to(object target, float duration, GoTweenConfig config) {
-        GoTween tween = new GoTween(target, duration, config);
-        tween.play();
-        return tween;
+    public static void to(object target, float duration, GoTweenConfig config) {
+        new GoTween(target, duration, config).play();
     }
 
     public static void killAllTweensWithTarget(object target) {

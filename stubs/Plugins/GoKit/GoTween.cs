@@ -3,9 +3,8 @@ using System;
 using System.Reflection;
 
 public class GoTween : AbstractGoTween {
-    public object target;
-    public float duration;
-
+    internal readonly object target;
+    readonly float duration;
     readonly GoTweenConfig config;
     float elapsed;
     float[] startValues;
@@ -21,7 +20,7 @@ public class GoTween : AbstractGoTween {
     protected override bool advance(float deltaTime) {
         if (startValues == null) {
             startValues = new float[config.properties.Count];
-            for (int i = 0; i < startValues.Length; i++) startValues[i] = Convert.ToSingle(Member(config.properties[i]).get(target));
+            for (int i = 0; i < startValues.Length; i++) startValues[i] = Convert.ToSingle(Property(config.properties[i]).GetValue(target));
             if (config.onBeginHandler != null) config.onBeginHandler(this);
         }
         elapsed += deltaTime;
@@ -31,7 +30,7 @@ public class GoTween : AbstractGoTween {
             GoTweenConfig.Property p = config.properties[i];
             float end = p.isRelative ? startValues[i] + p.endValue : p.endValue;
             float value = startValues[i] + (end - startValues[i]) * eased;
-            Member(p).set(target, p.isInt ? (object)(int)Math.Round(value) : value);
+            Property(p).SetValue(target, p.isInt ? (object)(int)Math.Round(value) : value);
         }
         if (config.onUpdateHandler != null) config.onUpdateHandler(this);
         if (t < 1f) return false;
@@ -48,12 +47,7 @@ public class GoTween : AbstractGoTween {
         }
     }
 
-    (Func<object, object> get, Action<object, object> set) Member(GoTweenConfig.Property p) {
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        PropertyInfo prop = target.GetType().GetProperty(p.name, flags);
-        if (prop != null) return (prop.GetValue, prop.SetValue);
-        FieldInfo field = target.GetType().GetField(p.name, flags);
-        if (field != null) return (field.GetValue, field.SetValue);
-        throw new ArgumentException("GoTween: " + target.GetType().Name + " has no property " + p.name);
+    PropertyInfo Property(GoTweenConfig.Property p) {
+        return target.GetType().GetProperty(p.name);
     }
 }

@@ -16,13 +16,13 @@ public class GoTweenConfig {
     internal Action<AbstractGoTween> onUpdateHandler;
     internal Action<AbstractGoTween> onCompleteHandler;
 
-    // Tweens the float field or property propertyName of the target to endValue (or by it when relative).
-    public GoTweenConfig floatProp(string propertyName, float endValue, bool isRelative = false) {
+    // Tweens the float property propertyName of the target to endValue (or by it when relative).
+    public GoTweenConfig floatProp(string propertyName, float endValue, bool isRelative) {
         properties.Add(new Property { name = propertyName, endValue = endValue, isRelative = isRelative });
         return this;
     }
 
-    public GoTweenConfig intProp(string propertyName, int endValue, bool isRelative = false) {
+    public GoTweenConfig intProp(string propertyName, int endValue, bool isRelative) {
         properties.Add(new Property { name = propertyName, endValue = endValue, isRelative = isRelative, isInt = true });
         return this;
     }

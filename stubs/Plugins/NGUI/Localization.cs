@@ -42,7 +42,7 @@ public class Localization : MonoBehaviour {
             mLanguage = value;
             mDictionary = new Dictionary<string, string>();
             foreach (Language language in languages) {
-                if (language != null && language.name == value) mDictionary = new Dictionary<string, string>(language.entries);
+                if (language.name == value) mDictionary = language.entries;
             }
             PlayerPrefs.SetString("Language", value);
             foreach (UILocalize loc in UILocalize.live.ToArray()) loc.Localize();
@@ -54,7 +54,7 @@ public class Localization : MonoBehaviour {
     }
 
     // The value for key in the current language; else defaultValue when given; else the key.
-    public string Get(string key, string defaultValue = null) {
+    public string Get(string key, string defaultValue) {
         Load();
         if (key != null && mDictionary.TryGetValue(key, out string value)) return value;
         return string.IsNullOrEmpty(defaultValue) ? key : defaultValue;

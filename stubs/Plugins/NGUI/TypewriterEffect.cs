@@ -16,7 +16,6 @@ public class TypewriterEffect : MonoBehaviour {
         }
         if (mOffset < mText.Length) {
             if (mNextChar <= Time.time) {
-                charsPerSecond = Mathf.Max(1, charsPerSecond);
                 float delay = 1f / charsPerSecond;
                 char c = mText[mOffset];
                 if (c == '.' || c == '\n' || c == '!' || c == '?') delay *= 4f;

@@ -26,24 +26,18 @@ public class UIAtlas : MonoBehaviour {
         return spriteList.Find(s => s.name == name);
     }
 
-    // The names of the sprites that are the match, or else contain it (ignoring case).
+    // The names of the sprites that contain match (ignoring case).
     public BetterList<string> GetListOfSprites(string match) {
         if (mReplacement != null) return mReplacement.GetListOfSprites(match);
         BetterList<string> list = new BetterList<string>();
-        Sprite exact = spriteList.Find(s => string.Equals(s.name, match, StringComparison.OrdinalIgnoreCase));
-        if (exact != null) {
-            list.Add(exact.name);
-            return list;
-        }
         foreach (Sprite s in spriteList) {
             if (s.name != null && s.name.IndexOf(match ?? string.Empty, StringComparison.OrdinalIgnoreCase) >= 0) list.Add(s.name);
         }
         return list;
     }
 
-    // Asks the renderer to rebuild what uses this atlas; sprites resolve their atlas through
-    // the replacement chain when asked, so only the chain is walked here.
+    // Asks the renderer to rebuild what uses this atlas: nothing is rendered here, and sprites
+    // resolve their atlas through the replacement chain when asked.
     public void MarkAsDirty() {
-        if (mReplacement != null) mReplacement.MarkAsDirty();
     }
 }

@@ -4,8 +4,6 @@ using UnityEngine;
 public class UILabel : UIWidget {
     public enum Effect {
         None,
-        Shadow,
-        Outline,
     }
 
     public string text = string.Empty;

@@ -4,29 +4,21 @@ using UnityEngine;
 namespace Vectrosity {
     public class VectorLine {
         public static int vectorLayer3D;
-        public static Camera cam3D;
 
         public GameObject vectorObject;
         public Vector3[] points3;
         public Color color;
-        public Material material;
         public float lineWidth;
-        public LineType lineType;
-        public Joins joins;
-        public float textureScale;
 
         public VectorLine(string name, Vector3[] points, Color color, Material material, float width, LineType lineType, Joins joins) {
             vectorObject = new GameObject("Vector " + name);
             points3 = points;
             this.color = color;
-            this.material = material;
             lineWidth = width;
-            this.lineType = lineType;
-            this.joins = joins;
         }
 
+        // The camera that would draw 3D lines: nothing is rendered here.
         public static void SetCamera3D(Camera camera) {
-            cam3D = camera;
         }
 
         // Puts the line on the 3D vector layer, where the 3D camera draws it.
@@ -38,8 +30,8 @@ namespace Vectrosity {
             this.color = color;
         }
 
+        // How often the material's texture repeats along the line: nothing is rendered here.
         public void SetTextureScale(Transform transform, float scale) {
-            textureScale = scale;
         }
     }
 }

@@ -12,10 +12,8 @@ namespace pririto.plugins {
             return false;
         }
 
-        // There is no app to share with, so the share reports failure.
         public static void showIntent(Network network, string message, string imagePath, Action<bool> onComplete) {
             Debug.Log("IntentPlugin: no " + network + " app to share with");
-            if (onComplete != null) onComplete(false);
         }
     }
 }

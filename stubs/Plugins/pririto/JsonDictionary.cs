@@ -1,11 +1,8 @@
-// Stand-in for pririto.storage.JsonDictionary: a string-keyed dictionary read from and written as JSON.
+// Stand-in for pririto.storage.JsonDictionary: a string-keyed dictionary read from JSON.
 using System.Collections.Generic;
 
 namespace pririto.storage {
     public class JsonDictionary : Dictionary<string, object> {
-        public JsonDictionary() {
-        }
-
         public JsonDictionary(IDictionary<string, object> values) : base(values) {
         }
 
@@ -15,10 +12,6 @@ namespace pririto.storage {
 
         public string getString(string key, string defaultValue) {
             return TryGetValue(key, out object value) && value != null ? value.ToString() : defaultValue;
-        }
-
-        public override string ToString() {
-            return MiniJSON.Json.Serialize(this);
         }
     }
 }
