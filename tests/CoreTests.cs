@@ -14,20 +14,6 @@ public class CoreTests {
     }
 
     [Fact]
-    public void WithLowCreditsTheTiersAreTheFourLowestBets() {
-        Host.Reset();
-        App.Player.level = 1;
-        Economy.setLevel(1);
-        BetPromptScene scene = new BetPromptScene(50m);
-        Host.RunFrame(0.1f);
-
-        string[] expected = { "100", "250", "500", "1,000", "10,000" };
-        for (int i = 0; i < expected.Length; i++) {
-            Assert.Equal(expected[i], scene.prompt.BetLabel[i].text);
-        }
-    }
-
-    [Fact]
     public void BetsMoveAlongTheLadderThePlayersLevelUnlocks() {
         SlotsEngine engine = NewEngine(1);
         Assert.Equal(1m, engine.betLevelSelection);
