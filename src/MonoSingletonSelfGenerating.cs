@@ -1,18 +1,12 @@
 using UnityEngine;
 
-public class MonoSingletonSelfGenerating<T> : MonoBehaviour where T : MonoBehaviour {
+public class MonoSingletonSelfGenerating<T> : MonoSingleton<T> where T : MonoBehaviour {
 
-    private static T instance;
-
-    public static T Instance {
+    // The live instance, else a new GameObject with a T.
+    public static new T Instance {
         get {
-            if (instance == null) {
-                instance = FindObjectOfType<T>();
-            }
-            if (instance == null) {
-                instance = new GameObject(typeof(T).Name).AddComponent<T>();
-            }
-            return instance;
+            T instance = MonoSingleton<T>.Instance;
+            return instance != null ? instance : new GameObject(typeof(T).Name).AddComponent<T>();
         }
     }
 }
