@@ -1,5 +1,4 @@
 using UnityEngine;
-using Com.HitItRich.Feature.Booster;
 
 /// <summary>
 /// Game Currency Theme.

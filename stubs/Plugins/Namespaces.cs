@@ -14,11 +14,6 @@ namespace com.calneto.general {
     }
 }
 
-namespace Com.HitItRich.Feature.Booster {
-    internal static class NamespaceMarker {
-    }
-}
-
 namespace Com.QuavaNia.Localizer {
     internal static class NamespaceMarker {
     }

@@ -2,7 +2,7 @@
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour {
-    protected Color mColor = Color.white;
+    [SerializeField] protected Color mColor = Color.white;
 
     public int depth;
 
