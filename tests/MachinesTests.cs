@@ -60,6 +60,36 @@ public class MachinesTests {
         return atlas;
     }
 
+    // A screen as its scene holds it: built inactive, every widget or object field filled with a child
+    // (each under a holder of its own), the machine-unlock settings for this game, then activated.
+    static T Screen<T>(bool useSprites = false) where T : MonoBehaviour {
+        GameObject root = new GameObject(typeof(T).Name);
+        root.SetActive(false);
+        T screen = root.AddComponent<T>();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+            if (f.FieldType != typeof(GameObject) && !f.FieldType.IsSubclassOf(typeof(Component))) continue;
+            GameObject child = Add<Transform>(Add<Transform>(root, f.Name + "Holder").gameObject, f.Name).gameObject;
+            f.SetValue(screen, f.FieldType == typeof(GameObject) ? child : typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(f.FieldType).Invoke(child, null));
+        }
+        if (typeof(T).GetField("gameSettings", BindingFlags.Instance | BindingFlags.NonPublic) != null) {
+            Serialized(screen, "gameSettings", new List<GameMachineUnlockSettings> { new GameMachineUnlockSettings { gameName = GlobalGameNames.GameNames.TAR, useSprites = useSprites } });
+        }
+        root.SetActive(true);
+        return screen;
+    }
+
+    // The level transition ran: the machine is the level's and the overlay is lifted.
+    static void AssertSwitched(LevelDefinition level, Seen seen, int switches) {
+        Assert.True(SlotsEngine.Instance.overlay.activeSelf && !GameControlUI.Instance.spinControls.activeSelf);
+        Assert.Equal(switches, seen.loadingSoon);
+        Wait(1.6f);
+        Assert.Same(level, LevelManager.CurrentLevel);
+        Assert.Equal(level.levelName, PlayerPrefs.GetString("last_level"));
+        Assert.Equal(level.machineType, SlotsEngine.Instance.machine.type);
+        Assert.False(SlotsEngine.Instance.overlay.activeSelf);
+        GameControlUI.Instance.spinControls.SetActive(true);
+    }
+
     static void Wait(float seconds) {
         for (float t = 0; t < seconds; t += 0.1f) Host.RunFrame(0.1f);
     }
@@ -131,5 +161,91 @@ public class MachinesTests {
         Assert.False(level.useSpecialSymbolFX);
         SlotsEngine.Instance.machine.type = SlotMachine.MachineType.ThunderBuffalo;
         Assert.True(level.useSpecialSymbolFX);
+    }
+
+    [Fact]
+    public void TheInGameMachineButtonSwitchesMachinesAndTheStageButtonShowsItsStage() {
+        LevelDefinition buffalo = Level("ThunderBuffalo", Day(-30));
+        buffalo.machineType = SlotMachine.MachineType.ThunderBuffalo;
+        Core(Level("ReelsOne"), buffalo);
+        Seen seen = new Seen();
+        NotificationCenter.DefaultCenter.AddObserver(seen, "OnLevelLoadingSoon");
+        NotificationCenter.DefaultCenter.PostNotification(null, "OnAutoSpinStart");
+
+        InGameLoadLevel button = Screen<InGameLoadLevel>();
+        UICamera.Notify(button.gameObject, "OnClick", null);
+        Assert.False(SlotsEngine.Instance.HasState(SlotsEngine.State.AUTOSPIN));
+        Assert.Equal(0, seen.loadingSoon);
+
+        button.gameLogosAtlas.spriteList.Add(new UIAtlas.Sprite { name = "ThunderBuffalo_title", outer = new Rect(0, 0, 40, 20) });
+        button.titleSprite.atlas = button.gameLogosAtlas;
+        button.SetLevel("ReelsOne");
+        Assert.False(button.titleSprite.gameObject.activeSelf);
+        button.SetLevel("ThunderBuffalo");
+        Assert.Equal("ThunderBuffalo", button.decal.spriteName);
+        Assert.True(button.titleSprite.gameObject.activeSelf);
+        Assert.Equal(new Vector3(40, 20, 1), button.titleSprite.transform.localScale);
+        UICamera.Notify(button.gameObject, "OnClick", null);
+        AssertSwitched(buffalo, seen, 1);
+
+        StageHandler stages = new GameObject("Stages").AddComponent<StageHandler>();
+        stages.stages = new[] { new GameObject("Stage0"), new GameObject("Stage1"), new GameObject("Stage2") };
+        stages.stages[2].SetActive(false);
+        Texture stageLogo = new Texture2D(64, 64);
+        Resources.Register("atlas/TAR/GameLogos/stage2", stageLogo);
+        NextStageButton next = Screen<NextStageButton>();
+        next.SetupButton(2);
+        Assert.Same(stageLogo, next.icon.mainTexture);
+        UICamera.Notify(next.gameObject, "OnClick", null);
+        Assert.True(stages.stages[2].activeSelf && !stages.stages[0].activeSelf && !stages.stages[1].activeSelf);
+    }
+
+    [Fact]
+    public void TheMachineUnlockedWindowsShowTheMachineAndPlayIt() {
+        LevelDefinition one = Level("ReelsOne"), soon = Level("Soon", Day(3)), buffalo = Level("ThunderBuffalo"), next = Level("Birthday");
+        one.gameLogo = new Texture2D(300, 150);
+        buffalo.machineType = SlotMachine.MachineType.ThunderBuffalo;
+        next.unlockLevel = 40;
+        Core(buffalo, soon, one, next);
+        Seen seen = new Seen();
+        NotificationCenter.DefaultCenter.AddObserver(seen, "OnLevelLoadingSoon");
+        Localization.instance.languages = new[] {
+            new Localization.Language { name = "en", entries = { { "come_back_on", "Come back on" }, { "to_play_exclamation", "to play!" } } },
+            new Localization.Language { name = "ja", entries = { { "ThunderBuffalo", "Buffalo JA" }, { "level_upper", "LV {0}" } } }
+        };
+
+        NewMachineUnlockedWindow unlocked = Screen<NewMachineUnlockedWindow>();
+        Assert.True(unlocked.EnabledInThisGame());
+        unlocked.SetGame("Soon");
+        Assert.Equal("Come back on " + soon.releaseDate + " to play!", unlocked.dateLockLabel.text);
+        Assert.False(unlocked.playNowButton.activeSelf);
+        unlocked.SetGame("ReelsOne");
+        Assert.True(unlocked.playNowButton.activeSelf && !unlocked.dateLockLabel.gameObject.activeSelf);
+        Assert.True(unlocked.gameTexture.gameObject.activeSelf && !unlocked.machineSprite.gameObject.activeSelf);
+        Assert.Equal(new Vector3(300, 150, 1), unlocked.gameTexture.transform.localScale);
+        Assert.False(unlocked.subtitleLabel.transform.parent.gameObject.activeSelf);
+        UICamera.Notify(unlocked.playNowButton, "OnClick", null);
+        AssertSwitched(one, seen, 1);
+
+        GameColorTheme theme = ScriptableObject.CreateInstance<GameColorTheme>();
+        theme.gameLogos = Atlas("GameLogos", "ThunderBuffalo_title", "Birthday_title");
+        Resources.Register("game/TAR/ColorTheme_TAR", theme);
+        Localization.instance.currentLanguage = "ja";
+        MachineUnlockedShowNextWindow showNext = Screen<MachineUnlockedShowNextWindow>(true);
+        Assert.False(showNext.playNowButton.activeSelf || showNext.nextMachineGroup.activeSelf);
+        showNext.SetGame("ThunderBuffalo", "Birthday");
+        Assert.Same(theme.gameLogos, showNext.machineSprite.atlas);
+        Assert.Equal("ThunderBuffalo", showNext.machineSprite.spriteName);
+        Assert.Equal("Birthday_title", showNext.nextMachineTitleSprite.spriteName);
+        Assert.Equal("LV 40", showNext.nextMachineLevelLabel.text);
+        Assert.True(showNext.nextMachineAvailGroup.activeSelf && !showNext.nextMachineNoGroup.activeSelf);
+        Assert.NotNull(showNext.subtitleLabel.GetComponent<TypewriterEffect>());
+        Wait(1f);
+        Assert.Equal("Buffalo JA", showNext.subtitleLabel.text);
+        showNext.gameObject.SendMessage("onUnlockedAniFinished");
+        Assert.True(showNext.playNowButton.activeSelf && showNext.closeButton.activeSelf && showNext.nextMachineGroup.activeSelf);
+        Assert.False(showNext.machineShine.activeSelf);
+        UICamera.Notify(showNext.playNowButton, "OnClick", null);
+        AssertSwitched(buffalo, seen, 2);
     }
 }
