@@ -248,4 +248,69 @@ public class MachinesTests {
         UICamera.Notify(showNext.playNowButton, "OnClick", null);
         AssertSwitched(buffalo, seen, 2);
     }
+
+    [Fact]
+    public void TheEventScreensShowTheEventAndTakeTheChoice() {
+        LevelDefinition buffalo = Level("ThunderBuffalo");
+        Core(Level("ReelsOne"), buffalo);
+        BirthdaySlotMachine birthday = new BirthdaySlotMachine();
+        SlotsEngine.Instance.machine = birthday;
+        BirthdayPartyChoiceSelection party = Screen<BirthdayPartyChoiceSelection>();
+        party.choiceButtons = new List<GameObject> { Add<Transform>(party.gameObject, "A").gameObject, Add<Transform>(party.gameObject, "B").gameObject };
+        Host.RunFrame(0.1f);
+        Assert.Equal("CHOOSE ONE", party.glowChooseOneText.Text);
+        UICamera.Notify(party.choiceButtons[1], "OnClick", null);
+        Assert.True(birthday.featureSet == 1 && !party.gameObject.activeSelf);
+        party.Show();
+        UICamera.Notify(party.randomPick.gameObject, "OnClick", null);
+        Assert.True(party.chosenIndex == -1 && birthday.featureSet == 1 && !party.gameObject.activeSelf);
+
+        Localization.instance.languages = new[] { new Localization.Language { name = "en", entries = { { "choose_a_machine", "Pick a machine for {0} spins" } } } };
+        Localization.instance.currentLanguage = "en";
+        MachineStateManager machines = new GameObject("MachineStateManager").AddComponent<MachineStateManager>();
+        machines.AllowMachineLaunching(false);
+        machines.HandleUnlockedMachineClicked("ThunderBuffalo");
+        PlayerPrefs.SetString("special_end_" + SpecialsManager.extra_bonus_spins, DateTimeCheat.UtcNow.AddDays(1).Ticks.ToString());
+        BonusSpinsChooseMachine choose = Screen<BonusSpinsChooseMachine>();
+        Assert.Equal("[ffffff]Pick a machine for [-]5[ffffff] spins[-]", choose.chooseAMachine.text);
+        machines.HandleUnlockedMachineClicked("ThunderBuffalo");
+        Wait(0.2f);
+        Assert.Same(buffalo, LevelManager.CurrentLevel);
+
+        SlotsEngine.Instance.currentGameEvent = new GameEvent {
+            rewards = { new GameEvent.Reward { name = "Gold", softCurrencyTarget = 1000 }, new GameEvent.Reward { name = "Diamond", softCurrencyTarget = 20000 } },
+            score = 5000, hardCurrencyAmount = 3, spinCurrency = 4, currencyExchange = 2, lastWinPoints = 1500
+        };
+        CasinoRoyaleUIManager royale = Screen<CasinoRoyaleUIManager>();
+        UISlider slider = royale.GetComponentInChildren<UISlider>();
+        slider.sliderValue = 0f;
+        TweenScale tooltip = royale.GetComponentInChildren<TweenScale>();
+        tooltip.eventReceiver = royale.gameObject;
+        tooltip.gameObject.SetActive(false);
+        Host.RunFrame(0.1f);
+        royale.UpdateLabel();
+        string labels = string.Join("|", Array.ConvertAll(royale.gameObject.GetComponentsInChildren<UILabel>(), l => l.text));
+        Assert.Equal("SCORE: 5,000|TARGET: 20,000|3|+2 SPINS|COST:  1|4\nSPINS|WIN: 1,500", labels);
+        Assert.Equal("icon_diamond_ingame", royale.GetComponentInChildren<UISprite>().spriteName);
+        Wait(0.5f);
+        Assert.InRange(slider.sliderValue, 0.05f, 0.2f);
+        Wait(6f);
+        Assert.InRange(slider.sliderValue, 0.249f, 0.25f);
+
+        NotificationCenter.DefaultCenter.PostNotification(null, "ShowEventTooltip");
+        Assert.True(tooltip.gameObject.activeSelf);
+        Wait(2f);
+        Assert.Equal(1f, tooltip.transform.localScale.y);
+        Wait(4.5f);
+        Assert.True(tooltip.gameObject.activeSelf && tooltip.transform.localScale.y < 1f);
+        Wait(1.5f);
+        Assert.False(tooltip.gameObject.activeSelf);
+
+        EventsAtlasLoader loader = Screen<EventsAtlasLoader>();
+        UIAtlas eventAtlas = Atlas("EventAtlas", "icon_diamond_ingame");
+        Resources.Register("prefabs/SharedEventsAtlases/Event_WinningsTarget_Atlas", eventAtlas.gameObject);
+        EventsAtlasLoader.Instance.ChangeAtlas(GameEvent.Type.WinningsTarget);
+        Assert.Same(eventAtlas, loader.referenceAtlas.replacement);
+        Assert.Equal(1, loader.referenceAtlas.GetListOfSprites("icon_diamond").size);
+    }
 }
