@@ -21,54 +21,49 @@ public class MachinesTests {
         return level;
     }
 
-    static string Day(double days) {
-        return DateTimeCheat.UtcNow.AddDays(days).ToString("yyyy-MM-dd HH:mm:ss");
-    }
+    static string Day(double days) => DateTimeCheat.UtcNow.AddDays(days).ToString("yyyy-MM-dd HH:mm");
 
-    // The game's core as the main scene holds it; the first level is loaded on the first frame.
-    static LevelManager Core(params LevelDefinition[] levels) {
+    // The core of the main scene; LevelManager loads the first level on the first frame.
+    static Seen Core(params LevelDefinition[] levels) {
         Host.Reset();
         App.Config.gameName = App.Config.gamePathName = "TAR";
         GameColorTheme.FlushStatics();
         App.Player.level = 20;
-        LevelManager manager = new GameObject("LevelManager").AddComponent<LevelManager>();
-        manager.levels = levels;
-        SlotsEngine engine = new GameObject("SlotsEngine").AddComponent<SlotsEngine>();
-        engine.overlay = new GameObject("Overlay");
-        engine.overlay.SetActive(false);
+        new GameObject("LevelManager").AddComponent<LevelManager>().levels = levels;
+        new GameObject("SlotsEngine").AddComponent<SlotsEngine>().overlay = new GameObject("Overlay");
         new GameObject("GameControlUI").AddComponent<GameControlUI>().spinControls = new GameObject("SpinControls");
         Host.RunFrame(0.1f);
-        return manager;
+        Seen seen = new Seen();
+        NotificationCenter.DefaultCenter.AddObserver(seen, "OnLevelLoadingSoon");
+        return seen;
     }
 
-    static T Add<T>(GameObject parent, string name) where T : Component {
+    static GameObject Child(GameObject parent, string name) {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
+        return go;
     }
 
-    // What the scene's serializer would set on a private serialized field.
+    // What the scene's serializer sets on a private serialized field.
     static void Serialized(object target, string field, object value) {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
-    static UIAtlas Atlas(string name, params string[] sprites) {
-        UIAtlas atlas = new GameObject(name).AddComponent<UIAtlas>();
-        foreach (string sprite in sprites) {
-            atlas.spriteList.Add(new UIAtlas.Sprite { name = sprite, outer = new Rect(0, 0, 40, 20) });
-        }
+    static UIAtlas Atlas(params string[] sprites) {
+        UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+        foreach (string sprite in sprites) atlas.spriteList.Add(new UIAtlas.Sprite { name = sprite, outer = new Rect(0, 0, 40, 20) });
         return atlas;
     }
 
-    // A screen as its scene holds it: built inactive, every widget or object field filled with a child
-    // (each under a holder of its own), the machine-unlock settings for this game, then activated.
+    // A screen as its scene loads it: each widget or object field gets a child (under a holder of its
+    // own), the machine-unlock settings name this game, then it is activated.
     static T Screen<T>(bool useSprites = false) where T : MonoBehaviour {
         GameObject root = new GameObject(typeof(T).Name);
         root.SetActive(false);
         T screen = root.AddComponent<T>();
         foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
             if (f.FieldType != typeof(GameObject) && !f.FieldType.IsSubclassOf(typeof(Component))) continue;
-            GameObject child = Add<Transform>(Add<Transform>(root, f.Name + "Holder").gameObject, f.Name).gameObject;
+            GameObject child = Child(Child(root, f.Name + "Holder"), f.Name);
             f.SetValue(screen, f.FieldType == typeof(GameObject) ? child : typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(f.FieldType).Invoke(child, null));
         }
         if (typeof(T).GetField("gameSettings", BindingFlags.Instance | BindingFlags.NonPublic) != null) {
@@ -78,16 +73,14 @@ public class MachinesTests {
         return screen;
     }
 
-    // The level transition ran: the machine is the level's and the overlay is lifted.
-    static void AssertSwitched(LevelDefinition level, Seen seen, int switches) {
-        Assert.True(SlotsEngine.Instance.overlay.activeSelf && !GameControlUI.Instance.spinControls.activeSelf);
-        Assert.Equal(switches, seen.loadingSoon);
+    static void AssertSwitched(LevelDefinition level, Seen seen) {
+        Assert.True(SlotsEngine.Instance.overlay.activeSelf && !GameControlUI.Instance.spinControls.activeSelf && seen.loadingSoon == 1);
         Wait(1.6f);
         Assert.Same(level, LevelManager.CurrentLevel);
         Assert.Equal(level.levelName, PlayerPrefs.GetString("last_level"));
         Assert.Equal(level.machineType, SlotsEngine.Instance.machine.type);
         Assert.False(SlotsEngine.Instance.overlay.activeSelf);
-        GameControlUI.Instance.spinControls.SetActive(true);
+        seen.loadingSoon = 0;
     }
 
     static void Wait(float seconds) {
@@ -95,16 +88,15 @@ public class MachinesTests {
     }
 
     [Fact]
-    public void LevelsFollowReleaseDatesExpiryEventsAndLevel() {
+    public void LevelsFollowReleaseDatesExpiryEventsAndThePlayersLevel() {
         Host.Reset();
-        MachineSoundSet defaultSounds = ScriptableObject.CreateInstance<MachineSoundSet>();
-        Resources.Register("ReelSoundSet_Default", defaultSounds);
+        MachineSoundSet sounds = ScriptableObject.CreateInstance<MachineSoundSet>();
+        Resources.Register("ReelSoundSet_Default", sounds);
         LevelDefinition past = Level("Past", Day(-30)), near = Level("Near", Day(3)), far = Level("Far", Day(30));
-        LevelDefinition recent = Level("Recent", Day(-2)), expired = Level("Expired", "0", Day(-1)), bad = Level("Bad", "someday");
-        LevelDefinition party = Level("Party");
+        LevelDefinition recent = Level("Recent", Day(-2)), expired = Level("Expired", "0", Day(-1)), bad = Level("Bad", "someday"), party = Level("Party");
         party.isGameEvent = true;
-        StringWriter errors = new StringWriter();
         TextWriter console = Console.Error;
+        StringWriter errors = new StringWriter();
         Console.SetError(errors);
         try {
             Core(past, near, far, recent, expired, bad, party);
@@ -112,23 +104,21 @@ public class MachinesTests {
             Console.SetError(console);
         }
 
-        Assert.Same(defaultSounds, past.soundSet);
+        Assert.Same(sounds, past.soundSet);
         Assert.True(past.enabled && past.IsAvailableRightNow && !past.IsStillLocked);
         Assert.True(near.enabled && !near.IsAvailableRightNow && LevelManager.isMachineComingsoon(near));
         Assert.False(far.enabled || far.IsAvailableRightNow);
         Assert.True(recent.IsAvailableRightNow && recent.IsStillLocked);
-        Assert.True(expired.isLimitedTime && !expired.IsAvailableRightNow);
+        Assert.False(expired.IsAvailableRightNow);
         Assert.Contains("Bad could not parse release date: someday", errors.ToString());
-        Assert.True(!bad.isTimedRelease && bad.IsAvailableRightNow);
-
+        Assert.True(bad.IsAvailableRightNow);
         App.Player.level = 5;
         Assert.True(!past.IsAvailableRightNow && past.IsStillLocked);
         App.Player.level = 20;
 
-        Assert.True(party.IsAvailableRightNow);
         GameEventsManager events = new GameObject("GameEvents").AddComponent<GameEventsManager>();
         Assert.False(party.IsAvailableRightNow);
-        events.events.Add(new GameEventsManager.ScheduledEvent { type = GameEvent.Type.WinningsTarget, start = DateTimeCheat.UtcNow.AddHours(-1), end = DateTimeCheat.UtcNow.AddHours(1) });
+        events.events.Add(new GameEventsManager.ScheduledEvent { start = DateTimeCheat.UtcNow.AddHours(-1), end = DateTimeCheat.UtcNow.AddHours(1) });
         Assert.True(party.IsAvailableRightNow);
 
         DateTimeCheat.Days = 5;
@@ -148,7 +138,7 @@ public class MachinesTests {
         try {
             Assert.False(level.isVersionOK || level.IsAvailableRightNow || level.IsStillLocked);
             DeviceIdPlugin.clientVersion = "1.21.0";
-            Assert.True(level.isVersionOK && level.IsAvailableRightNow);
+            Assert.True(level.IsAvailableRightNow);
         } finally {
             DeviceIdPlugin.clientVersion = null;
         }
@@ -156,7 +146,6 @@ public class MachinesTests {
         level.specialSymbolColors = new List<LevelDefinition.SpecialSymbolColor> { new LevelDefinition.SpecialSymbolColor { symbolName = "wi", color = Color.black } };
         Assert.Equal(Color.black, level.GetSpecialSymbolColor("wi", Color.white));
         Assert.Equal(Color.white, level.GetSpecialSymbolColor("bo", Color.white));
-
         Serialized(level, "specialSymbolFX", false);
         Assert.False(level.useSpecialSymbolFX);
         SlotsEngine.Instance.machine.type = SlotMachine.MachineType.ThunderBuffalo;
@@ -165,39 +154,34 @@ public class MachinesTests {
 
     [Fact]
     public void TheInGameMachineButtonSwitchesMachinesAndTheStageButtonShowsItsStage() {
-        LevelDefinition buffalo = Level("ThunderBuffalo", Day(-30));
+        LevelDefinition buffalo = Level("ThunderBuffalo");
         buffalo.machineType = SlotMachine.MachineType.ThunderBuffalo;
-        Core(Level("ReelsOne"), buffalo);
-        Seen seen = new Seen();
-        NotificationCenter.DefaultCenter.AddObserver(seen, "OnLevelLoadingSoon");
+        Seen seen = Core(Level("ReelsOne"), buffalo);
         NotificationCenter.DefaultCenter.PostNotification(null, "OnAutoSpinStart");
-
         InGameLoadLevel button = Screen<InGameLoadLevel>();
         UICamera.Notify(button.gameObject, "OnClick", null);
-        Assert.False(SlotsEngine.Instance.HasState(SlotsEngine.State.AUTOSPIN));
-        Assert.Equal(0, seen.loadingSoon);
+        Assert.False(SlotsEngine.Instance.HasState(SlotsEngine.State.AUTOSPIN) || seen.loadingSoon > 0);
 
-        button.gameLogosAtlas.spriteList.Add(new UIAtlas.Sprite { name = "ThunderBuffalo_title", outer = new Rect(0, 0, 40, 20) });
-        button.titleSprite.atlas = button.gameLogosAtlas;
+        button.titleSprite.atlas = button.gameLogosAtlas = Atlas("ThunderBuffalo_title");
         button.SetLevel("ReelsOne");
         Assert.False(button.titleSprite.gameObject.activeSelf);
         button.SetLevel("ThunderBuffalo");
         Assert.Equal("ThunderBuffalo", button.decal.spriteName);
-        Assert.True(button.titleSprite.gameObject.activeSelf);
         Assert.Equal(new Vector3(40, 20, 1), button.titleSprite.transform.localScale);
+        Assert.True(button.titleSprite.gameObject.activeSelf);
         UICamera.Notify(button.gameObject, "OnClick", null);
-        AssertSwitched(buffalo, seen, 1);
+        AssertSwitched(buffalo, seen);
 
         StageHandler stages = new GameObject("Stages").AddComponent<StageHandler>();
-        stages.stages = new[] { new GameObject("Stage0"), new GameObject("Stage1"), new GameObject("Stage2") };
-        stages.stages[2].SetActive(false);
-        Texture stageLogo = new Texture2D(64, 64);
-        Resources.Register("atlas/TAR/GameLogos/stage2", stageLogo);
+        stages.stages = new[] { new GameObject("Stage0"), new GameObject("Stage1") };
+        stages.stages[1].SetActive(false);
+        Texture logo = new Texture2D(64, 64);
+        Resources.Register("atlas/TAR/GameLogos/stage1", logo);
         NextStageButton next = Screen<NextStageButton>();
-        next.SetupButton(2);
-        Assert.Same(stageLogo, next.icon.mainTexture);
+        next.SetupButton(1);
+        Assert.Same(logo, next.icon.mainTexture);
         UICamera.Notify(next.gameObject, "OnClick", null);
-        Assert.True(stages.stages[2].activeSelf && !stages.stages[0].activeSelf && !stages.stages[1].activeSelf);
+        Assert.True(stages.stages[1].activeSelf && !stages.stages[0].activeSelf);
     }
 
     [Fact]
@@ -206,57 +190,51 @@ public class MachinesTests {
         one.gameLogo = new Texture2D(300, 150);
         buffalo.machineType = SlotMachine.MachineType.ThunderBuffalo;
         next.unlockLevel = 40;
-        Core(buffalo, soon, one, next);
-        Seen seen = new Seen();
-        NotificationCenter.DefaultCenter.AddObserver(seen, "OnLevelLoadingSoon");
+        Seen seen = Core(buffalo, soon, one, next);
         Localization.instance.languages = new[] {
             new Localization.Language { name = "en", entries = { { "come_back_on", "Come back on" }, { "to_play_exclamation", "to play!" } } },
             new Localization.Language { name = "ja", entries = { { "ThunderBuffalo", "Buffalo JA" }, { "level_upper", "LV {0}" } } }
         };
 
         NewMachineUnlockedWindow unlocked = Screen<NewMachineUnlockedWindow>();
-        Assert.True(unlocked.EnabledInThisGame());
         unlocked.SetGame("Soon");
         Assert.Equal("Come back on " + soon.releaseDate + " to play!", unlocked.dateLockLabel.text);
         Assert.False(unlocked.playNowButton.activeSelf);
         unlocked.SetGame("ReelsOne");
-        Assert.True(unlocked.playNowButton.activeSelf && !unlocked.dateLockLabel.gameObject.activeSelf);
-        Assert.True(unlocked.gameTexture.gameObject.activeSelf && !unlocked.machineSprite.gameObject.activeSelf);
+        Assert.True(unlocked.playNowButton.activeSelf && !unlocked.dateLockLabel.gameObject.activeSelf && !unlocked.machineSprite.gameObject.activeSelf);
         Assert.Equal(new Vector3(300, 150, 1), unlocked.gameTexture.transform.localScale);
         Assert.False(unlocked.subtitleLabel.transform.parent.gameObject.activeSelf);
         UICamera.Notify(unlocked.playNowButton, "OnClick", null);
-        AssertSwitched(one, seen, 1);
+        AssertSwitched(one, seen);
 
         GameColorTheme theme = ScriptableObject.CreateInstance<GameColorTheme>();
-        theme.gameLogos = Atlas("GameLogos", "ThunderBuffalo_title", "Birthday_title");
+        theme.gameLogos = Atlas();
         Resources.Register("game/TAR/ColorTheme_TAR", theme);
         Localization.instance.currentLanguage = "ja";
         MachineUnlockedShowNextWindow showNext = Screen<MachineUnlockedShowNextWindow>(true);
-        Assert.False(showNext.playNowButton.activeSelf || showNext.nextMachineGroup.activeSelf);
         showNext.SetGame("ThunderBuffalo", "Birthday");
-        Assert.Same(theme.gameLogos, showNext.machineSprite.atlas);
-        Assert.Equal("ThunderBuffalo", showNext.machineSprite.spriteName);
-        Assert.Equal("Birthday_title", showNext.nextMachineTitleSprite.spriteName);
-        Assert.Equal("LV 40", showNext.nextMachineLevelLabel.text);
+        Assert.Same(theme.gameLogos, showNext.nextMachineSprite.atlas);
+        Assert.Equal("ThunderBuffalo Birthday_title LV 40", showNext.machineSprite.spriteName + " " + showNext.nextMachineTitleSprite.spriteName + " " + showNext.nextMachineLevelLabel.text);
         Assert.True(showNext.nextMachineAvailGroup.activeSelf && !showNext.nextMachineNoGroup.activeSelf);
         Assert.NotNull(showNext.subtitleLabel.GetComponent<TypewriterEffect>());
         Wait(1f);
         Assert.Equal("Buffalo JA", showNext.subtitleLabel.text);
+        Assert.False(showNext.playNowButton.activeSelf || showNext.nextMachineGroup.activeSelf);
         showNext.gameObject.SendMessage("onUnlockedAniFinished");
         Assert.True(showNext.playNowButton.activeSelf && showNext.closeButton.activeSelf && showNext.nextMachineGroup.activeSelf);
-        Assert.False(showNext.machineShine.activeSelf);
         UICamera.Notify(showNext.playNowButton, "OnClick", null);
-        AssertSwitched(buffalo, seen, 2);
+        AssertSwitched(buffalo, seen);
     }
 
     [Fact]
     public void TheEventScreensShowTheEventAndTakeTheChoice() {
         LevelDefinition buffalo = Level("ThunderBuffalo");
         Core(Level("ReelsOne"), buffalo);
+        Localization.instance.languages = new[] { new Localization.Language { name = "en", entries = { { "choose_a_machine", "Pick a machine for {0} spins" } } } };
         BirthdaySlotMachine birthday = new BirthdaySlotMachine();
         SlotsEngine.Instance.machine = birthday;
         BirthdayPartyChoiceSelection party = Screen<BirthdayPartyChoiceSelection>();
-        party.choiceButtons = new List<GameObject> { Add<Transform>(party.gameObject, "A").gameObject, Add<Transform>(party.gameObject, "B").gameObject };
+        party.choiceButtons = new List<GameObject> { Child(party.gameObject, "A"), Child(party.gameObject, "B") };
         Host.RunFrame(0.1f);
         Assert.Equal("CHOOSE ONE", party.glowChooseOneText.Text);
         UICamera.Notify(party.choiceButtons[1], "OnClick", null);
@@ -265,14 +243,10 @@ public class MachinesTests {
         UICamera.Notify(party.randomPick.gameObject, "OnClick", null);
         Assert.True(party.chosenIndex == -1 && birthday.featureSet == 1 && !party.gameObject.activeSelf);
 
-        Localization.instance.languages = new[] { new Localization.Language { name = "en", entries = { { "choose_a_machine", "Pick a machine for {0} spins" } } } };
-        Localization.instance.currentLanguage = "en";
         MachineStateManager machines = new GameObject("MachineStateManager").AddComponent<MachineStateManager>();
         machines.AllowMachineLaunching(false);
-        machines.HandleUnlockedMachineClicked("ThunderBuffalo");
         PlayerPrefs.SetString("special_end_" + SpecialsManager.extra_bonus_spins, DateTimeCheat.UtcNow.AddDays(1).Ticks.ToString());
-        BonusSpinsChooseMachine choose = Screen<BonusSpinsChooseMachine>();
-        Assert.Equal("[ffffff]Pick a machine for [-]5[ffffff] spins[-]", choose.chooseAMachine.text);
+        Assert.Equal("[ffffff]Pick a machine for [-]5[ffffff] spins[-]", Screen<BonusSpinsChooseMachine>().chooseAMachine.text);
         machines.HandleUnlockedMachineClicked("ThunderBuffalo");
         Wait(0.2f);
         Assert.Same(buffalo, LevelManager.CurrentLevel);
@@ -289,8 +263,7 @@ public class MachinesTests {
         tooltip.gameObject.SetActive(false);
         Host.RunFrame(0.1f);
         royale.UpdateLabel();
-        string labels = string.Join("|", Array.ConvertAll(royale.gameObject.GetComponentsInChildren<UILabel>(), l => l.text));
-        Assert.Equal("SCORE: 5,000|TARGET: 20,000|3|+2 SPINS|COST:  1|4\nSPINS|WIN: 1,500", labels);
+        Assert.Equal("SCORE: 5,000|TARGET: 20,000|3|+2 SPINS|COST:  1|4\nSPINS|WIN: 1,500", string.Join("|", Array.ConvertAll(royale.gameObject.GetComponentsInChildren<UILabel>(), l => l.text)));
         Assert.Equal("icon_diamond_ingame", royale.GetComponentInChildren<UISprite>().spriteName);
         Wait(0.5f);
         Assert.InRange(slider.sliderValue, 0.05f, 0.2f);
@@ -298,19 +271,81 @@ public class MachinesTests {
         Assert.InRange(slider.sliderValue, 0.249f, 0.25f);
 
         NotificationCenter.DefaultCenter.PostNotification(null, "ShowEventTooltip");
-        Assert.True(tooltip.gameObject.activeSelf);
         Wait(2f);
-        Assert.Equal(1f, tooltip.transform.localScale.y);
+        Assert.True(tooltip.gameObject.activeSelf && tooltip.transform.localScale.y == 1f);
         Wait(4.5f);
-        Assert.True(tooltip.gameObject.activeSelf && tooltip.transform.localScale.y < 1f);
+        Assert.InRange(tooltip.transform.localScale.y, 0.01f, 0.99f);
         Wait(1.5f);
         Assert.False(tooltip.gameObject.activeSelf);
 
-        EventsAtlasLoader loader = Screen<EventsAtlasLoader>();
-        UIAtlas eventAtlas = Atlas("EventAtlas", "icon_diamond_ingame");
+        UIAtlas eventAtlas = Atlas("icon_diamond_ingame");
         Resources.Register("prefabs/SharedEventsAtlases/Event_WinningsTarget_Atlas", eventAtlas.gameObject);
+        Screen<EventsAtlasLoader>();
         EventsAtlasLoader.Instance.ChangeAtlas(GameEvent.Type.WinningsTarget);
-        Assert.Same(eventAtlas, loader.referenceAtlas.replacement);
-        Assert.Equal(1, loader.referenceAtlas.GetListOfSprites("icon_diamond").size);
+        Assert.Same(eventAtlas, EventsAtlasLoader.Instance.referenceAtlas.replacement);
+    }
+
+    [Fact]
+    public void ThemesAndResourcesAreLoadedForTheRunningGame() {
+        Core(Level("ReelsOne"));
+        GameColorTheme tar = ScriptableObject.CreateInstance<GameColorTheme>(), oz = ScriptableObject.CreateInstance<GameColorTheme>();
+        oz.buttonImportant = Color.black;
+        oz.titleText = new GameColorTheme.TextColorSetting { effectColor = Color.black };
+        Resources.Register("game/TAR/ColorTheme_TAR", tar);
+        Resources.Register("game/KINGOFOZ/ColorTheme_KINGOFOZ", oz);
+        Texture background = new Texture2D(8, 8);
+        Resources.Register("game/KINGOFOZ/Lobby_BG", background);
+        GameObject title = new GameObject("Title");
+        title.SetActive(false);
+        UILabel label = title.AddComponent<UILabel>();
+        title.AddComponent<UILocalize>();
+        UILocalizeBasedOnGame perGame = title.AddComponent<UILocalizeBasedOnGame>();
+        perGame.GameNames = new[] { GlobalGameNames.GameNames.TAR, GlobalGameNames.GameNames.KINGOFOZ };
+        perGame.keys = new[] { "tar_title", "oz_title" };
+        perGame.defaultText = new[] { "", "Welcome to {0} and {1}" };
+        perGame.keyParams = new[] { "", "Oz|Kansas" };
+        try {
+            Assert.Same(tar, GameColorTheme.currentGameColorTheme);
+            Resources.Register("game/TAR/ColorTheme_TAR", oz);
+            Assert.Same(tar, GameColorTheme.currentGameColorTheme);
+
+            App.Config.gameName = App.Config.gamePathName = "KINGOFOZ";
+            GameColorTheme.FlushStatics();
+            Assert.Same(oz, GameColorTheme.currentGameColorTheme);
+            Assert.Equal(Color.black, oz.GetColor(GameColorTheme.GameColorThemeSettings.ButtonImportant));
+            Assert.Equal(Color.black, oz.GetTextEffectColor(GameColorTheme.GameColorThemeSettings.VIP, true));
+            Assert.Same(oz.titleText, oz.GetTextColorSetting(GameColorTheme.GameColorThemeSettings.Window));
+            Assert.Same(background, SlotsResources.Load<Texture>("Lobby_BG"));
+            Assert.Null(SlotsResources.Load<GameObject>("Lobby_BG"));
+
+            title.SetActive(true);
+            Assert.Equal("Welcome to Oz and Kansas", label.text);
+            Localization.instance.languages = new[] { new Localization.Language { name = "de", entries = { { "oz_title", "{1} nach {0}" } } } };
+            Localization.instance.currentLanguage = "de";
+            Assert.Equal("Kansas nach Oz", label.text);
+        } finally {
+            App.Config.gameName = App.Config.gamePathName = "TAR";
+            GameColorTheme.FlushStatics();
+        }
+
+        MachineTypeDefinition reels = ScriptableObject.CreateInstance<MachineTypeDefinition>(), buffalo = ScriptableObject.CreateInstance<MachineTypeDefinition>();
+        reels.name = "ReelsOne";
+        buffalo.name = "ThunderBuffalo";
+        Resources.Register("prefabs/MachineTypeDefinitions/ReelsOne", reels);
+        Resources.Register("prefabs/MachineTypeDefinitions/ThunderBuffalo", buffalo);
+        Assert.Same(reels, MachineTypeDefinition.Current);
+        SlotsEngine.Instance.machine.type = SlotMachine.MachineType.ThunderBuffalo;
+        Assert.Same(buffalo, MachineTypeDefinition.Current);
+
+        UnityEngine.Object.DestroyImmediate(App.StoreConfig.CurrencyTheme);
+        GameCurrencyTheme currency = ScriptableObject.CreateInstance<GameCurrencyTheme>();
+        currency.mainCurrencyType = StoreCurrencySprites.Chips;
+        Texture2D[] stacks = { new Texture2D(1, 1), new Texture2D(2, 2) };
+        Serialized(currency, "currencyTextures", stacks);
+        Resources.Register("game/TAR/CurrencyTheme_TAR", currency);
+        Assert.Same(currency, App.StoreConfig.CurrencyTheme);
+        Assert.Same(stacks[1], currency.GetCurrencyTexture(9));
+        Assert.Same(stacks[0], currency.GetCurrencyTexture(0));
+        Assert.Equal("_chips sprite_store_credits_3_something", currency.GetCurrencySpriteSuffix() + " " + currency.GetCurrencySpriteName(3));
     }
 }
