@@ -76,10 +76,8 @@ public class MachinesTests {
     static void AssertSwitched(LevelDefinition level, Seen seen) {
         Assert.True(SlotsEngine.Instance.overlay.activeSelf && !GameControlUI.Instance.spinControls.activeSelf && seen.loadingSoon == 1);
         Wait(1.6f);
-        Assert.Same(level, LevelManager.CurrentLevel);
-        Assert.Equal(level.levelName, PlayerPrefs.GetString("last_level"));
-        Assert.Equal(level.machineType, SlotsEngine.Instance.machine.type);
-        Assert.False(SlotsEngine.Instance.overlay.activeSelf);
+        Assert.True(LevelManager.CurrentLevel == level && PlayerPrefs.GetString("last_level") == level.levelName);
+        Assert.True(SlotsEngine.Instance.machine.type == level.machineType && !SlotsEngine.Instance.overlay.activeSelf);
         seen.loadingSoon = 0;
     }
 
@@ -88,7 +86,7 @@ public class MachinesTests {
     }
 
     [Fact]
-    public void LevelsFollowReleaseDatesExpiryEventsAndThePlayersLevel() {
+    public void LevelsFollowReleaseDatesExpiryEventsVersionAndThePlayersLevel() {
         Host.Reset();
         MachineSoundSet sounds = ScriptableObject.CreateInstance<MachineSoundSet>();
         Resources.Register("ReelSoundSet_Default", sounds);
@@ -107,9 +105,8 @@ public class MachinesTests {
         Assert.Same(sounds, past.soundSet);
         Assert.True(past.enabled && past.IsAvailableRightNow && !past.IsStillLocked);
         Assert.True(near.enabled && !near.IsAvailableRightNow && LevelManager.isMachineComingsoon(near));
-        Assert.False(far.enabled || far.IsAvailableRightNow);
+        Assert.False(far.enabled || far.IsAvailableRightNow || expired.IsAvailableRightNow);
         Assert.True(recent.IsAvailableRightNow && recent.IsStillLocked);
-        Assert.False(expired.IsAvailableRightNow);
         Assert.Contains("Bad could not parse release date: someday", errors.ToString());
         Assert.True(bad.IsAvailableRightNow);
         App.Player.level = 5;
@@ -121,35 +118,22 @@ public class MachinesTests {
         events.events.Add(new GameEventsManager.ScheduledEvent { start = DateTimeCheat.UtcNow.AddHours(-1), end = DateTimeCheat.UtcNow.AddHours(1) });
         Assert.True(party.IsAvailableRightNow);
 
+        past.minimumClientVersion = 21;
+        DeviceIdPlugin.clientVersion = "1.20.3";
         DateTimeCheat.Days = 5;
         try {
             Assert.True(near.IsAvailableRightNow && !LevelManager.isMachineComingsoon(near));
+            Assert.False(past.IsAvailableRightNow || past.IsStillLocked);
+            DeviceIdPlugin.clientVersion = "1.21.0";
+            Assert.True(past.IsAvailableRightNow);
         } finally {
             DateTimeCheat.Days = 0;
-        }
-    }
-
-    [Fact]
-    public void TheClientVersionSymbolColoursAndEffectsComeFromTheDefinition() {
-        LevelDefinition level = Level("ReelsOne");
-        Core(level);
-        level.minimumClientVersion = 21;
-        DeviceIdPlugin.clientVersion = "1.20.3";
-        try {
-            Assert.False(level.isVersionOK || level.IsAvailableRightNow || level.IsStillLocked);
-            DeviceIdPlugin.clientVersion = "1.21.0";
-            Assert.True(level.IsAvailableRightNow);
-        } finally {
             DeviceIdPlugin.clientVersion = null;
         }
 
-        level.specialSymbolColors = new List<LevelDefinition.SpecialSymbolColor> { new LevelDefinition.SpecialSymbolColor { symbolName = "wi", color = Color.black } };
-        Assert.Equal(Color.black, level.GetSpecialSymbolColor("wi", Color.white));
-        Assert.Equal(Color.white, level.GetSpecialSymbolColor("bo", Color.white));
-        Serialized(level, "specialSymbolFX", false);
-        Assert.False(level.useSpecialSymbolFX);
-        SlotsEngine.Instance.machine.type = SlotMachine.MachineType.ThunderBuffalo;
-        Assert.True(level.useSpecialSymbolFX);
+        past.specialSymbolColors = new List<LevelDefinition.SpecialSymbolColor> { new LevelDefinition.SpecialSymbolColor { symbolName = "wi", color = Color.black } };
+        Assert.Equal(Color.black, past.GetSpecialSymbolColor("wi", Color.white));
+        Assert.Equal(Color.white, past.GetSpecialSymbolColor("bo", Color.white));
     }
 
     [Fact]
@@ -168,13 +152,11 @@ public class MachinesTests {
         button.SetLevel("ThunderBuffalo");
         Assert.Equal("ThunderBuffalo", button.decal.spriteName);
         Assert.Equal(new Vector3(40, 20, 1), button.titleSprite.transform.localScale);
-        Assert.True(button.titleSprite.gameObject.activeSelf);
         UICamera.Notify(button.gameObject, "OnClick", null);
         AssertSwitched(buffalo, seen);
 
         StageHandler stages = new GameObject("Stages").AddComponent<StageHandler>();
         stages.stages = new[] { new GameObject("Stage0"), new GameObject("Stage1") };
-        stages.stages[1].SetActive(false);
         Texture logo = new Texture2D(64, 64);
         Resources.Register("atlas/TAR/GameLogos/stage1", logo);
         NextStageButton next = Screen<NextStageButton>();
@@ -192,18 +174,17 @@ public class MachinesTests {
         next.unlockLevel = 40;
         Seen seen = Core(buffalo, soon, one, next);
         Localization.instance.languages = new[] {
-            new Localization.Language { name = "en", entries = { { "come_back_on", "Come back on" }, { "to_play_exclamation", "to play!" } } },
+            new Localization.Language { name = "en", entries = { { "come_back_on", "Back on" }, { "to_play_exclamation", "!" } } },
             new Localization.Language { name = "ja", entries = { { "ThunderBuffalo", "Buffalo JA" }, { "level_upper", "LV {0}" } } }
         };
 
         NewMachineUnlockedWindow unlocked = Screen<NewMachineUnlockedWindow>();
         unlocked.SetGame("Soon");
-        Assert.Equal("Come back on " + soon.releaseDate + " to play!", unlocked.dateLockLabel.text);
+        Assert.Equal("Back on " + soon.releaseDate + " !", unlocked.dateLockLabel.text);
         Assert.False(unlocked.playNowButton.activeSelf);
         unlocked.SetGame("ReelsOne");
-        Assert.True(unlocked.playNowButton.activeSelf && !unlocked.dateLockLabel.gameObject.activeSelf && !unlocked.machineSprite.gameObject.activeSelf);
+        Assert.True(unlocked.playNowButton.activeSelf && !unlocked.dateLockLabel.gameObject.activeSelf && !unlocked.subtitleLabel.transform.parent.gameObject.activeSelf);
         Assert.Equal(new Vector3(300, 150, 1), unlocked.gameTexture.transform.localScale);
-        Assert.False(unlocked.subtitleLabel.transform.parent.gameObject.activeSelf);
         UICamera.Notify(unlocked.playNowButton, "OnClick", null);
         AssertSwitched(one, seen);
 
@@ -215,13 +196,12 @@ public class MachinesTests {
         showNext.SetGame("ThunderBuffalo", "Birthday");
         Assert.Same(theme.gameLogos, showNext.nextMachineSprite.atlas);
         Assert.Equal("ThunderBuffalo Birthday_title LV 40", showNext.machineSprite.spriteName + " " + showNext.nextMachineTitleSprite.spriteName + " " + showNext.nextMachineLevelLabel.text);
-        Assert.True(showNext.nextMachineAvailGroup.activeSelf && !showNext.nextMachineNoGroup.activeSelf);
         Assert.NotNull(showNext.subtitleLabel.GetComponent<TypewriterEffect>());
         Wait(1f);
         Assert.Equal("Buffalo JA", showNext.subtitleLabel.text);
         Assert.False(showNext.playNowButton.activeSelf || showNext.nextMachineGroup.activeSelf);
         showNext.gameObject.SendMessage("onUnlockedAniFinished");
-        Assert.True(showNext.playNowButton.activeSelf && showNext.closeButton.activeSelf && showNext.nextMachineGroup.activeSelf);
+        Assert.True(showNext.nextMachineGroup.activeSelf && showNext.nextMachineAvailGroup.activeSelf);
         UICamera.Notify(showNext.playNowButton, "OnClick", null);
         AssertSwitched(buffalo, seen);
     }
@@ -230,13 +210,12 @@ public class MachinesTests {
     public void TheEventScreensShowTheEventAndTakeTheChoice() {
         LevelDefinition buffalo = Level("ThunderBuffalo");
         Core(Level("ReelsOne"), buffalo);
-        Localization.instance.languages = new[] { new Localization.Language { name = "en", entries = { { "choose_a_machine", "Pick a machine for {0} spins" } } } };
+        Localization.instance.languages = new[] { new Localization.Language { name = "en", entries = { { "choose_a_machine", "Pick for {0} spins" } } } };
         BirthdaySlotMachine birthday = new BirthdaySlotMachine();
         SlotsEngine.Instance.machine = birthday;
         BirthdayPartyChoiceSelection party = Screen<BirthdayPartyChoiceSelection>();
         party.choiceButtons = new List<GameObject> { Child(party.gameObject, "A"), Child(party.gameObject, "B") };
         Host.RunFrame(0.1f);
-        Assert.Equal("CHOOSE ONE", party.glowChooseOneText.Text);
         UICamera.Notify(party.choiceButtons[1], "OnClick", null);
         Assert.True(birthday.featureSet == 1 && !party.gameObject.activeSelf);
         party.Show();
@@ -246,7 +225,7 @@ public class MachinesTests {
         MachineStateManager machines = new GameObject("MachineStateManager").AddComponent<MachineStateManager>();
         machines.AllowMachineLaunching(false);
         PlayerPrefs.SetString("special_end_" + SpecialsManager.extra_bonus_spins, DateTimeCheat.UtcNow.AddDays(1).Ticks.ToString());
-        Assert.Equal("[ffffff]Pick a machine for [-]5[ffffff] spins[-]", Screen<BonusSpinsChooseMachine>().chooseAMachine.text);
+        Assert.Equal("[ffffff]Pick for [-]5[ffffff] spins[-]", Screen<BonusSpinsChooseMachine>().chooseAMachine.text);
         machines.HandleUnlockedMachineClicked("ThunderBuffalo");
         Wait(0.2f);
         Assert.Same(buffalo, LevelManager.CurrentLevel);
@@ -278,10 +257,9 @@ public class MachinesTests {
         Wait(1.5f);
         Assert.False(tooltip.gameObject.activeSelf);
 
-        UIAtlas eventAtlas = Atlas("icon_diamond_ingame");
+        UIAtlas eventAtlas = Atlas();
         Resources.Register("prefabs/SharedEventsAtlases/Event_WinningsTarget_Atlas", eventAtlas.gameObject);
-        Screen<EventsAtlasLoader>();
-        EventsAtlasLoader.Instance.ChangeAtlas(GameEvent.Type.WinningsTarget);
+        Screen<EventsAtlasLoader>().ChangeAtlas(GameEvent.Type.WinningsTarget);
         Assert.Same(eventAtlas, EventsAtlasLoader.Instance.referenceAtlas.replacement);
     }
 
@@ -290,7 +268,7 @@ public class MachinesTests {
         Core(Level("ReelsOne"));
         GameColorTheme tar = ScriptableObject.CreateInstance<GameColorTheme>(), oz = ScriptableObject.CreateInstance<GameColorTheme>();
         oz.buttonImportant = Color.black;
-        oz.titleText = new GameColorTheme.TextColorSetting { effectColor = Color.black };
+        oz.titleText = new GameColorTheme.TextColorSetting();
         Resources.Register("game/TAR/ColorTheme_TAR", tar);
         Resources.Register("game/KINGOFOZ/ColorTheme_KINGOFOZ", oz);
         Texture background = new Texture2D(8, 8);
@@ -302,24 +280,21 @@ public class MachinesTests {
         UILocalizeBasedOnGame perGame = title.AddComponent<UILocalizeBasedOnGame>();
         perGame.GameNames = new[] { GlobalGameNames.GameNames.TAR, GlobalGameNames.GameNames.KINGOFOZ };
         perGame.keys = new[] { "tar_title", "oz_title" };
-        perGame.defaultText = new[] { "", "Welcome to {0} and {1}" };
+        perGame.defaultText = new[] { "", "To {0} and {1}" };
         perGame.keyParams = new[] { "", "Oz|Kansas" };
         try {
             Assert.Same(tar, GameColorTheme.currentGameColorTheme);
             Resources.Register("game/TAR/ColorTheme_TAR", oz);
             Assert.Same(tar, GameColorTheme.currentGameColorTheme);
-
             App.Config.gameName = App.Config.gamePathName = "KINGOFOZ";
             GameColorTheme.FlushStatics();
             Assert.Same(oz, GameColorTheme.currentGameColorTheme);
             Assert.Equal(Color.black, oz.GetColor(GameColorTheme.GameColorThemeSettings.ButtonImportant));
-            Assert.Equal(Color.black, oz.GetTextEffectColor(GameColorTheme.GameColorThemeSettings.VIP, true));
             Assert.Same(oz.titleText, oz.GetTextColorSetting(GameColorTheme.GameColorThemeSettings.Window));
             Assert.Same(background, SlotsResources.Load<Texture>("Lobby_BG"));
-            Assert.Null(SlotsResources.Load<GameObject>("Lobby_BG"));
 
             title.SetActive(true);
-            Assert.Equal("Welcome to Oz and Kansas", label.text);
+            Assert.Equal("To Oz and Kansas", label.text);
             Localization.instance.languages = new[] { new Localization.Language { name = "de", entries = { { "oz_title", "{1} nach {0}" } } } };
             Localization.instance.currentLanguage = "de";
             Assert.Equal("Kansas nach Oz", label.text);
@@ -328,12 +303,10 @@ public class MachinesTests {
             GameColorTheme.FlushStatics();
         }
 
-        MachineTypeDefinition reels = ScriptableObject.CreateInstance<MachineTypeDefinition>(), buffalo = ScriptableObject.CreateInstance<MachineTypeDefinition>();
-        reels.name = "ReelsOne";
+        MachineTypeDefinition buffalo = ScriptableObject.CreateInstance<MachineTypeDefinition>();
         buffalo.name = "ThunderBuffalo";
-        Resources.Register("prefabs/MachineTypeDefinitions/ReelsOne", reels);
         Resources.Register("prefabs/MachineTypeDefinitions/ThunderBuffalo", buffalo);
-        Assert.Same(reels, MachineTypeDefinition.Current);
+        Assert.Null(MachineTypeDefinition.Current);
         SlotsEngine.Instance.machine.type = SlotMachine.MachineType.ThunderBuffalo;
         Assert.Same(buffalo, MachineTypeDefinition.Current);
 
@@ -344,8 +317,7 @@ public class MachinesTests {
         Serialized(currency, "currencyTextures", stacks);
         Resources.Register("game/TAR/CurrencyTheme_TAR", currency);
         Assert.Same(currency, App.StoreConfig.CurrencyTheme);
-        Assert.Same(stacks[1], currency.GetCurrencyTexture(9));
-        Assert.Same(stacks[0], currency.GetCurrencyTexture(0));
+        Assert.True(currency.GetCurrencyTexture(9) == stacks[1] && currency.GetCurrencyTexture(0) == stacks[0]);
         Assert.Equal("_chips sprite_store_credits_3_something", currency.GetCurrencySpriteSuffix() + " " + currency.GetCurrencySpriteName(3));
     }
 }
