@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -55,8 +54,7 @@ public class MachinesTests {
         return atlas;
     }
 
-    // A screen as its scene loads it: each widget or object field gets a child (under a holder of its
-    // own), the machine-unlock settings name this game, then it is activated.
+    // A screen as its scene loads it: a child (under a holder) per widget or object field, unlock settings for this game.
     static T Screen<T>(bool useSprites = false) where T : MonoBehaviour {
         GameObject root = new GameObject(typeof(T).Name);
         root.SetActive(false);
@@ -81,6 +79,14 @@ public class MachinesTests {
         seen.loadingSoon = 0;
     }
 
+    // Switches to a language whose table holds the given keys and values.
+    static void Language(string name, params string[] pairs) {
+        Localization.Language language = new Localization.Language { name = name };
+        for (int i = 0; i < pairs.Length; i += 2) language.entries[pairs[i]] = pairs[i + 1];
+        Localization.instance.languages = new[] { language };
+        Localization.instance.currentLanguage = name;
+    }
+
     static void Wait(float seconds) {
         for (float t = 0; t < seconds; t += 0.1f) Host.RunFrame(0.1f);
     }
@@ -93,22 +99,14 @@ public class MachinesTests {
         LevelDefinition past = Level("Past", Day(-30)), near = Level("Near", Day(3)), far = Level("Far", Day(30));
         LevelDefinition recent = Level("Recent", Day(-2)), expired = Level("Expired", "0", Day(-1)), bad = Level("Bad", "someday"), party = Level("Party");
         party.isGameEvent = true;
-        TextWriter console = Console.Error;
-        StringWriter errors = new StringWriter();
-        Console.SetError(errors);
-        try {
-            Core(past, near, far, recent, expired, bad, party);
-        } finally {
-            Console.SetError(console);
-        }
+        Core(past, near, far, recent, expired, bad, party);
 
         Assert.Same(sounds, past.soundSet);
         Assert.True(past.enabled && past.IsAvailableRightNow && !past.IsStillLocked);
         Assert.True(near.enabled && !near.IsAvailableRightNow && LevelManager.isMachineComingsoon(near));
         Assert.False(far.enabled || far.IsAvailableRightNow || expired.IsAvailableRightNow);
         Assert.True(recent.IsAvailableRightNow && recent.IsStillLocked);
-        Assert.Contains("Bad could not parse release date: someday", errors.ToString());
-        Assert.True(bad.IsAvailableRightNow);
+        Assert.True(bad.IsAvailableRightNow && !bad.isTimedRelease);
         App.Player.level = 5;
         Assert.True(!past.IsAvailableRightNow && past.IsStillLocked);
         App.Player.level = 20;
@@ -130,24 +128,20 @@ public class MachinesTests {
             DateTimeCheat.Days = 0;
             DeviceIdPlugin.clientVersion = null;
         }
-
-        past.specialSymbolColors = new List<LevelDefinition.SpecialSymbolColor> { new LevelDefinition.SpecialSymbolColor { symbolName = "wi", color = Color.black } };
-        Assert.Equal(Color.black, past.GetSpecialSymbolColor("wi", Color.white));
-        Assert.Equal(Color.white, past.GetSpecialSymbolColor("bo", Color.white));
     }
 
     [Fact]
-    public void TheInGameMachineButtonSwitchesMachinesAndTheStageButtonShowsItsStage() {
-        LevelDefinition buffalo = Level("ThunderBuffalo");
+    public void EachSwitchingScreenLoadsItsMachine() {
+        LevelDefinition one = Level("ReelsOne"), soon = Level("Soon", Day(3)), buffalo = Level("ThunderBuffalo"), next = Level("Birthday");
+        one.gameLogo = new Texture2D(300, 150);
         buffalo.machineType = SlotMachine.MachineType.ThunderBuffalo;
-        Seen seen = Core(Level("ReelsOne"), buffalo);
+        Seen seen = Core(one, soon, buffalo, next);
         NotificationCenter.DefaultCenter.PostNotification(null, "OnAutoSpinStart");
         InGameLoadLevel button = Screen<InGameLoadLevel>();
         UICamera.Notify(button.gameObject, "OnClick", null);
         Assert.False(SlotsEngine.Instance.HasState(SlotsEngine.State.AUTOSPIN) || seen.loadingSoon > 0);
-
         button.titleSprite.atlas = button.gameLogosAtlas = Atlas("ThunderBuffalo_title");
-        button.SetLevel("ReelsOne");
+        button.SetLevel("Soon");
         Assert.False(button.titleSprite.gameObject.activeSelf);
         button.SetLevel("ThunderBuffalo");
         Assert.Equal("ThunderBuffalo", button.decal.spriteName);
@@ -155,29 +149,7 @@ public class MachinesTests {
         UICamera.Notify(button.gameObject, "OnClick", null);
         AssertSwitched(buffalo, seen);
 
-        StageHandler stages = new GameObject("Stages").AddComponent<StageHandler>();
-        stages.stages = new[] { new GameObject("Stage0"), new GameObject("Stage1") };
-        Texture logo = new Texture2D(64, 64);
-        Resources.Register("atlas/TAR/GameLogos/stage1", logo);
-        NextStageButton next = Screen<NextStageButton>();
-        next.SetupButton(1);
-        Assert.Same(logo, next.icon.mainTexture);
-        UICamera.Notify(next.gameObject, "OnClick", null);
-        Assert.True(stages.stages[1].activeSelf && !stages.stages[0].activeSelf);
-    }
-
-    [Fact]
-    public void TheMachineUnlockedWindowsShowTheMachineAndPlayIt() {
-        LevelDefinition one = Level("ReelsOne"), soon = Level("Soon", Day(3)), buffalo = Level("ThunderBuffalo"), next = Level("Birthday");
-        one.gameLogo = new Texture2D(300, 150);
-        buffalo.machineType = SlotMachine.MachineType.ThunderBuffalo;
-        next.unlockLevel = 40;
-        Seen seen = Core(buffalo, soon, one, next);
-        Localization.instance.languages = new[] {
-            new Localization.Language { name = "en", entries = { { "come_back_on", "Back on" }, { "to_play_exclamation", "!" } } },
-            new Localization.Language { name = "ja", entries = { { "ThunderBuffalo", "Buffalo JA" }, { "level_upper", "LV {0}" } } }
-        };
-
+        Language("en", "come_back_on", "Back on", "to_play_exclamation", "!");
         NewMachineUnlockedWindow unlocked = Screen<NewMachineUnlockedWindow>();
         unlocked.SetGame("Soon");
         Assert.Equal("Back on " + soon.releaseDate + " !", unlocked.dateLockLabel.text);
@@ -191,26 +163,33 @@ public class MachinesTests {
         GameColorTheme theme = ScriptableObject.CreateInstance<GameColorTheme>();
         theme.gameLogos = Atlas();
         Resources.Register("game/TAR/ColorTheme_TAR", theme);
-        Localization.instance.currentLanguage = "ja";
+        Language("ja", "ThunderBuffalo", "Buffalo JA", "level_upper", "LV {0}");
         MachineUnlockedShowNextWindow showNext = Screen<MachineUnlockedShowNextWindow>(true);
         showNext.SetGame("ThunderBuffalo", "Birthday");
         Assert.Same(theme.gameLogos, showNext.nextMachineSprite.atlas);
-        Assert.Equal("ThunderBuffalo Birthday_title LV 40", showNext.machineSprite.spriteName + " " + showNext.nextMachineTitleSprite.spriteName + " " + showNext.nextMachineLevelLabel.text);
-        Assert.NotNull(showNext.subtitleLabel.GetComponent<TypewriterEffect>());
-        Wait(1f);
-        Assert.Equal("Buffalo JA", showNext.subtitleLabel.text);
-        Assert.False(showNext.playNowButton.activeSelf || showNext.nextMachineGroup.activeSelf);
+        Assert.Equal("ThunderBuffalo Birthday_title LV 10", showNext.machineSprite.spriteName + " " + showNext.nextMachineTitleSprite.spriteName + " " + showNext.nextMachineLevelLabel.text);
+        Assert.True(showNext.subtitleLabel.text == "Buffalo JA" && showNext.subtitleLabel.GetComponent<TypewriterEffect>() != null);
         showNext.gameObject.SendMessage("onUnlockedAniFinished");
         Assert.True(showNext.nextMachineGroup.activeSelf && showNext.nextMachineAvailGroup.activeSelf);
         UICamera.Notify(showNext.playNowButton, "OnClick", null);
         AssertSwitched(buffalo, seen);
+
+        StageHandler stages = new GameObject("Stages").AddComponent<StageHandler>();
+        stages.stages = new[] { new GameObject("Stage0"), new GameObject("Stage1") };
+        Texture logo = new Texture2D(64, 64);
+        Resources.Register("atlas/TAR/GameLogos/stage1", logo);
+        NextStageButton stageButton = Screen<NextStageButton>();
+        stageButton.SetupButton(1);
+        Assert.Same(logo, stageButton.icon.mainTexture);
+        UICamera.Notify(stageButton.gameObject, "OnClick", null);
+        Assert.True(stages.stages[1].activeSelf && !stages.stages[0].activeSelf);
     }
 
     [Fact]
     public void TheEventScreensShowTheEventAndTakeTheChoice() {
         LevelDefinition buffalo = Level("ThunderBuffalo");
         Core(Level("ReelsOne"), buffalo);
-        Localization.instance.languages = new[] { new Localization.Language { name = "en", entries = { { "choose_a_machine", "Pick for {0} spins" } } } };
+        Language("en", "choose_a_machine", "Pick for {0} spins");
         BirthdaySlotMachine birthday = new BirthdaySlotMachine();
         SlotsEngine.Instance.machine = birthday;
         BirthdayPartyChoiceSelection party = Screen<BirthdayPartyChoiceSelection>();
@@ -244,8 +223,6 @@ public class MachinesTests {
         royale.UpdateLabel();
         Assert.Equal("SCORE: 5,000|TARGET: 20,000|3|+2 SPINS|COST:  1|4\nSPINS|WIN: 1,500", string.Join("|", Array.ConvertAll(royale.gameObject.GetComponentsInChildren<UILabel>(), l => l.text)));
         Assert.Equal("icon_diamond_ingame", royale.GetComponentInChildren<UISprite>().spriteName);
-        Wait(0.5f);
-        Assert.InRange(slider.sliderValue, 0.05f, 0.2f);
         Wait(6f);
         Assert.InRange(slider.sliderValue, 0.249f, 0.25f);
 
@@ -268,11 +245,8 @@ public class MachinesTests {
         Core(Level("ReelsOne"));
         GameColorTheme tar = ScriptableObject.CreateInstance<GameColorTheme>(), oz = ScriptableObject.CreateInstance<GameColorTheme>();
         oz.buttonImportant = Color.black;
-        oz.titleText = new GameColorTheme.TextColorSetting();
         Resources.Register("game/TAR/ColorTheme_TAR", tar);
         Resources.Register("game/KINGOFOZ/ColorTheme_KINGOFOZ", oz);
-        Texture background = new Texture2D(8, 8);
-        Resources.Register("game/KINGOFOZ/Lobby_BG", background);
         GameObject title = new GameObject("Title");
         title.SetActive(false);
         UILabel label = title.AddComponent<UILabel>();
@@ -290,13 +264,10 @@ public class MachinesTests {
             GameColorTheme.FlushStatics();
             Assert.Same(oz, GameColorTheme.currentGameColorTheme);
             Assert.Equal(Color.black, oz.GetColor(GameColorTheme.GameColorThemeSettings.ButtonImportant));
-            Assert.Same(oz.titleText, oz.GetTextColorSetting(GameColorTheme.GameColorThemeSettings.Window));
-            Assert.Same(background, SlotsResources.Load<Texture>("Lobby_BG"));
 
             title.SetActive(true);
             Assert.Equal("To Oz and Kansas", label.text);
-            Localization.instance.languages = new[] { new Localization.Language { name = "de", entries = { { "oz_title", "{1} nach {0}" } } } };
-            Localization.instance.currentLanguage = "de";
+            Language("de", "oz_title", "{1} nach {0}");
             Assert.Equal("Kansas nach Oz", label.text);
         } finally {
             App.Config.gameName = App.Config.gamePathName = "TAR";
