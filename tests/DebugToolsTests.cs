@@ -211,4 +211,31 @@ public class DebugToolsTests {
         Assert.Equal("20", scene.carouselDamperLabel.text);
         Time.timeScale = 1f;
     }
+
+    [Fact]
+    public void WindowHandlersShowCentreAndHideThePanelAndItsSelectors() {
+        PanelScene scene = OpenPanel();
+        DebugTweakPanel panel = scene.panel;
+        panel.CenterWindowPosition();
+        Assert.True(panel.draggablePanel.gameObject.activeSelf && panel.cancelBG.activeSelf);
+        Assert.Equal(420f, panel.draggableRoot.localPosition.x);
+
+        UICamera.Notify(panel.cancelBG, "OnClick", null);
+        Assert.False(panel.cancelBG.activeSelf);
+        Assert.Equal(0f, panel.draggableRoot.localPosition.x);
+        Host.RunFrame(0.3f);
+        Assert.False(panel.draggablePanel.gameObject.activeSelf);
+
+        scene.Click("OnLevelSelectButtonClicked");
+        Assert.True(panel.levelSelector.gameObject.activeSelf);
+        scene.Click("OnLanguageSelectButtonClicked");
+        Assert.True(panel.DebugLanguageSelector.gameObject.activeSelf);
+
+        Localization.instance.languages = new[] { new Localization.Language { name = "en" }, new Localization.Language { name = "de" } };
+        Localization.instance.currentLanguage = "en";
+        scene.Click("NextLanguage");
+        Assert.Equal("de", PlayerPrefs.GetString("Language"));
+        scene.Click("NextLanguage");
+        Assert.Equal("en", Localization.instance.currentLanguage);
+    }
 }
