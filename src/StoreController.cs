@@ -264,7 +264,7 @@ public sealed class StoreController : MonoSingleton<StoreController>
 				++start;
 				++end;
 			};
-			while (end > packageCollection.Count)
+			while (start + numToDisplay > packageCollection.Count)
 			{
 				--start;
 				--end;

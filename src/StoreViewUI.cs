@@ -6,10 +6,12 @@ public class StoreViewUI : MonoSingleton<StoreViewUI> {
     [SerializeField] private UIButton closeButton;
     [SerializeField] private ItemDisplay[] itemDisplays = new ItemDisplay[0];
     [SerializeField] private GameObject outOfCreditsWindow;
+    [SerializeField] private UIButton outOfCreditsButton;
     [SerializeField] private GameObject notificationWindow;
     [SerializeField] private UILabel notificationLabel;
     [SerializeField] private GameObject vipWindow;
     [SerializeField] private StoreReceiptDisplay receiptDisplay;
+    [SerializeField] private StoreClubReceiptDisplay clubReceipt;
     [SerializeField] private StoreReceiptConsolidated consolidatedReceipt;
     [SerializeField] private GameObject idolBonusReceipt;
     [SerializeField] private GameObject scratchCardWindow;
@@ -30,6 +32,7 @@ public class StoreViewUI : MonoSingleton<StoreViewUI> {
 
     void Awake() {
         UIEventListener.Get(closeButton.gameObject).onClick += OnCloseClicked;
+        UIEventListener.Get(outOfCreditsButton.gameObject).onClick += OnOutOfCreditsClicked;
     }
 
     public void OpenStore(Consumable tab = Consumable.credits) {
@@ -82,6 +85,9 @@ public class StoreViewUI : MonoSingleton<StoreViewUI> {
             receiptDisplay.Show(purchased.PurchaseType, 0m, 1, ReceiptType.PURCHASE);
         }
         StoreWindowManager.Instance.Add(receiptDisplay.gameObject);
+        if (purchased.ClubsApplied) {
+            clubReceipt.ShowPointsGained((int)purchased.ClubsContribution);
+        }
     }
 
     public void ShowConsolidatedReceipts(PurchaseModel purchased) {
@@ -98,6 +104,11 @@ public class StoreViewUI : MonoSingleton<StoreViewUI> {
     public void ShowScratchCard(PurchaseModel purchased, string type) {
         scratchCardLabel.text = purchased.ScratchCardAmount + " x " + Localization.Localize("scratch_card_" + type);
         StoreWindowManager.Instance.Add(scratchCardWindow);
+    }
+
+    void OnOutOfCreditsClicked(GameObject sender) {
+        NGUITools.SetActive(outOfCreditsWindow, false);
+        StoreController.Instance.ResumeAfterOutOfCredits();
     }
 
     void OnCloseClicked(GameObject sender) {
