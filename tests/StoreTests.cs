@@ -1,8 +1,9 @@
 using System.Linq;
-using System.Reflection;
 using pririto.storage;
 using UnityEngine;
 using Xunit;
+using static ScenePart;
+using static StoreController;
 
 public class StoreTests {
 
@@ -13,39 +14,10 @@ public class StoreTests {
         purchasesCompleted++;
     }
 
-    static object Get(object owner, string field) {
-        return owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-    }
-
-    static GameObject Go(object owner, string field) {
-        object part = Get(owner, field);
-        return part as GameObject ?? ((Component)part).gameObject;
-    }
-
-    static string Text(object owner, string field) {
-        return ((Component)Get(owner, field)).GetComponent<UILabel>().text;
-    }
-
-    // A child named after the field of owner that it fills: a GameObject, or one with a T (a UILabel too for a TickUpLabel).
-    static T Part<T>(Component owner, string field, GameObject parent = null, bool active = true) where T : Component {
-        GameObject go = new GameObject(field);
-        go.transform.parent = (parent ?? owner.gameObject).transform;
-        go.SetActive(active);
-        if (typeof(T) == typeof(TickUpLabel)) go.AddComponent<UILabel>();
-        T part = typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
-        FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        f.SetValue(owner, f.FieldType == typeof(GameObject) ? go : part);
-        return part;
-    }
-
-    static T Window<T>(Component owner, string field) where T : Component {
-        return Part<T>(owner, field, null, false);
-    }
-
     static void Receipt(StoreReceiptDisplay receipt) {
-        Part<UISprite>(receipt, "icon");
-        Part<UILabel>(receipt, "amountLabel");
-        Part<UILabel>(receipt, "titleLabel");
+        Add<UISprite>(receipt, "icon");
+        Add<UILabel>(receipt, "amountLabel");
+        Add<UILabel>(receipt, "titleLabel");
     }
 
     // The store root as the scene holds it, built inactive so that its fields are set before Awake.
@@ -60,49 +32,43 @@ public class StoreTests {
         root.AddComponent<StoreRootOnDemand>();
         root.AddComponent<StoreController>();
         view = root.AddComponent<StoreViewUI>();
-        Window<Transform>(view, "storeCamera");
-        Part<UIButton>(view, "closeButton");
-        view.GetType().GetField("itemDisplays", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, Enumerable.Range(0, 3).Select(i => {
-            ItemDisplay item = new GameObject("Item" + i).AddComponent<ItemDisplay>();
-            item.transform.parent = root.transform;
-            Part<UISprite>(item, "icon");
-            Part<UILabel>(item, "amountLabel");
-            Part<UILabel>(item, "priceLabel");
-            return item;
-        }).ToArray());
-        Window<StoreQueuePlaceHolder>(view, "outOfCreditsWindow");
-        Part<UIButton>(view, "outOfCreditsButton", Go(view, "outOfCreditsWindow"));
-        Window<Transform>(view, "notificationWindow");
-        Part<UILabel>(view, "notificationLabel");
-        Window<Transform>(view, "vipWindow");
-        Window<Transform>(view, "idolBonusReceipt");
-        Window<Transform>(view, "scratchCardWindow");
-        Part<UILabel>(view, "scratchCardLabel");
-        Receipt(Window<StoreReceiptDisplay>(view, "receiptDisplay"));
-        StoreClubReceiptDisplay club = Window<StoreClubReceiptDisplay>(view, "clubReceipt");
-        Part<TickUpLabel>(club, "clubPointsAmount");
-        Part<UIButton>(club, "collectButton");
-        Part<Transform>(Part<StatViewReplicator>(view, "statViewReplicator"), "StatViewDuplicateParent");
+        Add<Transform>(view, "storeCamera", null, false);
+        Add<UIButton>(view, "closeButton");
+        foreach (ItemDisplay item in Many<ItemDisplay>(view, "itemDisplays", root)) {
+            Add<UISprite>(item, "icon");
+            Add<UILabel>(item, "amountLabel");
+            Add<UILabel>(item, "priceLabel");
+        }
+        Add<StoreQueuePlaceHolder>(view, "outOfCreditsWindow", null, false);
+        Add<UIButton>(view, "outOfCreditsButton", Go(view, "outOfCreditsWindow"));
+        foreach (string window in new[] { "notificationWindow", "vipWindow", "idolBonusReceipt", "scratchCardWindow" }) Add<Transform>(view, window, null, false);
+        Add<UILabel>(view, "notificationLabel");
+        Add<UILabel>(view, "scratchCardLabel");
+        Receipt(Add<StoreReceiptDisplay>(view, "receiptDisplay", null, false));
+        StoreClubReceiptDisplay club = Add<StoreClubReceiptDisplay>(view, "clubReceipt", null, false);
+        Add<TickUpLabel>(club, "clubPointsAmount");
+        Add<UIButton>(club, "collectButton");
+        Add<Transform>(Add<StatViewReplicator>(view, "statViewReplicator"), "StatViewDuplicateParent");
 
-        StoreReceiptConsolidated receipt = Window<StoreReceiptConsolidated>(view, "consolidatedReceipt");
-        Receipt(Part<StoreReceiptDisplay>(receipt, "storeReceiptDisplay"));
-        Part<TickUpLabel>(receipt, "mainValueGainedTicker");
-        ParticleSystem particles = Part<ParticleSystem>(receipt, "purchasedParticleSystem");
+        StoreReceiptConsolidated receipt = Add<StoreReceiptConsolidated>(view, "consolidatedReceipt", null, false);
+        Receipt(Add<StoreReceiptDisplay>(receipt, "storeReceiptDisplay"));
+        Add<TickUpLabel>(receipt, "mainValueGainedTicker");
+        ParticleSystem particles = Add<ParticleSystem>(receipt, "purchasedParticleSystem");
         particles.gameObject.AddComponent<Renderer>();
         particles.duration = particles.startLifetime = 1f;
-        Part<ParticleAttraction>(receipt, "particleAttraction");
-        Part<Transform>(receipt, "phonyTicketAnchor");
-        Part<UIButton>(receipt, "collectButton");
-        Part<TickUpLabel>(receipt, "clubPointsGained", Part<Transform>(receipt, "clubPointsGainedDisplay").gameObject);
-        Part<ParticleSystem>(receipt, "clubPointsParticleSystem");
-        Part<Transform>(receipt, "clubPointCollectGlow", null, false);
-        Part<TickUpLabel>(receipt, "totalClubPoints");
-        Part<TickUpLabel>(receipt, "vipPointsGained", Part<Transform>(receipt, "vipPointsGainedDisplay").gameObject);
-        Part<TickUpLabel>(receipt, "vipPointsTotal");
-        VIPBarDisplay bar = Part<VIPBarDisplay>(receipt, "vipBarDisplay");
+        Add<ParticleAttraction>(receipt, "particleAttraction");
+        Add<Transform>(receipt, "phonyTicketAnchor");
+        Add<UIButton>(receipt, "collectButton");
+        Add<TickUpLabel>(receipt, "clubPointsGained", Add<Transform>(receipt, "clubPointsGainedDisplay").gameObject);
+        Add<ParticleSystem>(receipt, "clubPointsParticleSystem");
+        Add<Transform>(receipt, "clubPointCollectGlow", null, false);
+        Add<TickUpLabel>(receipt, "totalClubPoints");
+        Add<TickUpLabel>(receipt, "vipPointsGained", Add<Transform>(receipt, "vipPointsGainedDisplay").gameObject);
+        Add<TickUpLabel>(receipt, "vipPointsTotal");
+        VIPBarDisplay bar = Add<VIPBarDisplay>(receipt, "vipBarDisplay");
         bar.vipLevelLabel = bar.gameObject.AddComponent<UILabel>();
         bar.vipPointsLabel = new GameObject("Points").AddComponent<UILabel>();
-        Part<Transform>(receipt, "newVipLevelLabel");
+        Add<Transform>(receipt, "newVipLevelLabel");
         root.SetActive(true);
 
         new GameObject("Context").AddComponent<StoreClosedContextHandler>();
@@ -113,10 +79,6 @@ public class StoreTests {
         Host.RunFrame(0.1f);
     }
 
-    static void Frames(float seconds) {
-        for (float t = 0f; t < seconds; t += 0.1f) Host.RunFrame(0.1f);
-    }
-
     static string[] Ids(System.Collections.Generic.List<PurchaseModel> packages) {
         return packages.Select(p => p.Id).ToArray();
     }
@@ -125,25 +87,25 @@ public class StoreTests {
     public void PackagesComeFromTheCatalogueByPriceAndAmount() {
         Host.Reset();
         App.Player.LastPurchasePrice = 0f;
-        Assert.Equal(new[] { 1.99f, 4.99f, 9.99f, 19.99f, 49.99f, 99.99f }, StoreController.GetAvailablePricePoints(Consumable.credits));
+        Assert.Equal(new[] { 1.99f, 4.99f, 9.99f, 19.99f, 49.99f, 99.99f }, GetAvailablePricePoints(Consumable.credits));
         // The display window centres on the last purchase price, at least 19.99, with that package last.
-        Assert.Equal(new[] { "credits_999", "credits_4999", "credits_1999" }, Ids(StoreController.GetDisplayPurchases(Consumable.credits, 3)));
+        Assert.Equal(new[] { "credits_999", "credits_4999", "credits_1999" }, Ids(GetDisplayPurchases(Consumable.credits, 3)));
         App.Player.LastPurchasePrice = 49.99f;
-        Assert.Equal(new[] { "credits_1999", "credits_9999", "credits_4999" }, Ids(StoreController.GetDisplayPurchases(Consumable.credits, 3)));
+        Assert.Equal(new[] { "credits_1999", "credits_9999", "credits_4999" }, Ids(GetDisplayPurchases(Consumable.credits, 3)));
         // At both ends of the catalogue the window slides inwards.
-        Assert.Equal(new[] { "credits_499", "credits_999", "credits_199" }, Ids(StoreController.GetNearestPackagesToPrice(Consumable.credits, 0.5f, 3)));
-        Assert.Equal(new[] { "credits_1999", "credits_4999", "credits_9999" }, Ids(StoreController.GetNearestPackagesToPrice(Consumable.credits, 500f, 3)));
-        Assert.Equal(new[] { "credits_499", "credits_999", "credits_4999", "credits_1999" }, Ids(StoreController.GetNearestPackagesToPrice(Consumable.credits, 15f, 4)));
+        Assert.Equal(new[] { "credits_499", "credits_999", "credits_199" }, Ids(GetNearestPackagesToPrice(Consumable.credits, 0.5f, 3)));
+        Assert.Equal(new[] { "credits_1999", "credits_4999", "credits_9999" }, Ids(GetNearestPackagesToPrice(Consumable.credits, 500f, 3)));
+        Assert.Equal(new[] { "credits_499", "credits_999", "credits_4999", "credits_1999" }, Ids(GetNearestPackagesToPrice(Consumable.credits, 15f, 4)));
 
-        Assert.Equal("credits_999", StoreController.GetNearestPackageToAmount(50000).Id);
-        Assert.Equal("credits_9999", StoreController.GetNearestPackageToAmount(5000000).Id);
-        Assert.Equal("sale_999", StoreController.GetTargetPackageToPrice(Consumable.sale, 4.99f).Id);
-        Assert.Equal("sale_1999", StoreController.GetTargetPackageToPrice(Consumable.sale, 50f).Id);
+        Assert.Equal("credits_999", GetNearestPackageToAmount(50000).Id);
+        Assert.Equal("credits_9999", GetNearestPackageToAmount(5000000).Id);
+        Assert.Equal("sale_999", GetTargetPackageToPrice(Consumable.sale, 4.99f).Id);
+        Assert.Equal("sale_1999", GetTargetPackageToPrice(Consumable.sale, 50f).Id);
 
         App.Player.MaxItemPurchased = " ";
-        Assert.Null(StoreController.FindLastPurchase());
+        Assert.Null(FindLastPurchase());
         App.Player.MaxItemPurchased = "credits_4999";
-        Assert.Equal(350000, StoreController.FindLastPurchase().Credits);
+        Assert.Equal(350000, FindLastPurchase().Credits);
 
         PurchaseModel free = new GameObject("Store").AddComponent<StoreController>().GetFreeNewUserPackage();
         Assert.Equal(new object[] { "FREE_PACKAGE_1", 0f, 10000 }, new object[] { free.Id, free.SalePrice, free.Credits });
@@ -152,7 +114,7 @@ public class StoreTests {
     [Fact]
     public void TheStoreOpensFailsUnpaidPurchasesAndAfterOutOfCreditsSendsOnlyNonPurchasersToTheVideos() {
         OpenScene();
-        StoreController.GetInstance().ShowBuyWindow();
+        GetInstance().ShowBuyWindow();
         Assert.True(view.StoreCameraActive());
         ItemDisplay[] items = (ItemDisplay[])Get(view, "itemDisplays");
         Assert.Equal(new[] { "60,000", "350,000", "130,000" }, items.Select(i => Text(i, "amountLabel")));
@@ -165,7 +127,7 @@ public class StoreTests {
 
         UICamera.Notify(Go(view, "closeButton"), "OnClick", null);
         Assert.False(view.StoreCameraActive());
-        StoreController.Instance.ShowOutOfCreditsMessage();
+        GetInstance().ShowOutOfCreditsMessage();
         GameObject ooc = Go(view, "outOfCreditsWindow");
         Assert.True(ooc.activeSelf && view.StoreCameraActive());
         UICamera.Notify(Go(view, "outOfCreditsButton"), "OnClick", null);
@@ -174,9 +136,11 @@ public class StoreTests {
         UICamera.Notify(Go(view, "closeButton"), "OnClick", null);
         Assert.True(ConnectionlessPopupManager.GetWindow<WatchVideosPopupStandalone>().gameObject.activeSelf);
         Assert.Equal(EarnMoreWindow.Context.OutOfCredits, EarnMoreWindow.CurrentContext);
+        GetInstance().ShowVipWindow();
+        Assert.True(Go(view, "vipWindow").activeSelf);
 
         OpenScene(4.99f);
-        StoreController.Instance.ShowOutOfCreditsMessage();
+        GetInstance().ShowOutOfCreditsMessage();
         UICamera.Notify(Go(view, "closeButton"), "OnClick", null);
         Host.RunFrame(0.1f);
         Assert.False(Go(view, "outOfCreditsWindow").activeSelf);
@@ -189,7 +153,7 @@ public class StoreTests {
         ClubManager.clubUserContribution = 1000m;
         NotificationCenter.DefaultCenter.AddObserver(this, "OnPurchaseCompleted");
         PurchaseModel paid = new PurchaseModel(PackagesManager.GetPackageById("credits_999")) { VipApplied = true, ClubsApplied = true, VipContribution = 100m, ClubsContribution = 50m };
-        StoreController.HandlePurchased(paid);
+        HandlePurchased(paid);
         Assert.Equal(1, purchasesCompleted);
         StoreReceiptConsolidated receipt = (StoreReceiptConsolidated)Get(view, "consolidatedReceipt");
         Assert.True(receipt.gameObject.activeSelf);
@@ -214,7 +178,7 @@ public class StoreTests {
         OpenScene();
         Economy.idolPurchaseBonus = 0.1f;
         PurchaseModel twoItems = new PurchaseModel(new JsonDictionary("{\"id\":\"bundle\",\"credits\":5000,\"special_ticket_01\":3,\"commands\":[\"show_remove_ads_message\"]}")) { ClubsApplied = true, ClubsContribution = 40m };
-        StoreController.HandlePurchased(twoItems);
+        HandlePurchased(twoItems);
         Economy.idolPurchaseBonus = 0f;
         StoreReceiptDisplay receipt = (StoreReceiptDisplay)Get(view, "receiptDisplay");
         Assert.True(receipt.gameObject.activeSelf);
@@ -241,7 +205,7 @@ public class StoreTests {
     public void RedeemingTheFreePackageCreditsMarksSavesAndShowsTheScratchCard() {
         OpenScene();
         App.StoreConfig.scratchCardEnabled = true;
-        StoreController.Instance.RedeemFreePackage(StoreController.Instance.GetFreeNewUserPackage());
+        GetInstance().RedeemFreePackage(GetInstance().GetFreeNewUserPackage());
         App.StoreConfig.scratchCardEnabled = false;
         Assert.Equal(10000m, App.Player.credits);
         Assert.Equal(1, PlayerPrefs.GetInt("player_got_free_item"));
@@ -253,5 +217,32 @@ public class StoreTests {
         Host.RunFrame(0.1f);
         Assert.True(Go(view, "scratchCardWindow").activeSelf);
         Assert.StartsWith("1 x scratch_card_", Text(view, "scratchCardLabel"));
+    }
+
+    [Fact]
+    public void TheStoreFrontShowsTheVipLevelAndThePurchaseBonuses() {
+        Host.Reset();
+        App.Player.TotalPurchase = 0f;
+        App.Player.VipPonts = 0;
+        GameObject go = new GameObject("StoreFront");
+        go.SetActive(false);
+        StoreFrontWindow front = go.AddComponent<StoreFrontWindow>();
+        foreach (string label in new[] { "VipLevelLabel", "VipBonusLabel", "PharaohsPurchaseBonusLabel" }) Add<UILabel>(front, label);
+        Add<Transform>(front, "PharaohsPurchaseBonusDisplay");
+        go.SetActive(true);
+        Assert.Equal("1", Text(front, "VipLevelLabel"));
+        Assert.Equal("+100% ON FIRST PURCHASE", Text(front, "VipBonusLabel"));
+        Assert.False(Go(front, "PharaohsPurchaseBonusDisplay").activeSelf);
+
+        go.SetActive(false);
+        App.Player.TotalPurchase = 4.99f;
+        App.Player.VipPonts = 600;
+        Economy.idolPurchaseBonus = 0.25f;
+        go.SetActive(true);
+        Economy.idolPurchaseBonus = 0f;
+        Assert.Equal("2", Text(front, "VipLevelLabel"));
+        Assert.Equal("+5% ON ALL PURCHASES", Text(front, "VipBonusLabel"));
+        Assert.True(Go(front, "PharaohsPurchaseBonusDisplay").activeSelf);
+        Assert.Equal("IDOL: +25% ON ALL PURCHASES", Text(front, "PharaohsPurchaseBonusLabel"));
     }
 }
