@@ -41,11 +41,7 @@ public class BigWinTests {
     void BuildSideBar() {
         scene.Add(new GameObject("SideBar"));
         scene[2].SetActive(false);
-        bar = scene[2].AddComponent<BigWinCollectionInGameSideBar>();
-        Many<UISprite>(bar, "stars", scene[2]);
-        Many<UISprite>(bar, "diamonds", scene[2]);
-        Add<Transform>(bar, "diamondExtenderArea");
-        bar.bgBoxScaleTween = Add<Transform>(bar, "bgBoxButton").gameObject.AddComponent<TweenScale>();
+        Fill(bar = scene[2].AddComponent<BigWinCollectionInGameSideBar>());
         scene[2].SetActive(true);
     }
 
@@ -53,15 +49,7 @@ public class BigWinTests {
     static void RegisterInfoWindow() {
         GameObject window = new GameObject("InfoWindow");
         window.SetActive(false);
-        BigWinCollectionInfoWindow info = window.AddComponent<BigWinCollectionInfoWindow>();
-        foreach (string label in new[] { "bestBigWinLabel", "machineNameLabel", "howToGetStuffLabel", "biggestBigWin" }) Add<UILabel>(info, label);
-        BigWinCollectionDisplay d = Add<BigWinCollectionDisplay>(info, "collectionDisplay");
-        foreach (string group in new[] { "star", "diamond" }) {
-            GameObject holder = Add<Transform>(d, group + "HolderGroup").gameObject;
-            Many<UISprite>(d, group + "s", holder);
-            Many<UISprite>(d, group + "Checks", holder);
-            Many<UILabel>(d, group == "star" ? "starLables" : "diamondLabels", holder);
-        }
+        Fill(window.AddComponent<BigWinCollectionInfoWindow>());
         Resources.Register("BigWinCollectionInfoWindow", window);
     }
 

@@ -1,29 +1,31 @@
-using System.Linq;
+using System;
 using System.Reflection;
 using UnityEngine;
 
-// Scene building for the tests: each part is a child named after the field of owner that it fills
-// (a GameObject field gets the child itself; a TickUpLabel gets its UILabel too).
 static class ScenePart {
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    static readonly MethodInfo addComponent = typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes);
 
-    public static T Add<T>(Component owner, string field, GameObject parent = null, bool active = true) where T : Component {
-        GameObject go = new GameObject(field);
-        go.transform.parent = (parent ?? owner.gameObject).transform;
-        go.SetActive(active);
-        if (typeof(T) == typeof(TickUpLabel)) go.AddComponent<UILabel>();
-        T part = typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
-        FieldInfo f = owner.GetType().GetField(field, Fields);
-        f.SetValue(owner, f.FieldType == typeof(GameObject) ? go : part);
-        return part;
-    }
-
-    public static T[] Many<T>(Component owner, string field, GameObject parent) where T : Component {
-        T[] parts = Enumerable.Range(0, 3).Select(i => new GameObject(field + i).AddComponent<T>()).ToArray();
-        foreach (T part in parts) part.transform.parent = parent.transform;
-        FieldInfo f = owner.GetType().GetField(field, Fields);
-        f.SetValue(owner, f.FieldType == typeof(GameObject[]) ? parts.Select(p => p.gameObject).ToArray() : (object)parts);
-        return parts;
+    // Fills owner's unset scene fields (public or [SerializeField] GameObjects and components, arrays of three) with
+    // children, as a scene holds them, and in turn those of the game's own components so made.
+    public static void Fill(Component owner) {
+        foreach (FieldInfo f in owner.GetType().GetFields(Fields)) {
+            Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            object value = f.GetValue(owner);
+            if (f.DeclaringType.Assembly != typeof(App).Assembly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))
+                || (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) || (value != null && !(value is Array { Length: 0 }))) continue;
+            Array parts = Array.CreateInstance(type, f.FieldType.IsArray ? 3 : 1);
+            for (int i = 0; i < parts.Length; i++) {
+                GameObject go = new GameObject(f.Name + i);
+                go.transform.parent = owner.transform;
+                if (type == typeof(TickUpLabel)) go.AddComponent<UILabel>();
+                if (type == typeof(ParticleSystem)) go.AddComponent<Renderer>();
+                object part = type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : addComponent.MakeGenericMethod(type).Invoke(go, null);
+                parts.SetValue(part, i);
+                if (type.Assembly == typeof(App).Assembly) Fill((Component)part);
+            }
+            f.SetValue(owner, f.FieldType.IsArray ? parts : parts.GetValue(0));
+        }
     }
 
     public static object Get(object owner, string field) {
@@ -33,6 +35,14 @@ static class ScenePart {
     public static GameObject Go(object owner, string field) {
         object part = Get(owner, field);
         return part as GameObject ?? ((Component)part).gameObject;
+    }
+
+    public static bool On(object owner, string field) {
+        return Go(owner, field).activeSelf;
+    }
+
+    public static void Click(object owner, string field) {
+        UICamera.Notify(Go(owner, field), "OnClick", null);
     }
 
     public static string Text(object owner, string field) {

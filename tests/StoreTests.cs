@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using pririto.storage;
 using UnityEngine;
@@ -14,12 +15,6 @@ public class StoreTests {
         purchasesCompleted++;
     }
 
-    static void Receipt(StoreReceiptDisplay receipt) {
-        Add<UISprite>(receipt, "icon");
-        Add<UILabel>(receipt, "amountLabel");
-        Add<UILabel>(receipt, "titleLabel");
-    }
-
     // The store root as the scene holds it, built inactive so that its fields are set before Awake.
     void OpenScene(float totalPurchase = 0f) {
         Host.Reset();
@@ -31,44 +26,12 @@ public class StoreTests {
         root.SetActive(false);
         root.AddComponent<StoreRootOnDemand>();
         root.AddComponent<StoreController>();
-        view = root.AddComponent<StoreViewUI>();
-        Add<Transform>(view, "storeCamera", null, false);
-        Add<UIButton>(view, "closeButton");
-        foreach (ItemDisplay item in Many<ItemDisplay>(view, "itemDisplays", root)) {
-            Add<UISprite>(item, "icon");
-            Add<UILabel>(item, "amountLabel");
-            Add<UILabel>(item, "priceLabel");
+        Fill(view = root.AddComponent<StoreViewUI>());
+        foreach (string window in new[] { "storeCamera", "outOfCreditsWindow", "notificationWindow", "vipWindow", "receiptDisplay", "clubReceipt", "consolidatedReceipt", "idolBonusReceipt", "scratchCardWindow" }) {
+            Go(view, window).SetActive(false);
         }
-        Add<StoreQueuePlaceHolder>(view, "outOfCreditsWindow", null, false);
-        Add<UIButton>(view, "outOfCreditsButton", Go(view, "outOfCreditsWindow"));
-        foreach (string window in new[] { "notificationWindow", "vipWindow", "idolBonusReceipt", "scratchCardWindow" }) Add<Transform>(view, window, null, false);
-        Add<UILabel>(view, "notificationLabel");
-        Add<UILabel>(view, "scratchCardLabel");
-        Receipt(Add<StoreReceiptDisplay>(view, "receiptDisplay", null, false));
-        StoreClubReceiptDisplay club = Add<StoreClubReceiptDisplay>(view, "clubReceipt", null, false);
-        Add<TickUpLabel>(club, "clubPointsAmount");
-        Add<UIButton>(club, "collectButton");
-        Add<Transform>(Add<StatViewReplicator>(view, "statViewReplicator"), "StatViewDuplicateParent");
-
-        StoreReceiptConsolidated receipt = Add<StoreReceiptConsolidated>(view, "consolidatedReceipt", null, false);
-        Receipt(Add<StoreReceiptDisplay>(receipt, "storeReceiptDisplay"));
-        Add<TickUpLabel>(receipt, "mainValueGainedTicker");
-        ParticleSystem particles = Add<ParticleSystem>(receipt, "purchasedParticleSystem");
-        particles.gameObject.AddComponent<Renderer>();
-        particles.duration = particles.startLifetime = 1f;
-        Add<ParticleAttraction>(receipt, "particleAttraction");
-        Add<Transform>(receipt, "phonyTicketAnchor");
-        Add<UIButton>(receipt, "collectButton");
-        Add<TickUpLabel>(receipt, "clubPointsGained", Add<Transform>(receipt, "clubPointsGainedDisplay").gameObject);
-        Add<ParticleSystem>(receipt, "clubPointsParticleSystem");
-        Add<Transform>(receipt, "clubPointCollectGlow", null, false);
-        Add<TickUpLabel>(receipt, "totalClubPoints");
-        Add<TickUpLabel>(receipt, "vipPointsGained", Add<Transform>(receipt, "vipPointsGainedDisplay").gameObject);
-        Add<TickUpLabel>(receipt, "vipPointsTotal");
-        VIPBarDisplay bar = Add<VIPBarDisplay>(receipt, "vipBarDisplay");
-        bar.vipLevelLabel = bar.gameObject.AddComponent<UILabel>();
-        bar.vipPointsLabel = new GameObject("Points").AddComponent<UILabel>();
-        Add<Transform>(receipt, "newVipLevelLabel");
+        // The out-of-credits window holds the store's place while the store is open.
+        Go(view, "outOfCreditsWindow").AddComponent<StoreQueuePlaceHolder>();
         root.SetActive(true);
 
         new GameObject("Context").AddComponent<StoreClosedContextHandler>();
@@ -79,8 +42,8 @@ public class StoreTests {
         Host.RunFrame(0.1f);
     }
 
-    static string[] Ids(System.Collections.Generic.List<PurchaseModel> packages) {
-        return packages.Select(p => p.Id).ToArray();
+    static string Ids(List<PurchaseModel> packages) {
+        return string.Join(" ", packages.Select(p => p.Id.Replace("credits_", "")));
     }
 
     [Fact]
@@ -89,13 +52,13 @@ public class StoreTests {
         App.Player.LastPurchasePrice = 0f;
         Assert.Equal(new[] { 1.99f, 4.99f, 9.99f, 19.99f, 49.99f, 99.99f }, GetAvailablePricePoints(Consumable.credits));
         // The display window centres on the last purchase price, at least 19.99, with that package last.
-        Assert.Equal(new[] { "credits_999", "credits_4999", "credits_1999" }, Ids(GetDisplayPurchases(Consumable.credits, 3)));
+        Assert.Equal("999 4999 1999", Ids(GetDisplayPurchases(Consumable.credits, 3)));
         App.Player.LastPurchasePrice = 49.99f;
-        Assert.Equal(new[] { "credits_1999", "credits_9999", "credits_4999" }, Ids(GetDisplayPurchases(Consumable.credits, 3)));
+        Assert.Equal("1999 9999 4999", Ids(GetDisplayPurchases(Consumable.credits, 3)));
         // At both ends of the catalogue the window slides inwards.
-        Assert.Equal(new[] { "credits_499", "credits_999", "credits_199" }, Ids(GetNearestPackagesToPrice(Consumable.credits, 0.5f, 3)));
-        Assert.Equal(new[] { "credits_1999", "credits_4999", "credits_9999" }, Ids(GetNearestPackagesToPrice(Consumable.credits, 500f, 3)));
-        Assert.Equal(new[] { "credits_499", "credits_999", "credits_4999", "credits_1999" }, Ids(GetNearestPackagesToPrice(Consumable.credits, 15f, 4)));
+        Assert.Equal("499 999 199", Ids(GetNearestPackagesToPrice(Consumable.credits, 0.5f, 3)));
+        Assert.Equal("1999 4999 9999", Ids(GetNearestPackagesToPrice(Consumable.credits, 500f, 3)));
+        Assert.Equal("499 999 4999 1999", Ids(GetNearestPackagesToPrice(Consumable.credits, 15f, 4)));
 
         Assert.Equal("credits_999", GetNearestPackageToAmount(50000).Id);
         Assert.Equal("credits_9999", GetNearestPackageToAmount(5000000).Id);
@@ -121,29 +84,29 @@ public class StoreTests {
         Assert.Equal("$19.99", Text(items[2], "priceLabel"));
 
         UICamera.Notify(items[2].gameObject, "OnClick", null);
-        Assert.True(Go(view, "notificationWindow").activeSelf);
+        Assert.True(On(view, "notificationWindow"));
         Assert.Equal("purchase_failed", Text(view, "notificationLabel"));
         Go(view, "notificationWindow").SetActive(false);
 
-        UICamera.Notify(Go(view, "closeButton"), "OnClick", null);
+        Click(view, "closeButton");
         Assert.False(view.StoreCameraActive());
         GetInstance().ShowOutOfCreditsMessage();
         GameObject ooc = Go(view, "outOfCreditsWindow");
         Assert.True(ooc.activeSelf && view.StoreCameraActive());
-        UICamera.Notify(Go(view, "outOfCreditsButton"), "OnClick", null);
+        Click(view, "outOfCreditsButton");
         Assert.False(ooc.activeSelf);
         Assert.True(view.StoreCameraActive());
-        UICamera.Notify(Go(view, "closeButton"), "OnClick", null);
+        Click(view, "closeButton");
         Assert.True(ConnectionlessPopupManager.GetWindow<WatchVideosPopupStandalone>().gameObject.activeSelf);
         Assert.Equal(EarnMoreWindow.Context.OutOfCredits, EarnMoreWindow.CurrentContext);
         GetInstance().ShowVipWindow();
-        Assert.True(Go(view, "vipWindow").activeSelf);
+        Assert.True(On(view, "vipWindow"));
 
         OpenScene(4.99f);
         GetInstance().ShowOutOfCreditsMessage();
-        UICamera.Notify(Go(view, "closeButton"), "OnClick", null);
+        Click(view, "closeButton");
         Host.RunFrame(0.1f);
-        Assert.False(Go(view, "outOfCreditsWindow").activeSelf);
+        Assert.False(On(view, "outOfCreditsWindow"));
         Assert.False(ConnectionlessPopupManager.GetWindow<WatchVideosPopupStandalone>().gameObject.activeSelf);
     }
 
@@ -164,12 +127,12 @@ public class StoreTests {
         Assert.Equal("1,050", Text(receipt, "totalClubPoints"));
         Assert.Equal("500", Text(receipt, "vipPointsTotal"));
         Assert.Equal("2", ((VIPBarDisplay)Get(receipt, "vipBarDisplay")).vipLevelLabel.text);
-        Assert.False(Go(receipt, "clubPointsGainedDisplay").activeSelf || Go(receipt, "vipPointsGainedDisplay").activeSelf);
-        Assert.True(Go(receipt, "newVipLevelLabel").activeSelf);
+        Assert.False(On(receipt, "clubPointsGainedDisplay") || On(receipt, "vipPointsGainedDisplay"));
+        Assert.True(On(receipt, "newVipLevelLabel"));
 
-        UICamera.Notify(Go(receipt, "collectButton"), "OnClick", null);
+        Click(receipt, "collectButton");
         Assert.Same(Go(view.statViewReplicator, "StatViewDuplicateParent").transform, ((ParticleAttraction)Get(receipt, "particleAttraction")).endPoint);
-        Frames(2.5f);
+        Frames(10.5f);
         Assert.False(receipt.gameObject.activeSelf);
     }
 
@@ -191,13 +154,13 @@ public class StoreTests {
         Assert.True(club.gameObject.activeSelf);
         Frames(2.5f);
         Assert.Equal("40", Text(club, "clubPointsAmount"));
-        UICamera.Notify(Go(club, "collectButton"), "OnClick", null);
+        Click(club, "collectButton");
         Host.RunFrame(0.1f);
-        Assert.True(Go(view, "notificationWindow").activeSelf);
+        Assert.True(On(view, "notificationWindow"));
         Assert.Equal("remove_ads_thank_you", Text(view, "notificationLabel"));
         Go(view, "notificationWindow").SetActive(false);
         Host.RunFrame(0.1f);
-        Assert.True(Go(view, "idolBonusReceipt").activeSelf);
+        Assert.True(On(view, "idolBonusReceipt"));
         Assert.False(((StoreReceiptConsolidated)Get(view, "consolidatedReceipt")).gameObject.activeSelf);
     }
 
@@ -215,7 +178,7 @@ public class StoreTests {
 
         receipt.gameObject.SetActive(false);
         Host.RunFrame(0.1f);
-        Assert.True(Go(view, "scratchCardWindow").activeSelf);
+        Assert.True(On(view, "scratchCardWindow"));
         Assert.StartsWith("1 x scratch_card_", Text(view, "scratchCardLabel"));
     }
 
@@ -227,12 +190,11 @@ public class StoreTests {
         GameObject go = new GameObject("StoreFront");
         go.SetActive(false);
         StoreFrontWindow front = go.AddComponent<StoreFrontWindow>();
-        foreach (string label in new[] { "VipLevelLabel", "VipBonusLabel", "PharaohsPurchaseBonusLabel" }) Add<UILabel>(front, label);
-        Add<Transform>(front, "PharaohsPurchaseBonusDisplay");
+        Fill(front);
         go.SetActive(true);
         Assert.Equal("1", Text(front, "VipLevelLabel"));
         Assert.Equal("+100% ON FIRST PURCHASE", Text(front, "VipBonusLabel"));
-        Assert.False(Go(front, "PharaohsPurchaseBonusDisplay").activeSelf);
+        Assert.False(On(front, "PharaohsPurchaseBonusDisplay"));
 
         go.SetActive(false);
         App.Player.TotalPurchase = 4.99f;
@@ -242,7 +204,7 @@ public class StoreTests {
         Economy.idolPurchaseBonus = 0f;
         Assert.Equal("2", Text(front, "VipLevelLabel"));
         Assert.Equal("+5% ON ALL PURCHASES", Text(front, "VipBonusLabel"));
-        Assert.True(Go(front, "PharaohsPurchaseBonusDisplay").activeSelf);
+        Assert.True(On(front, "PharaohsPurchaseBonusDisplay"));
         Assert.Equal("IDOL: +25% ON ALL PURCHASES", Text(front, "PharaohsPurchaseBonusLabel"));
     }
 }
