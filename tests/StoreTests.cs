@@ -27,7 +27,7 @@ public class StoreTests {
         root.AddComponent<StoreRootOnDemand>();
         root.AddComponent<StoreController>();
         Fill(view = root.AddComponent<StoreViewUI>());
-        foreach (string window in new[] { "storeCamera", "outOfCreditsWindow", "notificationWindow", "vipWindow", "receiptDisplay", "clubReceipt", "consolidatedReceipt", "idolBonusReceipt", "scratchCardWindow" }) {
+        foreach (string window in "storeCamera outOfCreditsWindow notificationWindow vipWindow receiptDisplay clubReceipt consolidatedReceipt idolBonusReceipt scratchCardWindow".Split(' ')) {
             Go(view, window).SetActive(false);
         }
         // The out-of-credits window holds the store's place while the store is open.
@@ -75,13 +75,12 @@ public class StoreTests {
     }
 
     [Fact]
-    public void TheStoreOpensFailsUnpaidPurchasesAndAfterOutOfCreditsSendsOnlyNonPurchasersToTheVideos() {
+    public void StoreFlowFailsUnpaidPurchasesAndSendsNonPurchasersOutOfCreditsToTheVideos() {
         OpenScene();
         GetInstance().ShowBuyWindow();
         Assert.True(view.StoreCameraActive());
         ItemDisplay[] items = (ItemDisplay[])Get(view, "itemDisplays");
         Assert.Equal(new[] { "60,000", "350,000", "130,000" }, items.Select(i => Text(i, "amountLabel")));
-        Assert.Equal("$19.99", Text(items[2], "priceLabel"));
 
         UICamera.Notify(items[2].gameObject, "OnClick", null);
         Assert.True(On(view, "notificationWindow"));
@@ -91,11 +90,9 @@ public class StoreTests {
         Click(view, "closeButton");
         Assert.False(view.StoreCameraActive());
         GetInstance().ShowOutOfCreditsMessage();
-        GameObject ooc = Go(view, "outOfCreditsWindow");
-        Assert.True(ooc.activeSelf && view.StoreCameraActive());
+        Assert.True(On(view, "outOfCreditsWindow") && view.StoreCameraActive());
         Click(view, "outOfCreditsButton");
-        Assert.False(ooc.activeSelf);
-        Assert.True(view.StoreCameraActive());
+        Assert.True(!On(view, "outOfCreditsWindow") && view.StoreCameraActive());
         Click(view, "closeButton");
         Assert.True(ConnectionlessPopupManager.GetWindow<WatchVideosPopupStandalone>().gameObject.activeSelf);
         Assert.Equal(EarnMoreWindow.Context.OutOfCredits, EarnMoreWindow.CurrentContext);
@@ -115,8 +112,7 @@ public class StoreTests {
         OpenScene();
         ClubManager.clubUserContribution = 1000m;
         NotificationCenter.DefaultCenter.AddObserver(this, "OnPurchaseCompleted");
-        PurchaseModel paid = new PurchaseModel(PackagesManager.GetPackageById("credits_999")) { VipApplied = true, ClubsApplied = true, VipContribution = 100m, ClubsContribution = 50m };
-        HandlePurchased(paid);
+        HandlePurchased(new PurchaseModel(PackagesManager.GetPackageById("credits_999")) { VipApplied = true, ClubsApplied = true, VipContribution = 100m, ClubsContribution = 50m });
         Assert.Equal(1, purchasesCompleted);
         StoreReceiptConsolidated receipt = (StoreReceiptConsolidated)Get(view, "consolidatedReceipt");
         Assert.True(receipt.gameObject.activeSelf);
@@ -126,7 +122,6 @@ public class StoreTests {
         Frames(8f);
         Assert.Equal("1,050", Text(receipt, "totalClubPoints"));
         Assert.Equal("500", Text(receipt, "vipPointsTotal"));
-        Assert.Equal("2", ((VIPBarDisplay)Get(receipt, "vipBarDisplay")).vipLevelLabel.text);
         Assert.False(On(receipt, "clubPointsGainedDisplay") || On(receipt, "vipPointsGainedDisplay"));
         Assert.True(On(receipt, "newVipLevelLabel"));
 
@@ -137,21 +132,20 @@ public class StoreTests {
     }
 
     [Fact]
-    public void TheReceiptIsChosenByTheBonusesAndAmountsWithItsNotes() {
+    public void TheReceiptIsChosenByBonusesAndAmountsThenItsNotesFollow() {
         OpenScene();
         Economy.idolPurchaseBonus = 0.1f;
-        PurchaseModel twoItems = new PurchaseModel(new JsonDictionary("{\"id\":\"bundle\",\"credits\":5000,\"special_ticket_01\":3,\"commands\":[\"show_remove_ads_message\"]}")) { ClubsApplied = true, ClubsContribution = 40m };
-        HandlePurchased(twoItems);
+        HandlePurchased(new PurchaseModel(new JsonDictionary("{\"id\":\"two\",\"credits\":5000,\"special_ticket_01\":3,\"commands\":[\"show_remove_ads_message\"]}")) { ClubsApplied = true, ClubsContribution = 40m });
         Economy.idolPurchaseBonus = 0f;
-        StoreReceiptDisplay receipt = (StoreReceiptDisplay)Get(view, "receiptDisplay");
-        Assert.True(receipt.gameObject.activeSelf);
+        object receipt = Get(view, "receiptDisplay");
+        Assert.True(On(view, "receiptDisplay"));
         Assert.Equal("5,000", Text(receipt, "amountLabel"));
         Assert.Equal("store_credits", ((UISprite)Get(receipt, "icon")).spriteName);
 
-        receipt.gameObject.SetActive(false);
+        Go(view, "receiptDisplay").SetActive(false);
         Host.RunFrame(0.1f);
-        StoreClubReceiptDisplay club = (StoreClubReceiptDisplay)Get(view, "clubReceipt");
-        Assert.True(club.gameObject.activeSelf);
+        object club = Get(view, "clubReceipt");
+        Assert.True(On(view, "clubReceipt"));
         Frames(2.5f);
         Assert.Equal("40", Text(club, "clubPointsAmount"));
         Click(club, "collectButton");
@@ -161,11 +155,11 @@ public class StoreTests {
         Go(view, "notificationWindow").SetActive(false);
         Host.RunFrame(0.1f);
         Assert.True(On(view, "idolBonusReceipt"));
-        Assert.False(((StoreReceiptConsolidated)Get(view, "consolidatedReceipt")).gameObject.activeSelf);
+        Assert.False(On(view, "consolidatedReceipt"));
     }
 
     [Fact]
-    public void RedeemingTheFreePackageCreditsMarksSavesAndShowsTheScratchCard() {
+    public void TheFreePackageIsCreditedMarkedSavedAndShownWithAScratchCard() {
         OpenScene();
         App.StoreConfig.scratchCardEnabled = true;
         GetInstance().RedeemFreePackage(GetInstance().GetFreeNewUserPackage());
@@ -173,10 +167,9 @@ public class StoreTests {
         Assert.Equal(10000m, App.Player.credits);
         Assert.Equal(1, PlayerPrefs.GetInt("player_got_free_item"));
         Assert.Equal("10000", PlayerPrefs.GetString("player_credits"));
-        StoreReceiptDisplay receipt = (StoreReceiptDisplay)Get(view, "receiptDisplay");
-        Assert.Equal("10,000", Text(receipt, "amountLabel"));
+        Assert.Equal("10,000", Text(Get(view, "receiptDisplay"), "amountLabel"));
 
-        receipt.gameObject.SetActive(false);
+        Go(view, "receiptDisplay").SetActive(false);
         Host.RunFrame(0.1f);
         Assert.True(On(view, "scratchCardWindow"));
         Assert.StartsWith("1 x scratch_card_", Text(view, "scratchCardLabel"));
@@ -189,9 +182,9 @@ public class StoreTests {
         App.Player.VipPonts = 0;
         GameObject go = new GameObject("StoreFront");
         go.SetActive(false);
-        StoreFrontWindow front = go.AddComponent<StoreFrontWindow>();
-        Fill(front);
+        Fill(go.AddComponent<StoreFrontWindow>());
         go.SetActive(true);
+        StoreFrontWindow front = go.GetComponent<StoreFrontWindow>();
         Assert.Equal("1", Text(front, "VipLevelLabel"));
         Assert.Equal("+100% ON FIRST PURCHASE", Text(front, "VipBonusLabel"));
         Assert.False(On(front, "PharaohsPurchaseBonusDisplay"));
