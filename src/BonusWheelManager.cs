@@ -1,11 +1,13 @@
 using System;
 using UnityEngine;
 
-// The bonus wheel: one free spin a day (spins bought in its packs never come, as billing answers unpaid).
+// The bonus wheel: the spins owned and one free spin a day, kept in PlayerPrefs (spins bought in its
+// packs never come, as billing answers unpaid).
 public class BonusWheelManager : MonoSingleton<BonusWheelManager> {
+    const string SpinsKey = "bonus_wheel_spins";
     const string NextFreeKey = "bonus_wheel_next_free";
 
-    [SerializeField] private GameObject wheelWindow;
+    public GameObject wheelWindow;
 
     public bool openStoreFirst;
 
@@ -18,7 +20,7 @@ public class BonusWheelManager : MonoSingleton<BonusWheelManager> {
     }
 
     public int NumberOfSpins {
-        get { return NextFreeSpin <= DateTimeCheat.UtcNow ? 1 : 0; }
+        get { return PlayerPrefs.GetInt(SpinsKey, 0) + (NextFreeSpin <= DateTimeCheat.UtcNow ? 1 : 0); }
     }
 
     public string TimerMessage {
@@ -40,13 +42,20 @@ public class BonusWheelManager : MonoSingleton<BonusWheelManager> {
         }
     }
 
-    // Shows the wheel, or the spin packs first when asked to or when no spin is left (callers only show).
+    // Queues the wheel; the spin packs come first when asked to, and alone when no spin is left
+    // (callers only show).
     public void QueShowWindow(bool show) {
-        if (openStoreFirst || NumberOfSpins == 0) {
+        int spins = NumberOfSpins;
+        if (openStoreFirst || spins == 0) {
             openStoreFirst = false;
-            ConnectionlessPopupManager.EnableWindow<BonusWheelBuyWindow>(128, true);
-            return;
+            BonusWheelBuyWindow store = ConnectionlessPopupManager.GetWindow<BonusWheelBuyWindow>();
+            if (store != null) {
+                WindowsManager.Instance.AddToQueue(store.gameObject);
+            }
+            if (spins == 0) {
+                return;
+            }
         }
-        NGUITools.SetActive(wheelWindow, true);
+        WindowsManager.Instance.AddToQueue(wheelWindow);
     }
 }
