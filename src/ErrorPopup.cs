@@ -1,13 +1,14 @@
 using UnityEngine;
 
-public class ErrorPopup : MonoSingleton<ErrorPopup> {
+public class ErrorPopup : MonoBehaviour {
     public UILabel titleLabel;
     public UILabel messageLabel;
     public GameObject okButton;
 
-    // With no popup in the scene the error goes to the log. The one caller passes plain text, not keys.
+    // The popup in the scene or its prefab in Resources; with neither the error goes to the log. The one
+    // caller passes plain text, not keys.
     public static void ShowErrorPopup(string title, string message, bool showOkButton, bool isLocalizationKey) {
-        ErrorPopup popup = Instance;
+        ErrorPopup popup = ConnectionlessPopupManager.GetWindow<ErrorPopup>();
         if (popup == null) {
             Debug.LogError(title + ": " + message);
             return;

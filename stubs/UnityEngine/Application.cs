@@ -55,8 +55,15 @@ namespace UnityEngine {
             return (T)Load(path, typeof(T));
         }
 
-        // Nothing is held apart from what the host registered, so there is nothing to unload.
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+        // Host API: how many times unused assets were unloaded.
+        public static int unloadCount;
+
+        // Only what the host registered is held as assets; unused memory is given back to the system.
+        public static AsyncOperation UnloadUnusedAssets() {
+            unloadCount++;
+            GC.Collect();
+            return new AsyncOperation();
+        }
     }
 
     // As on a desktop build: there is no Java side, so calls do nothing and answer the default.
