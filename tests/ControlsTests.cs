@@ -8,122 +8,100 @@ public class ControlsTests {
         Host.Reset();
         Game.currentScene = Game.GameScenes.game;
         App.Config.gameName = "TAR";
-        SlotsEngine engine = new GameObject("SlotsEngine").AddComponent<SlotsEngine>();
         new GameObject("Reels").AddComponent<ReelsManager>();
         new GameObject("Tutorial").AddComponent<UITutorialManager>();
-        return engine;
+        return new GameObject("SlotsEngine").AddComponent<SlotsEngine>();
     }
 
-    // A button as the scene holds it: the flags are set before it wakes.
-    static UIButton Button(bool spins, bool free, bool power, bool auto) {
-        GameObject go = new GameObject("Button");
+    // A button (or a collider) as the scene holds it, its flag (4: spins and autospins) set before it wakes.
+    static GameObject Control(bool button, int flag) {
+        GameObject go = new GameObject("Control");
         go.SetActive(false);
         go.AddComponent<Collider>();
-        UIButton button = go.AddComponent<UIButton>();
-        DisableButtonDuringSpins d = go.AddComponent<DisableButtonDuringSpins>();
-        d.disableDuringSpins = spins;
-        d.disableDuringFreeSpins = free;
-        d.disableDuringFreePowerUpActive = power;
-        d.disableDuringAutoSpins = auto;
+        if (button) go.AddComponent<UIButton>();
+        MonoBehaviour d = button ? go.AddComponent<DisableButtonDuringSpins>() : (MonoBehaviour)go.AddComponent<DisableColliderDuringSpins>();
+        string[] flags = { "disableDuringSpins", "disableDuringFreeSpins", "disableDuringFreePowerUpActive", "disableDuringAutoSpins" };
+        for (int i = 0; i < 4; i++) d.GetType().GetField(flags[i]).SetValue(d, i == flag || flag == 4 && i % 3 == 0);
         go.SetActive(true);
-        return button;
+        return go;
     }
 
-    static void Post(string name) {
-        NotificationCenter.DefaultCenter.PostNotification(null, name);
+    static bool On(GameObject control) {
+        UIButton b = control.GetComponent<UIButton>();
+        return control.GetComponent<Collider>().enabled && (b == null || b.isEnabled);
+    }
+
+    static void Post(params string[] names) {
+        foreach (string name in names) NotificationCenter.DefaultCenter.PostNotification(null, name);
     }
 
     [Fact]
-    public void EachFlagDisablesItsButtonUntilTheMatchingEnd() {
+    public void EachFlagDisablesItsButtonOrColliderUntilTheMatchingEnd() {
         GameScene();
-        UIButton spin = Button(true, false, false, false), free = Button(false, true, false, false);
-        UIButton power = Button(false, false, true, false), auto = Button(false, false, false, true);
-        UIButton[] all = { spin, free, power, auto };
-        string[,] pairs = { { "OnSpinStarted", "OnSpinEnded" }, { "OnFreeSpinsStart", "OnFreeSpinsEnd" },
-            { "OnPowerUpActivated", "OnPowerUpStopped" }, { "OnAutoSpinStart", "OnAutoSpinEnd" } };
-        for (int i = 0; i < all.Length; i++) {
-            Post(pairs[i, 0]);
-            for (int j = 0; j < all.Length; j++) Assert.Equal(i != j, all[j].isEnabled);
-            Assert.False(all[i].GetComponent<Collider>().enabled);
-            Post(pairs[i, 1]);
-            foreach (UIButton b in all) Assert.True(b.isEnabled);
+        string[] starts = { "OnSpinStarted", "OnFreeSpinsStart", "OnPowerUpActivated", "OnAutoSpinStart" };
+        string[] ends = { "OnSpinEnded", "OnFreeSpinsEnd", "OnPowerUpStopped", "OnAutoSpinEnd" };
+        GameObject[] buttons = new GameObject[4], colliders = new GameObject[4];
+        for (int i = 0; i < 4; i++) {
+            buttons[i] = Control(true, i);
+            colliders[i] = Control(false, i);
+        }
+        for (int i = 0; i < 4; i++) {
+            Post(starts[i]);
+            for (int j = 0; j < 4; j++) Assert.Equal(i != j, On(buttons[j]) && On(colliders[j]));
+            Post(ends[i]);
+            for (int j = 0; j < 4; j++) Assert.True(On(buttons[j]) && On(colliders[j]));
         }
     }
 
     [Fact]
     public void EndsAndEnablesWaitForSpinningReelsFreeSpinsAndAutoSpin() {
         SlotsEngine engine = GameScene();
-        UIButton spinAndAuto = Button(true, false, false, true), free = Button(false, true, false, false);
+        GameObject spinAndAuto = Control(true, 4), free = Control(true, 1);
+        GameObject bet = new GameObject("Bet");
+        bet.AddComponent<Collider>();
+        bet.AddComponent<UIButton>();
+        bet.AddComponent<DisableButtonDuringFreespins>();
 
-        Post("OnSpinStarted");
-        Post("OnAutoSpinStart");
+        Post("OnSpinStarted", "OnAutoSpinStart", "OnAutoSpinEnd");
+        Assert.False(On(spinAndAuto));
+        Post("OnAutoSpinStart", "OnSpinEnded");
+        Assert.False(On(spinAndAuto));
         Post("OnAutoSpinEnd");
-        Assert.False(spinAndAuto.isEnabled);
-        Post("OnAutoSpinStart");
-        Post("OnSpinEnded");
-        Assert.False(spinAndAuto.isEnabled);
-        Post("OnAutoSpinEnd");
-        Assert.True(spinAndAuto.isEnabled);
+        Assert.True(On(spinAndAuto));
 
+        Post("OnFreeSpinsStart");
+        Assert.False(On(bet));
         engine.machine.tokens.Add(SlotMachine.SpinType.RESPIN);
-        free.gameObject.SetActive(false);
-        free.gameObject.SetActive(true);
-        Assert.False(free.isEnabled);
-        engine.machine.tokens.Clear();
         Post("OnFreeSpinsEnd");
-        Assert.True(free.isEnabled);
+        Assert.False(On(free));
+        Assert.True(On(bet));
+        engine.machine.tokens[0] = SlotMachine.SpinType.FREESPIN;
+        bet.SetActive(false);
+        bet.SetActive(true);
+        Assert.False(On(bet));
 
         // The tutorial's focus keeps controls on, except in the TAR game.
         UITutorialManager.Instance.IsFocused = true;
-        Post("OnSpinStarted");
-        Post("OnAutoSpinEnd");
-        Assert.False(spinAndAuto.isEnabled);
+        Post("OnSpinStarted", "OnAutoSpinEnd");
+        Assert.False(On(spinAndAuto));
         App.Config.gameName = "KINGOFOZ";
         Post("OnAutoSpinEnd");
-        Assert.True(spinAndAuto.isEnabled);
+        Assert.True(On(spinAndAuto));
         App.Config.gameName = "TAR";
-    }
-
-    [Fact]
-    public void CollidersAndFreeSpinButtonsFollowTheSameNotifications() {
-        SlotsEngine engine = GameScene();
-        GameObject go = new GameObject("Area");
-        go.SetActive(false);
-        Collider area = go.AddComponent<Collider>();
-        go.AddComponent<DisableColliderDuringSpins>().disableDuringFreeSpins = true;
-        go.SetActive(true);
-        GameObject fb = new GameObject("Bet");
-        UIButton bet = fb.AddComponent<UIButton>();
-        fb.AddComponent<DisableButtonDuringFreespins>();
-
-        Post("OnSpinStarted");
-        Assert.False(area.enabled);
-        Post("OnSpinEnded");
-        Assert.True(area.enabled);
-        engine.machine.tokens.Add(SlotMachine.SpinType.FREESPIN);
-        Post("OnFreeSpinsStart");
-        Post("OnFreeSpinsEnd");
-        Assert.False(area.enabled);
-        Assert.True(bet.isEnabled);
-        fb.SetActive(false);
-        fb.SetActive(true);
-        Assert.False(bet.isEnabled);
     }
 
     [Fact]
     public void SpinEmStartsTheFreeSpinsAndTheBarFadesAway() {
         GameScene();
-        UIButton bet = Button(false, true, false, false);
+        GameObject free = Control(true, 1);
         GameObject barObject = new GameObject("StartBar");
-        Collider barCollider = barObject.AddComponent<Collider>();
         UISprite back = barObject.AddComponent<UISprite>();
         TweenAlpha fade = barObject.AddComponent<TweenAlpha>();
         fade.from = 0f;
-        fade.to = 1f;
         fade.duration = 0.5f;
         fade.delay = 0.2f;
         FreeSpinStartBar bar = barObject.AddComponent<FreeSpinStartBar>();
-        bar.buttonCollider = barCollider;
+        bar.buttonCollider = barObject.AddComponent<Collider>();
         bar.tweenAlphas = new[] { fade };
         new GameObject("FreeSpinUI").AddComponent<FreeSpinUI>().startBar = bar;
         GameObject spinEm = new GameObject("SpinEm");
@@ -132,29 +110,24 @@ public class ControlsTests {
         Assert.Equal(1f, back.alpha);
 
         UICamera.Notify(spinEm, "OnClick", null);
-        Assert.False(barCollider.enabled);
-        Assert.False(bet.isEnabled);
+        Assert.False(bar.buttonCollider.enabled);
+        Assert.False(On(free));
         for (int i = 0; i < 5; i++) Host.RunFrame(0.1f);
-        Assert.True(barObject.activeSelf);
-        Assert.True(back.alpha < 1f);
+        Assert.True(barObject.activeSelf && back.alpha < 1f);
         for (int i = 0; i < 4; i++) Host.RunFrame(0.1f);
-        Assert.Equal(0f, back.alpha);
-        Assert.False(barObject.activeSelf);
-
+        Assert.False(barObject.activeSelf || back.alpha > 0f);
         barObject.SetActive(true);
-        Assert.True(barCollider.enabled);
+        Assert.True(bar.buttonCollider.enabled);
     }
 
-    static BonusWheelButton WheelScene(int spinsOwned, bool freeSpinDue, out GameObject wheel, out GameObject store) {
+    static BonusWheelButton WheelScene(int spinsOwned, out GameObject wheel) {
         Host.Reset();
         PlayerPrefs.SetInt("bonus_wheel_spins", spinsOwned);
-        if (!freeSpinDue) {
-            PlayerPrefs.SetString("bonus_wheel_next_free", System.DateTime.UtcNow.AddHours(5).Ticks.ToString());
-        }
+        PlayerPrefs.SetString("bonus_wheel_next_free", System.DateTime.UtcNow.AddHours(5).Ticks.ToString());
         wheel = new GameObject("Wheel");
         wheel.SetActive(false);
         new GameObject("BonusWheel").AddComponent<BonusWheelManager>().wheelWindow = wheel;
-        store = BuyWindow();
+        GameObject store = BuyWindow().gameObject;
         store.SetActive(false);
         Resources.Register("BonusWheelBuyWindow", store);
         GameObject go = new GameObject("WheelButton");
@@ -165,36 +138,33 @@ public class ControlsTests {
         button.button = new GameObject("Button");
         button.plusButton = new GameObject("Plus");
         go.SetActive(true);
+        Host.RunFrame(0.5f);
         return button;
     }
 
-    static GameObject BuyWindow() {
-        GameObject go = new GameObject("BuyWindow");
-        BonusWheelBuyWindow window = go.AddComponent<BonusWheelBuyWindow>();
+    static BonusWheelBuyWindow BuyWindow() {
+        BonusWheelBuyWindow window = new GameObject("BuyWindow").AddComponent<BonusWheelBuyWindow>();
         for (int i = 0; i < 3; i++) {
             window.spins[i] = new GameObject("Spins").AddComponent<UILabel>();
             window.price[i] = new GameObject("Price").AddComponent<UILabel>();
         }
         window.buy2ndWedgeButton = new GameObject("Wedge");
-        return go;
+        return window;
     }
 
     [Fact]
     public void WheelButtonShowsSpinsAndTimerAndOpensWheelOrStore() {
-        BonusWheelButton button = WheelScene(3, false, out GameObject wheel, out GameObject store);
-        Host.RunFrame(0.5f);
+        BonusWheelButton button = WheelScene(3, out GameObject wheel);
         Assert.Equal("3", button.countLabel.text);
         Assert.Matches("^0[45]:[0-5][0-9]:[0-5][0-9]$", button.timerLabel.text);
         UICamera.Notify(button.button, "OnClick", null);
         Assert.True(wheel.activeSelf);
 
-        button = WheelScene(0, false, out wheel, out store);
-        Host.RunFrame(0.5f);
+        button = WheelScene(0, out wheel);
         Assert.Equal("0", button.countLabel.text);
         UICamera.Notify(button.button, "OnClick", null);
+        GameObject store = Object.FindObjectOfType<BonusWheelBuyWindow>().gameObject;
         Assert.False(wheel.activeSelf);
-        BonusWheelBuyWindow shown = Object.FindObjectOfType<BonusWheelBuyWindow>();
-        Assert.NotNull(shown);
 
         BonusWheelManager.HardReset();
         Assert.Equal("1", button.countLabel.text);
@@ -202,11 +172,10 @@ public class ControlsTests {
         Assert.Equal("SPIN NOW", button.timerLabel.text);
 
         // The plus button opens the spin packs first, then the wheel.
-        shown.gameObject.SetActive(false);
+        store.SetActive(false);
         UICamera.Notify(button.plusButton, "OnClick", null);
-        Assert.True(shown.gameObject.activeSelf);
-        Assert.False(wheel.activeSelf);
-        shown.gameObject.SetActive(false);
+        Assert.True(store.activeSelf && !wheel.activeSelf);
+        store.SetActive(false);
         Host.RunFrame(0.1f);
         Assert.True(wheel.activeSelf);
     }
@@ -214,21 +183,18 @@ public class ControlsTests {
     [Fact]
     public void BuyWindowListsThreePacksAndAFailedWedgePurchaseRestoresItsButton() {
         Host.Reset();
-        GameObject go = BuyWindow();
-        BonusWheelBuyWindow window = go.GetComponent<BonusWheelBuyWindow>();
+        BonusWheelBuyWindow window = BuyWindow();
         Host.RunFrame(0.1f);
         Assert.Equal(new[] { "$1.99", "$4.99", "$9.99" }, System.Array.ConvertAll(window.price, l => l.text));
         Assert.Equal(new[] { "3 spins", "10 spins", "25 spins" }, System.Array.ConvertAll(window.spins, l => l.text));
 
         List<string> failed = new List<string>();
-        bool wedgeShownDuringPurchase = true;
-        System.Action<NativePurchase> onFailed = p => { failed.Add(p.Sku); wedgeShownDuringPurchase = window.buy2ndWedgeButton.activeSelf; };
+        System.Action<NativePurchase> onFailed = p => failed.Add(p.Sku + window.buy2ndWedgeButton.activeSelf);
         App.Purchases.addPurchaseListener(null, onFailed);
-        go.SendMessage("PurchasePack2");
-        go.SendMessage("JackpotWedgePurchase");
+        window.gameObject.SendMessage("PurchasePack2");
+        window.gameObject.SendMessage("JackpotWedgePurchase");
         App.Purchases.RemovePurchaseListeners(null, onFailed);
-        Assert.Equal(new[] { "special_wheel_10", "special_jackpot1_wedge" }, failed);
-        Assert.False(wedgeShownDuringPurchase);
+        Assert.Equal(new[] { "special_wheel_10True", "special_jackpot1_wedgeFalse" }, failed);
         Assert.True(window.buy2ndWedgeButton.activeSelf);
     }
 }
