@@ -40,16 +40,13 @@ public class ControlsTests {
         GameScene();
         string[] starts = { "OnSpinStarted", "OnFreeSpinsStart", "OnPowerUpActivated", "OnAutoSpinStart" };
         string[] ends = { "OnSpinEnded", "OnFreeSpinsEnd", "OnPowerUpStopped", "OnAutoSpinEnd" };
-        GameObject[] buttons = new GameObject[4], colliders = new GameObject[4];
-        for (int i = 0; i < 4; i++) {
-            buttons[i] = Control(true, i);
-            colliders[i] = Control(false, i);
-        }
+        GameObject[] controls = new GameObject[8];
+        for (int j = 0; j < 8; j++) controls[j] = Control(j < 4, j % 4);
         for (int i = 0; i < 4; i++) {
             Post(starts[i]);
-            for (int j = 0; j < 4; j++) Assert.Equal(i != j, On(buttons[j]) && On(colliders[j]));
+            for (int j = 0; j < 8; j++) Assert.Equal(i != j % 4, On(controls[j]));
             Post(ends[i]);
-            for (int j = 0; j < 4; j++) Assert.True(On(buttons[j]) && On(colliders[j]));
+            Assert.All(controls, c => Assert.True(On(c)));
         }
     }
 
