@@ -1,7 +1,5 @@
-using System.Globalization;
-using UnityEngine;
-
-// A progressive jackpot pool per unit of bet, kept in PlayerPrefs under its id; it pays the pool times the bet.
+// The current machine's progressive jackpot: it starts at the level's jackpotSeed, the jackpot at bet 1,
+// and pays in proportion to the bet.
 [System.Serializable]
 public class ProgressiveJackpot {
     public int id;
@@ -10,15 +8,11 @@ public class ProgressiveJackpot {
         this.id = id;
     }
 
-    private string Key {
-        get { return "progressive_jackpot_" + id; }
-    }
-
     public bool DataReady() {
-        return PlayerPrefs.HasKey(Key);
+        return LevelManager.CurrentLevel != null;
     }
 
     public decimal jackpotTotalForBetLevel(decimal bet) {
-        return decimal.Parse(PlayerPrefs.GetString(Key), CultureInfo.InvariantCulture) * bet;
+        return LevelManager.CurrentLevel.jackpotSeed * bet;
     }
 }

@@ -1,20 +1,20 @@
 using UnityEngine;
 
 public class SetColorFromMachineTheme : MonoBehaviour {
-    public GameColorTheme.GameColorThemeSettings colorSetting = GameColorTheme.GameColorThemeSettings.ButtonDefault;
+    public enum MachineColor {
+        Buttons,
+        Background
+    }
 
+    public MachineColor machineColor = MachineColor.Buttons;
+
+    // Puts the chosen colour of the current level (the machine being played) on this object's widget.
     public void SetColor() {
-        GameColorTheme theme = GameColorTheme.currentGameColorTheme;
-        if (theme == null) {
+        LevelDefinition level = LevelManager.CurrentLevel;
+        UIWidget widget = GetComponent<UIWidget>();
+        if (level == null || widget == null) {
             return;
         }
-        UILabel label = GetComponent<UILabel>();
-        if (label != null) {
-            GameColorTheme.TextColorSetting text = theme.GetTextColorSetting(colorSetting);
-            label.color = text.color;
-            label.effectColor = text.effectColor;
-        } else {
-            GetComponent<UISprite>().color = theme.GetColor(colorSetting);
-        }
+        widget.color = machineColor == MachineColor.Buttons ? level.buttons : level.background;
     }
 }

@@ -57,6 +57,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine> {
     private void ApplyBet(decimal bet) {
         betLevelSelection = bet;
         machine.currentPlayPrice = machine.PlayPriceForBetLevel(bet);
+        RefreshBetList();
     }
 
     private int LadderIndex(decimal bet) {
@@ -99,5 +100,14 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine> {
 
     public int GetLastWinPoints() {
         return currentGameEvent != null ? currentGameEvent.lastWinPoints : 0;
+    }
+
+    // The bet list shows every bet change, also those made outside it (plus/minus, the bet prompt).
+    private void RefreshBetList() {
+        BetPopupList betList = BetPopupList.Instance;
+        if (betList && currentGameEvent == null) {
+            betList.UpdateBetSelection();
+            betList.SetText();
+        }
     }
 }

@@ -1,6 +1,8 @@
 using UnityEngine;
 
+// The tip shown after the bet changes: it shows the new bet and hides itself showTime seconds after the last change.
 public class UIChangeBetTipInfo : MonoSingleton<UIChangeBetTipInfo> {
+    public UILabel betLabel;
     public float showTime = 3f;
 
     void OnEnable() {
@@ -8,6 +10,7 @@ public class UIChangeBetTipInfo : MonoSingleton<UIChangeBetTipInfo> {
     }
 
     public void Refresh() {
+        betLabel.text = SlotsEngine.Instance.machine.currentPlayPrice.ToString(Game.numberFormatInt);
         CancelInvoke("Hide");
         Invoke("Hide", showTime);
     }
