@@ -40,13 +40,13 @@ public class BetPromptScene {
         handler.BetPanelInstance = panel;
         handler.go = buttons;
         jackpot = root.AddComponent<BetPromptJackpot>();
-        vip = root.AddComponent<BetPromptVIP>();
-        vip.VIPLevelLabel = Child(root, "VIPLevel").AddComponent<UILabel>();
         displayMode = root.AddComponent<BetDisplayMode>();
         displayMode.isPurchaserMode = purchaserMode;
         displayMode.FiveBetsContainer = Child(root, "FiveBets");
         displayMode.FourBetsContainer = Child(root, "FourBets");
         displayMode.HighRollerJackpot = Child(root, "HighRollerJackpot");
+        vip = root.AddComponent<BetPromptVIP>();
+        vip.VIPLevelLabel = Child(root, "VIPLevel").AddComponent<UILabel>();
         for (int i = 0; i < ButtonNames.Length; i++) {
             buttons[i] = Themed(Child(displayMode.FiveBetsContainer, ButtonNames[i]));
             buttons[i].AddComponent<BetBtnEvent>().RootObject = root;
@@ -61,6 +61,9 @@ public class BetPromptScene {
         effects = Child(root, "Effects").AddComponent<BetPromptEffects>();
         effects.btnScale = Tween<TweenScale>(displayMode.LockedButtonGO);
         effects.btnScale.to = Vector3.zero;
+        effects.btnScale.eventReceiver = effects.gameObject;
+        effects.btnScale.callWhenFinished = "EnableMaxBet";
+        effects.MaxBetButton = buttons[4];
         TweenAlpha fade = Tween<TweenAlpha>(Child(displayMode.LockedButtonGO, "LockedText"));
         fade.gameObject.AddComponent<UILabel>();
         fade.to = 0f;
