@@ -18,14 +18,15 @@ public class UIPopupList : MonoBehaviour {
         get { return mSelectedItem; }
         set {
             if (mSelectedItem == value) return;
-            SelectWithoutNotifying(value);
+            mSelectedItem = value;
+            SetLabelText(value);
             if (onItemPressed != null) onItemPressed(value);
         }
     }
 
+    // Marks the item selected without telling anyone; the label is left to the caller.
     public void SelectWithoutNotifying(string item) {
         mSelectedItem = item;
-        SetLabelText(item);
     }
 
     public void SetLabelText(string text) {

@@ -1,0 +1,165 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class BetsTests {
+
+    BetPopupList list;
+    UIPopupList popup;
+    UILabel label;
+    GameObject tipPanel;
+    GameObject newBetAvailable;
+    SlotsSounds sounds;
+
+    // The game screen: its core, the player's score, sounds, the auto-spin button, the bet-changed tip
+    // and the bet list.
+    void OpenGame(int playerLevel = 1, bool isNew = false) {
+        Host.Reset();
+        Game.useMetricDisplay = false;
+        App.Tracker.Tracked.Clear();
+        SoundManager.played.Clear();
+        App.Player.level = playerLevel;
+        App.Player.isNew = isNew;
+        Economy.setLevel(playerLevel);
+        LevelDefinition level = ScriptableObject.CreateInstance<LevelDefinition>();
+        level.levelName = "ReelsOne";
+        new GameObject("LevelManager").AddComponent<LevelManager>().levels = new LevelDefinition[] { level };
+        new GameObject("SlotsEngine").AddComponent<SlotsEngine>();
+        new GameObject("ButtonAutoSpin").AddComponent<ButtonAutoSpin>();
+        sounds = new GameObject("SlotsSounds").AddComponent<SlotsSounds>();
+        sounds.controls.betRaised = new AudioClip();
+        sounds.controls.betLowered = new AudioClip();
+
+        GameObject score = new GameObject("PlayerScore");
+        score.SetActive(false);
+        PlayerScore playerScore = score.AddComponent<PlayerScore>();
+        playerScore.creditsLabel = score.AddComponent<UILabel>();
+        playerScore.levelLabel = new GameObject("Level").AddComponent<UILabel>();
+        playerScore.newBetAvailable = newBetAvailable = new GameObject("NewBet");
+        score.SetActive(true);
+
+        tipPanel = new GameObject("BetChangedPanel");
+        tipPanel.SetActive(false);
+        tipPanel.AddComponent<UIPanel>();
+        tipPanel.AddComponent<UIChangeBetTipInfo>().betLabel = new GameObject("TipBet").AddComponent<UILabel>();
+
+        GameObject go = new GameObject("BetList");
+        go.SetActive(false);
+        label = new GameObject("BetLabel").AddComponent<UILabel>();
+        label.gameObject.AddComponent<LimitIntLabelTextSize>();
+        popup = go.AddComponent<UIPopupList>();
+        popup.textLabel = label;
+        list = go.AddComponent<BetPopupList>();
+        list.betPopupLabel = label;
+        list.betChangedPanelActivate = tipPanel.GetComponent<UIPanel>();
+        list.betHighlight1 = go.AddComponent<TweenScale>();
+        list.betHighlight1.enabled = false;
+        go.SetActive(true);
+        Host.RunFrame(0.1f);
+    }
+
+    [Fact]
+    public void ChoosingABetSetsItHighlightsItClearsTheNewBetFlagAndTracksIt() {
+        OpenGame(1, true);
+        Assert.Equal(new List<string> { "100", "250", "500", "1,000", "2,500", "5,000", "10,000" }, popup.items);
+        Assert.Equal("100", label.text);
+        Assert.False(list.betHighlight1.enabled);
+
+        PlayerPrefs.SetInt("seen_bet_count", 3);
+        newBetAvailable.SetActive(true);
+        popup.selection = "1,000";
+
+        Assert.Equal(10m, SlotsEngine.Instance.betLevelSelection);
+        Assert.Equal("1,000", label.text);
+        Assert.True(list.betHighlight1.enabled);
+        Assert.Equal(7, PlayerPrefs.GetInt("seen_bet_count"));
+        Assert.False(newBetAvailable.activeSelf);
+        // Opening the list selects its lowest bet: that first change of a new player is the FTUX one.
+        Assert.Equal(new List<string> { "Change Bet FTUX 1", "Gameplay Change Bet" }, App.Tracker.Tracked);
+    }
+
+    [Fact]
+    public void PlusAndMinusWrapAtTheLadderEndsWithSoundTipAndAutoSpinCancelled() {
+        OpenGame(100);
+        list.BetPlusButton();
+        Assert.Equal("250", label.text);
+        Assert.True(tipPanel.activeSelf);
+        Assert.Equal("250", tipPanel.GetComponent<UIChangeBetTipInfo>().betLabel.text);
+        list.BetMinusButton();
+        NotificationCenter.DefaultCenter.PostNotification(null, "OnAutoSpinStart");
+        list.BetMinusButton();
+
+        // Level 100 offers all 13 bets, 1 to 10,000: below the lowest comes the highest.
+        Assert.Equal(10000m, SlotsEngine.Instance.betLevelSelection);
+        Assert.Equal("1,000,000", label.text);
+        Assert.False(SlotsEngine.Instance.HasState(SlotsEngine.State.AUTOSPIN));
+        Assert.Equal("1,000,000", tipPanel.GetComponent<UIChangeBetTipInfo>().betLabel.text);
+        // Seven digits where six fit: the label shrinks.
+        Assert.Equal(6f / 7f, label.transform.localScale.x, 4);
+
+        list.BetPlusButton();
+        Assert.Equal(1m, SlotsEngine.Instance.betLevelSelection);
+        Assert.Equal("100", label.text);
+        Assert.Equal(1f, label.transform.localScale.x);
+        // The first change after opening only sets the last bet; then each lower or higher bet sounds.
+        Assert.Equal(new List<AudioClip> { sounds.controls.betLowered, sounds.controls.betRaised, sounds.controls.betLowered }, SoundManager.played);
+
+        for (int i = 0; i < 40; i++) {
+            Host.RunFrame(0.1f);
+        }
+        Assert.False(tipPanel.activeSelf);
+    }
+
+    [Fact]
+    public void WithMetricDisplayTheLabelShowsTheMetricForm() {
+        OpenGame(100);
+        Game.useMetricDisplay = true;
+        list.BetMinusButton();
+        Assert.Equal("1M", label.text);
+        list.BetPlusButton();
+        list.BetPlusButton();
+        Assert.Equal("250", label.text);
+        Game.useMetricDisplay = false;
+    }
+
+    [Fact]
+    public void DuringAGameEventPlusAndMinusStepTheEventLevelsOneToTen() {
+        OpenGame();
+        SlotsEngine.Instance.currentGameEvent = new GameEvent();
+        SlotsEngine.Instance.AdjustBetLevel(10);
+        list.BetPlusButton();
+        Assert.Equal(1m, SlotsEngine.Instance.betLevelSelection);
+        Assert.Equal("1", label.text);
+        list.BetMinusButton();
+        Assert.Equal("10", label.text);
+        list.BetMinusButton();
+        Assert.Equal(9m, SlotsEngine.Instance.betLevelSelection);
+        Assert.Equal("9", label.text);
+    }
+
+    [Fact]
+    public void TheAverageBetBarShowsAboveOrBelowAndFollowsTheBetUntilItsAwakeDestroysIt() {
+        OpenGame();
+        popup.selection = "5,000";
+        GameObject go = new GameObject("AverageBetBar");
+        go.SetActive(false);
+        AverageBetBar bar = go.AddComponent<AverageBetBar>();
+        bar.aboveAverage = new GameObject("Above").AddComponent<UILabel>();
+        bar.belowAverage = new GameObject("Below").AddComponent<UILabel>();
+        bar.checkmarks = new UISprite[] { new GameObject("Check").AddComponent<UISprite>() };
+        bar.downChevrons = new UISprite[] { new GameObject("Chevron").AddComponent<UISprite>() };
+        bar.tweenBar = new GameObject("Bar").AddComponent<TweenPosition>();
+        go.SetActive(true);
+
+        // Level 1's bets average 27.64: a bet of 50 is above.
+        Assert.True(bar.aboveAverage.enabled && bar.checkmarks[0].enabled);
+        Assert.False(bar.belowAverage.enabled || bar.downChevrons[0].enabled);
+
+        list.BetMinusButton();
+        Assert.False(bar.aboveAverage.enabled || bar.checkmarks[0].enabled);
+        Assert.True(bar.belowAverage.enabled && bar.downChevrons[0].enabled);
+
+        Host.RunFrame(0.1f);
+        Assert.False(go);
+    }
+}
