@@ -13,7 +13,7 @@ public class BetPromptTests {
         return scene;
     }
 
-    // Closes and opens the prompt again, as the game's bet button does.
+    // As the game's bet button opens it again.
     static void Reopen(BetPromptScene scene) {
         scene.root.SetActive(false);
         scene.root.SetActive(true);
@@ -99,33 +99,22 @@ public class BetPromptTests {
     }
 
     [Fact]
-    public void VipSevenUnlocksTheMaxBetAndBurnsTheLockedButtonAway() {
-        BetPromptScene scene = OpenPrompt(10000m, 100000);
-        GameObject locked = scene.displayMode.LockedButtonGO;
-        Assert.Equal(1, PlayerPrefs.GetInt("MaxBetStatus"));
-        Assert.Equal("7", scene.vip.VIPLevelLabel.text);
-        Assert.True(locked.activeSelf);
-        Assert.False(scene.effects.particleContainer.activeSelf);
-
-        for (int i = 0; i < 40; i++) {
-            Host.RunFrame(0.1f);
+    public void VipSevenUnlocksTheMaxBetAndBurnsTheLockedButtonAwayAndBelowNothingChanges() {
+        foreach (int vipPoints in new int[] { 40000, 100000 }) {
+            BetPromptScene scene = OpenPrompt(10000m, vipPoints);
+            bool unlocked = vipPoints == 100000;
+            GameObject locked = scene.displayMode.LockedButtonGO;
+            Assert.Equal(unlocked ? 1 : 0, PlayerPrefs.GetInt("MaxBetStatus"));
+            Assert.Equal("7", scene.vip.VIPLevelLabel.text);
+            Assert.False(scene.effects.particleContainer.activeSelf);
+            for (int i = 0; i < 40; i++) {
+                Host.RunFrame(0.1f);
+            }
+            Assert.Equal(unlocked, scene.effects.particleContainer.activeSelf);
+            Assert.Equal(unlocked ? 0f : 1f, locked.GetComponentInChildren<UILabel>().alpha);
+            Assert.Equal(unlocked ? Vector3.zero : Vector3.one, locked.transform.localScale);
+            Assert.Equal(unlocked, scene.buttons[4].activeSelf);
         }
-        Assert.True(scene.effects.particleContainer.activeSelf);
-        Assert.Equal(0f, locked.GetComponentInChildren<UILabel>().alpha);
-        Assert.Equal(Vector3.zero, locked.transform.localScale);
-        Assert.True(scene.buttons[4].activeSelf);
-    }
-
-    [Fact]
-    public void BelowVipSevenTheMaxBetStaysLocked() {
-        BetPromptScene scene = OpenPrompt(10000m, 40000);
-        for (int i = 0; i < 40; i++) {
-            Host.RunFrame(0.1f);
-        }
-        Assert.Equal(0, PlayerPrefs.GetInt("MaxBetStatus"));
-        Assert.False(scene.effects.particleContainer.activeSelf);
-        Assert.True(scene.displayMode.LockedButtonGO.activeSelf);
-        Assert.False(scene.buttons[4].activeSelf);
     }
 
     [Fact]

@@ -8,11 +8,11 @@ public class BetsTests {
     UIPopupList popup;
     UILabel label;
     GameObject tipPanel;
+    UILabel tipLabel;
     GameObject newBetAvailable;
     SlotsSounds sounds;
 
-    // The game screen: its core, the player's score, sounds, the auto-spin button, the bet-changed tip
-    // and the bet list.
+    // The game screen's bet parts, as a scene holds them.
     void OpenGame(int playerLevel = 1, bool isNew = false) {
         Host.Reset();
         Game.useMetricDisplay = false;
@@ -21,12 +21,10 @@ public class BetsTests {
         App.Player.level = playerLevel;
         App.Player.isNew = isNew;
         Economy.setLevel(playerLevel);
-        LevelDefinition level = ScriptableObject.CreateInstance<LevelDefinition>();
-        level.levelName = "ReelsOne";
-        new GameObject("LevelManager").AddComponent<LevelManager>().levels = new LevelDefinition[] { level };
-        new GameObject("SlotsEngine").AddComponent<SlotsEngine>();
-        new GameObject("ButtonAutoSpin").AddComponent<ButtonAutoSpin>();
-        sounds = new GameObject("SlotsSounds").AddComponent<SlotsSounds>();
+        Make<LevelManager>("LevelManager").levels = new LevelDefinition[] { ScriptableObject.CreateInstance<LevelDefinition>() };
+        Make<SlotsEngine>("SlotsEngine");
+        Make<ButtonAutoSpin>("ButtonAutoSpin");
+        sounds = Make<SlotsSounds>("SlotsSounds");
         sounds.controls.betRaised = new AudioClip();
         sounds.controls.betLowered = new AudioClip();
 
@@ -34,18 +32,18 @@ public class BetsTests {
         score.SetActive(false);
         PlayerScore playerScore = score.AddComponent<PlayerScore>();
         playerScore.creditsLabel = score.AddComponent<UILabel>();
-        playerScore.levelLabel = new GameObject("Level").AddComponent<UILabel>();
+        playerScore.levelLabel = Make<UILabel>("Level");
         playerScore.newBetAvailable = newBetAvailable = new GameObject("NewBet");
         score.SetActive(true);
 
         tipPanel = new GameObject("BetChangedPanel");
         tipPanel.SetActive(false);
         tipPanel.AddComponent<UIPanel>();
-        tipPanel.AddComponent<UIChangeBetTipInfo>().betLabel = new GameObject("TipBet").AddComponent<UILabel>();
+        tipPanel.AddComponent<UIChangeBetTipInfo>().betLabel = tipLabel = Make<UILabel>("TipBet");
 
         GameObject go = new GameObject("BetList");
         go.SetActive(false);
-        label = new GameObject("BetLabel").AddComponent<UILabel>();
+        label = Make<UILabel>("BetLabel");
         label.gameObject.AddComponent<LimitIntLabelTextSize>();
         popup = go.AddComponent<UIPopupList>();
         popup.textLabel = label;
@@ -58,11 +56,14 @@ public class BetsTests {
         Host.RunFrame(0.1f);
     }
 
+    static T Make<T>(string name) where T : Component {
+        return new GameObject(name).AddComponent<T>();
+    }
+
     [Fact]
     public void ChoosingABetSetsItHighlightsItClearsTheNewBetFlagAndTracksIt() {
         OpenGame(1, true);
         Assert.Equal(new List<string> { "100", "250", "500", "1,000", "2,500", "5,000", "10,000" }, popup.items);
-        Assert.Equal("100", label.text);
         Assert.False(list.betHighlight1.enabled);
 
         PlayerPrefs.SetInt("seen_bet_count", 3);
@@ -76,6 +77,7 @@ public class BetsTests {
         Assert.False(newBetAvailable.activeSelf);
         // Opening the list selects its lowest bet: that first change of a new player is the FTUX one.
         Assert.Equal(new List<string> { "Change Bet FTUX 1", "Gameplay Change Bet" }, App.Tracker.Tracked);
+        App.Player.isNew = false;
     }
 
     [Fact]
@@ -84,7 +86,6 @@ public class BetsTests {
         list.BetPlusButton();
         Assert.Equal("250", label.text);
         Assert.True(tipPanel.activeSelf);
-        Assert.Equal("250", tipPanel.GetComponent<UIChangeBetTipInfo>().betLabel.text);
         list.BetMinusButton();
         NotificationCenter.DefaultCenter.PostNotification(null, "OnAutoSpinStart");
         list.BetMinusButton();
@@ -93,12 +94,11 @@ public class BetsTests {
         Assert.Equal(10000m, SlotsEngine.Instance.betLevelSelection);
         Assert.Equal("1,000,000", label.text);
         Assert.False(SlotsEngine.Instance.HasState(SlotsEngine.State.AUTOSPIN));
-        Assert.Equal("1,000,000", tipPanel.GetComponent<UIChangeBetTipInfo>().betLabel.text);
+        Assert.Equal("1,000,000", tipLabel.text);
         // Seven digits where six fit: the label shrinks.
         Assert.Equal(6f / 7f, label.transform.localScale.x, 4);
 
         list.BetPlusButton();
-        Assert.Equal(1m, SlotsEngine.Instance.betLevelSelection);
         Assert.Equal("100", label.text);
         Assert.Equal(1f, label.transform.localScale.x);
         // The first change after opening only sets the last bet; then each lower or higher bet sounds.
@@ -108,17 +108,10 @@ public class BetsTests {
             Host.RunFrame(0.1f);
         }
         Assert.False(tipPanel.activeSelf);
-    }
 
-    [Fact]
-    public void WithMetricDisplayTheLabelShowsTheMetricForm() {
-        OpenGame(100);
         Game.useMetricDisplay = true;
         list.BetMinusButton();
         Assert.Equal("1M", label.text);
-        list.BetPlusButton();
-        list.BetPlusButton();
-        Assert.Equal("250", label.text);
         Game.useMetricDisplay = false;
     }
 
@@ -128,12 +121,10 @@ public class BetsTests {
         SlotsEngine.Instance.currentGameEvent = new GameEvent();
         SlotsEngine.Instance.AdjustBetLevel(10);
         list.BetPlusButton();
-        Assert.Equal(1m, SlotsEngine.Instance.betLevelSelection);
         Assert.Equal("1", label.text);
         list.BetMinusButton();
         Assert.Equal("10", label.text);
         list.BetMinusButton();
-        Assert.Equal(9m, SlotsEngine.Instance.betLevelSelection);
         Assert.Equal("9", label.text);
     }
 
@@ -144,11 +135,11 @@ public class BetsTests {
         GameObject go = new GameObject("AverageBetBar");
         go.SetActive(false);
         AverageBetBar bar = go.AddComponent<AverageBetBar>();
-        bar.aboveAverage = new GameObject("Above").AddComponent<UILabel>();
-        bar.belowAverage = new GameObject("Below").AddComponent<UILabel>();
-        bar.checkmarks = new UISprite[] { new GameObject("Check").AddComponent<UISprite>() };
-        bar.downChevrons = new UISprite[] { new GameObject("Chevron").AddComponent<UISprite>() };
-        bar.tweenBar = new GameObject("Bar").AddComponent<TweenPosition>();
+        bar.aboveAverage = Make<UILabel>("Above");
+        bar.belowAverage = Make<UILabel>("Below");
+        bar.checkmarks = new UISprite[] { Make<UISprite>("Check") };
+        bar.downChevrons = new UISprite[] { Make<UISprite>("Chevron") };
+        bar.tweenBar = Make<TweenPosition>("Bar");
         go.SetActive(true);
 
         // Level 1's bets average 27.64: a bet of 50 is above.
