@@ -68,15 +68,16 @@ public class BetsTests {
 
         PlayerPrefs.SetInt("seen_bet_count", 3);
         newBetAvailable.SetActive(true);
-        popup.selection = "1,000";
+        popup.Press("1,000");
 
         Assert.Equal(10m, SlotsEngine.Instance.betLevelSelection);
         Assert.Equal("1,000", label.text);
         Assert.True(list.betHighlight1.enabled);
         Assert.Equal(7, PlayerPrefs.GetInt("seen_bet_count"));
         Assert.False(newBetAvailable.activeSelf);
-        // Opening the list selects its lowest bet: that first change of a new player is the FTUX one.
-        Assert.Equal(new List<string> { "Change Bet FTUX 1", "Gameplay Change Bet" }, App.Tracker.Tracked);
+        popup.Press("2,500");
+        Assert.Equal("2,500", label.text);
+        Assert.Equal(new List<string> { "Change Bet FTUX 10", "Gameplay Change Bet" }, App.Tracker.Tracked);
         App.Player.isNew = false;
     }
 
@@ -131,7 +132,7 @@ public class BetsTests {
     [Fact]
     public void TheAverageBetBarShowsAboveOrBelowAndFollowsTheBetUntilItsAwakeDestroysIt() {
         OpenGame();
-        popup.selection = "5,000";
+        popup.Press("5,000");
         GameObject go = new GameObject("AverageBetBar");
         go.SetActive(false);
         AverageBetBar bar = go.AddComponent<AverageBetBar>();

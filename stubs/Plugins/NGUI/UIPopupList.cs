@@ -13,15 +13,19 @@ public class UIPopupList : MonoBehaviour {
 
     string mSelectedItem;
 
-    // Setting a different item shows it and tells onItemPressed.
+    // Setting an item shows it.
     public string selection {
         get { return mSelectedItem; }
         set {
-            if (mSelectedItem == value) return;
             mSelectedItem = value;
             SetLabelText(value);
-            if (onItemPressed != null) onItemPressed(value);
         }
+    }
+
+    // Host API: the player presses an item of the open list; it is selected, then onItemPressed is told.
+    public void Press(string item) {
+        selection = item;
+        if (onItemPressed != null) onItemPressed(item);
     }
 
     // Marks the item selected without telling anyone; the label is left to the caller.
