@@ -39,7 +39,7 @@ public class BetPromptTests {
         UICamera.Notify(scene.buttons[2], "OnClick", null);
         Host.RunFrame(0.1f);
         Assert.False(scene.root.transform.Find("BetPanel").gameObject.activeSelf);
-        Assert.True(scene.root.activeSelf);
+        Assert.Equal(2.5m, SlotsEngine.Instance.betLevelSelection);
         Host.RunFrame(0.1f);
         Host.RunFrame(0.1f);
 
