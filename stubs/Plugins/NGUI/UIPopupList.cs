@@ -13,19 +13,24 @@ public class UIPopupList : MonoBehaviour {
 
     string mSelectedItem;
 
-    // Setting a different item shows it and tells onItemPressed.
+    // Setting an item shows it.
     public string selection {
         get { return mSelectedItem; }
         set {
-            if (mSelectedItem == value) return;
-            SelectWithoutNotifying(value);
-            if (onItemPressed != null) onItemPressed(value);
+            mSelectedItem = value;
+            SetLabelText(value);
         }
     }
 
+    // Host API: the player presses an item of the open list; it is selected, then onItemPressed is told.
+    public void Press(string item) {
+        selection = item;
+        if (onItemPressed != null) onItemPressed(item);
+    }
+
+    // Marks the item selected without telling anyone; the label is left to the caller.
     public void SelectWithoutNotifying(string item) {
         mSelectedItem = item;
-        SetLabelText(item);
     }
 
     public void SetLabelText(string text) {
