@@ -22,21 +22,26 @@ public static class App {
 
     public static readonly PurchaseService Purchases = new PurchaseService();
 
-    // Stand-in for the billing service: it answers unpaid, so only the failure listeners are ever called.
+    // Stand-in for the billing service: it answers unpaid, so the failure listeners are called; only test code sets Paid.
     public class PurchaseService {
+        private readonly List<Action<NativePurchase>> completedListeners = new List<Action<NativePurchase>>();
         private readonly List<Action<NativePurchase>> failedListeners = new List<Action<NativePurchase>>();
 
+        public bool Paid;
+
         public void addPurchaseListener(Action<NativePurchase> completed, Action<NativePurchase> failed) {
+            completedListeners.Add(completed);
             failedListeners.Add(failed);
         }
 
         public void RemovePurchaseListeners(Action<NativePurchase> completed, Action<NativePurchase> failed) {
+            completedListeners.Remove(completed);
             failedListeners.Remove(failed);
         }
 
         public void Purchase(NativePurchase purchase) {
-            foreach (Action<NativePurchase> failed in failedListeners.ToArray()) {
-                failed(purchase);
+            foreach (Action<NativePurchase> listener in (Paid ? completedListeners : failedListeners).ToArray()) {
+                listener(purchase);
             }
         }
     }

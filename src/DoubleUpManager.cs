@@ -325,7 +325,7 @@ public class DoubleUpManager : MonoBehaviour
 	
 	void getNewCardAndCheck()
 	{
-		addCard(Game.DubZilch.cardDrawn, false);
+		addCard(Game.DubZilch.cardDrawn, false).PlayFlipAnimation();
 	}
 	
 	public void removeCardFirst()

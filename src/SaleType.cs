@@ -6,5 +6,6 @@ public enum SaleType {
     game_of_the_week,
     subscription,
     TimedSale2_Tournament,
-    TimedSale3_DoubleUp
+    TimedSale3_DoubleUp,
+    black_friday
 }

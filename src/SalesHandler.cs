@@ -38,6 +38,12 @@ public class SalesHandler {
             currentSale = null;
             SaveCurrentSale();
         }
+        DateTime seasonEnd;
+        SeasonalSaleHandler.SaleDefinition season = seasonalHandler.Running(now, out seasonEnd);
+        if (currentSale == null && season != null) {
+            currentSale = NewSale(season.saleType, App.Player.LastPurchasePrice, seasonEnd, false);
+            SaveCurrentSale();
+        }
         long next;
         long.TryParse(PlayerPrefs.GetString(NextSaleKey, "0"), out next);
         if (currentSale == null && next <= now.Ticks) {
@@ -82,6 +88,9 @@ public class SalesHandler {
     }
 
     Sale NewSale(SaleType type, float price, DateTime end, bool seen) {
+        if (seasonalHandler.IsSeasonal(type)) {
+            seasonalHandler.saleDefinition = seasonalHandler.Definition(type);
+        }
         return new Sale { saleType = type, price = price, endTime = end, seen = seen, IsSeasonalSale = seasonalHandler.IsSeasonal(type) };
     }
 
