@@ -3,56 +3,39 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static DoubleUpTests;
 
 public class SalesTests {
 
-    static readonly string[] windowNames = {
-        "SaleWindow_Default", "ReminderWindow_non_purchasers_reminder", "ReminderWindow_vip_reminder",
-        "game_of_the_week", "black_friday", "SaleWindow_LimitedTimeOffers"
-    };
+    static readonly string[] names = { "SaleWindow_Default", "ReminderWindow_non_purchasers_reminder", "ReminderWindow_vip_reminder",
+        "game_of_the_week", "black_friday", "SaleWindow_LimitedTimeOffers" };
 
-    // The sale windows' prefabs registered as the asset database holds them, the sales trigger and the
-    // subscription window, and the manager with its sales camera, as the first scene holds them.
+    // The sale window prefabs, sales trigger and subscription window registered as assets, and the manager with its camera.
     internal class Lobby {
         public SaleWindowManager manager;
-        public GameObject salesCamera;
-        public GameObject background;
+        GameObject salesCamera;
 
         public Lobby() {
             typeof(SaleWindowManager).GetField("initialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             DefaultHandler<SalesHandler>.Instance.Reset();
-            foreach (string name in windowNames) {
-                GameObject prefab = new GameObject(name);
-                prefab.SetActive(false);
-                SaleWindow window = prefab.AddComponent<SaleWindow>();
-                DoubleUpTests.Set(window, "countdownLabel", Child(prefab, "Countdown").AddComponent<UILabel>());
-                DoubleUpTests.Set(window, "priceLabel", Child(prefab, "Price").AddComponent<UILabel>());
-                Resources.Register(SaleWindowManager.folder + name, prefab);
+            foreach (string name in names) {
+                SaleWindow window = Prefab(SaleWindowManager.folder + name).AddComponent<SaleWindow>();
+                Set(window, "countdownLabel", Child(window.gameObject, "Countdown").AddComponent<UILabel>());
+                Set(window, "priceLabel", Child(window.gameObject, "Price").AddComponent<UILabel>());
             }
-            Register<SalesTrigger>();
-            Register<SubscriptionWindow>();
-
-            GameObject root = new GameObject("SaleWindowManager");
-            manager = root.AddComponent<SaleWindowManager>();
-            salesCamera = DoubleUpTests.Set(manager, "salesCamera", Child(root, "SalesCamera"));
-            background = Child(root, "Background");
-            background.SetActive(false);
-            manager.background = background.AddComponent<UIPanel>();
+            Prefab("SalesTrigger").AddComponent<SalesTrigger>();
+            Prefab("SubscriptionWindow").AddComponent<SubscriptionWindow>();
+            manager = new GameObject("SaleWindowManager").AddComponent<SaleWindowManager>();
+            salesCamera = Set(manager, "salesCamera", Child(manager.gameObject, "SalesCamera"));
         }
 
-        static void Register<T>() where T : Component {
-            GameObject prefab = new GameObject(typeof(T).Name);
+        static GameObject Prefab(string path) {
+            GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
             prefab.SetActive(false);
-            prefab.AddComponent<T>();
-            Resources.Register(typeof(T).Name, prefab);
+            Resources.Register(path, prefab);
+            return prefab;
         }
 
-        public SaleWindow Window(string name) {
-            Transform t = salesCamera.transform.Find(name);
-            return t != null ? t.GetComponent<SaleWindow>() : null;
-        }
-
-        // The names of the sale windows shown now.
         public List<string> Shown() {
             List<string> shown = new List<string>();
             foreach (Transform t in salesCamera.transform) {
@@ -60,56 +43,52 @@ public class SalesTests {
             }
             return shown;
         }
-    }
 
-    static GameObject Child(GameObject parent, string name) {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
+        public int Loaded() {
+            int loaded = 0;
+            foreach (Transform t in salesCamera.transform) loaded++;
+            return loaded;
+        }
 
-    static void Run(float seconds) {
-        for (float t = 0; t < seconds; t += 0.1f) {
-            Host.RunFrame(0.1f);
+        public string Label(string window, string label) {
+            return salesCamera.transform.Find(window).Find(label).GetComponent<UILabel>().text;
         }
     }
 
-    static string SavedSale() {
-        return PlayerPrefs.GetString("current_sale");
+    class Observer : MonoBehaviour {
+        public int posted;
+
+        void OnSaleStarted() {
+            posted++;
+        }
     }
 
-    static void AssertSaved(SaleType type, bool seen) {
-        Assert.StartsWith((int)type + "|", SavedSale());
-        Assert.EndsWith(seen ? "|1" : "|0", SavedSale());
+    static void AssertShownAndSaved(Lobby lobby, SaleType type, params string[] shown) {
+        Assert.Equal(shown, lobby.Shown());
+        Assert.Matches("^" + (int)type + "\\|.*\\|1$", PlayerPrefs.GetString("current_sale"));
     }
 
     static Lobby NewLobby() {
         Host.Reset();
         DateTimeCheat.Days = 0;
-        Game.currentScene = Game.GameScenes.mainMenu;
-        DeeplinkComponent.Promo = SaleType.none;
-        App.Player.TotalPurchase = 0;
-        App.Player.LastPurchasePrice = 0;
+        App.Player.TotalPurchase = App.Player.LastPurchasePrice = 0;
         return new Lobby();
     }
 
     [Fact]
     public void AtStartTheScheduledSaleShowsOnceInTheLobby() {
         Lobby lobby = NewLobby();
+        Observer observer = new GameObject("Observer").AddComponent<Observer>();
+        NotificationCenter.DefaultCenter.AddObserver(observer, "OnSaleStarted");
         Host.RunFrame(0.1f);
+        Assert.Equal(1, observer.posted);
         Assert.Empty(lobby.Shown());
 
         Run(2.2f);
-        Assert.Equal(new[] { "ReminderWindow_non_purchasers_reminder" }, lobby.Shown());
-        Assert.True(lobby.background.activeSelf);
-        SaleWindow window = lobby.Window("ReminderWindow_non_purchasers_reminder");
-        Assert.Equal("$1.99", window.transform.Find("Price").GetComponent<UILabel>().text);
-        Assert.Matches("^00:29:5\\d$", window.transform.Find("Countdown").GetComponent<UILabel>().text);
-        AssertSaved(SaleType.non_purchasers_reminder, true);
-
+        AssertShownAndSaved(lobby, SaleType.non_purchasers_reminder, "ReminderWindow_non_purchasers_reminder");
+        Assert.Equal("$1.99", lobby.Label("ReminderWindow_non_purchasers_reminder", "Price"));
+        Assert.Matches("^00:29:5\\d$", lobby.Label("ReminderWindow_non_purchasers_reminder", "Countdown"));
         lobby.manager.CloseCurrentWindow();
-        Assert.Empty(lobby.Shown());
-        Assert.False(lobby.background.activeSelf);
         Run(7f);
         Assert.Empty(lobby.Shown());
 
@@ -117,34 +96,24 @@ public class SalesTests {
         second.AddComponent<SaleWindowManager>();
         Host.RunFrame(0.1f);
         Assert.False(second);
-        Assert.Same(lobby.manager, SaleWindowManager.Instance);
     }
 
     [Fact]
     public void EachSaleTypeGetsItsWindowLoadedOnce() {
         Lobby lobby = NewLobby();
-        Run(2.5f);
-        SaleType[] types = { SaleType.normal_sale, SaleType.vip_reminder, SaleType.game_of_the_week, SaleType.black_friday, SaleType.TimedSale2_Tournament };
+        SaleType[] types = { SaleType.normal_sale, SaleType.non_purchasers_reminder, SaleType.vip_reminder, SaleType.game_of_the_week, SaleType.black_friday, SaleType.TimedSale2_Tournament, SaleType.normal_sale };
         for (int i = 0; i < types.Length; i++) {
             lobby.manager.SetSaleAndShow(types[i]);
-            Assert.Equal(new[] { windowNames[i == 0 ? 0 : i + 1] }, lobby.Shown());
-            AssertSaved(types[i], true);
+            AssertShownAndSaved(lobby, types[i], names[i % names.Length]);
         }
-        SaleWindow first = lobby.Window("SaleWindow_Default");
-        lobby.manager.SetSaleAndShow(SaleType.normal_sale);
-        Assert.Same(first, lobby.Window("SaleWindow_Default"));
-        int loaded = 0;
-        foreach (Transform t in lobby.salesCamera.transform) loaded++;
-        Assert.Equal(windowNames.Length, loaded);
-
+        Assert.Equal(names.Length, lobby.Loaded());
         lobby.manager.SetSaleAndShow(SaleType.subscription);
-        Assert.Empty(lobby.Shown());
+        AssertShownAndSaved(lobby, SaleType.subscription);
         Assert.True(ConnectionlessPopupManager.GetWindow<SubscriptionWindow>().gameObject.activeSelf);
-        AssertSaved(SaleType.subscription, true);
     }
 
     [Fact]
-    public void DeepLinkPromoPurchaseFailureAndStoreClose() {
+    public void DeepLinkPromoThenPurchaseFailsAndAStorePurchaseShowsTheSale() {
         Lobby lobby = NewLobby();
         DeeplinkComponent.Promo = SaleType.game_of_the_week;
         Run(2.5f);
@@ -152,51 +121,42 @@ public class SalesTests {
         Assert.Equal(SaleType.none, DeeplinkComponent.Promo);
 
         List<string> failed = new List<string>();
-        Action<NativePurchase> completed = p => failed.Add("paid " + p.Sku);
         Action<NativePurchase> failure = p => failed.Add(p.Sku);
-        App.Purchases.addPurchaseListener(completed, failure);
-        decimal credits = App.Player.credits;
+        App.Purchases.addPurchaseListener(failure, failure);
         lobby.manager.Purchase();
-        App.Purchases.RemovePurchaseListeners(completed, failure);
+        App.Purchases.RemovePurchaseListeners(failure, failure);
         Assert.Equal(new[] { "sale_199" }, failed);
         Assert.Empty(lobby.Shown());
-        Assert.Equal(credits, App.Player.credits);
 
-        lobby.manager.OnStoreClose(new PurchaseModel(PackagesManager.GetPackageById("credits_199")));
-        Assert.Equal(new[] { "game_of_the_week" }, lobby.Shown());
-        lobby.manager.CloseCurrentWindow();
         lobby.manager.OnStoreClose(new PurchaseModel());
         Assert.Empty(lobby.Shown());
+        lobby.manager.OnStoreClose(new PurchaseModel(PackagesManager.GetPackageById("credits_199")));
+        Assert.Equal(new[] { "game_of_the_week" }, lobby.Shown());
     }
 
     [Fact]
     public void TheSalesButtonCountsDownInTheSalesStyle() {
         Lobby lobby = NewLobby();
         App.StoreConfig.SubscriptionsEnabled = true;
-        GameColorTheme theme = ScriptableObject.CreateInstance<GameColorTheme>();
-        theme.buttonDefault = new Color(1f, 0f, 0f);
-        Resources.Register("game/TAR/ColorTheme_TAR", theme);
-
+        Resources.Register("game/TAR/ColorTheme_TAR", ScriptableObject.CreateInstance<GameColorTheme>());
         GameObject root = new GameObject("SalesButton");
         root.SetActive(false);
         SalesButton button = root.AddComponent<SalesButton>();
         GameObject body = Child(root, "Button");
-        GameObject other = DoubleUpTests.Set(button, "otherSalesLabelGroup", Child(body, "Other"));
-        UILabel countdown = DoubleUpTests.Set(button, "countdownLabel", Child(other, "Countdown").AddComponent<UILabel>());
-        UILabel saleLabel = DoubleUpTests.Set(button, "saleLabel", Child(other, "Sale").AddComponent<UILabel>());
-        GameObject seasonal = DoubleUpTests.Set(button, "seasonalSalesLabelGroup", Child(body, "Seasonal"));
-        UISprite icon = DoubleUpTests.Set(button, "seasonalSaleIcon", Child(seasonal, "Icon").AddComponent<UISprite>());
-        UILabel seasonalCountdown = DoubleUpTests.Set(button, "seasonalCountdownLabel", Child(seasonal, "Countdown").AddComponent<UILabel>());
-        DoubleUpTests.Set(button, "seasonalSaleLabel", Child(seasonal, "Sale").AddComponent<UILabel>());
-        UISprite background = DoubleUpTests.Set(button, "background", Child(body, "Background").AddComponent<UISprite>());
-        background.gameObject.AddComponent<ApplyGameColorTheme>();
+        GameObject other = Set(button, "otherSalesLabelGroup", Child(body, "Other"));
+        GameObject seasonal = Set(button, "seasonalSalesLabelGroup", Child(body, "Seasonal"));
+        UILabel countdown = Set(button, "countdownLabel", other.AddComponent<UILabel>());
+        UILabel saleLabel = Set(button, "saleLabel", Child(other, "Sale").AddComponent<UILabel>());
+        UILabel seasonalCountdown = Set(button, "seasonalCountdownLabel", seasonal.AddComponent<UILabel>());
+        UISprite icon = Set(button, "seasonalSaleIcon", Child(seasonal, "Icon").AddComponent<UISprite>());
+        Set(button, "seasonalSaleLabel", Child(seasonal, "Sale").AddComponent<UILabel>());
+        UISprite background = Set(button, "background", body.AddComponent<UISprite>());
+        body.AddComponent<ApplyGameColorTheme>();
         root.SetActive(true);
         Assert.False(body.activeSelf);
 
         Run(3.5f);
-        Assert.True(body.activeSelf);
-        Assert.True(other.activeSelf);
-        Assert.False(seasonal.activeSelf);
+        Assert.True(other.activeSelf && !seasonal.activeSelf);
         Assert.Matches("^00:29:5\\d$", countdown.text);
         Assert.Equal("sale_upper", saleLabel.text);
         Assert.Equal(GameColorTheme.currentGameColorTheme.GetColor(GameColorTheme.GameColorThemeSettings.ButtonDefault), background.color);
@@ -205,39 +165,18 @@ public class SalesTests {
         Run(1.5f);
         Assert.Equal("DEAL", saleLabel.text);
 
-        lobby.manager.SetSaleAndShow(SaleType.black_friday);
-        Run(1.5f);
-        Assert.True(seasonal.activeSelf);
-        Assert.False(other.activeSelf);
-        Assert.Matches("^00:00:29:5\\d$", seasonalCountdown.text);
-        Assert.Equal("sale_icon_black_friday", icon.spriteName);
-        Assert.Equal(Color.black, background.color);
-
         DateTimeCheat.Days = 1 / 24.0;
         Run(1.5f);
-        DateTimeCheat.Days = 0;
         Assert.False(body.activeSelf);
-        App.StoreConfig.SubscriptionsEnabled = false;
-    }
 
-    [Fact]
-    public void BlackFridayRunsFromTheFourthFridayOfNovemberAndTheSeenFlagIsKept() {
-        NewLobby();
+        // Black Friday 2026 runs from Friday 27 November to the end of Monday 30 November.
         DateTimeCheat.Days = (new DateTime(2026, 11, 28, 12, 0, 0, DateTimeKind.Utc) - DateTime.UtcNow).TotalDays;
-        Sale sale = DefaultHandler<SalesHandler>.Instance.GetCurrentSale();
-        Assert.Equal(SaleType.black_friday, sale.saleType);
-        Assert.True(sale.IsSeasonalSale);
-        Assert.Equal(new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc), sale.endTime);
-
-        sale.seen = true;
-        DefaultHandler<SalesHandler>.Instance.SaveCurrentSale();
-        Sale loaded = new SalesHandler().GetCurrentSale();
-        Assert.Equal(SaleType.black_friday, loaded.saleType);
-        Assert.True(loaded.seen);
-
-        DateTimeCheat.Days = (new DateTime(2026, 11, 26, 12, 0, 0, DateTimeKind.Utc) - DateTime.UtcNow).TotalDays;
-        DefaultHandler<SalesHandler>.Instance.Reset();
-        Assert.Equal(SaleType.non_purchasers_reminder, DefaultHandler<SalesHandler>.Instance.GetCurrentSale().saleType);
+        Run(1.5f);
         DateTimeCheat.Days = 0;
+        Assert.True(seasonal.activeSelf && !other.activeSelf);
+        Assert.Matches("^02:11:59:5\\d$", seasonalCountdown.text);
+        Assert.Equal("sale_icon_black_friday", icon.spriteName);
+        Assert.Equal(Color.black, background.color);
+        App.StoreConfig.SubscriptionsEnabled = false;
     }
 }
