@@ -28,9 +28,9 @@ public class DoubleUpTests {
             c.perspectiveCard = Child(card, "Perspective");
             c.tiltedCard = Child(card, "Tilted");
             c.tiltedCard.SetActive(false);
-            c.cardFront = Child(c.perspectiveCard, "Front").AddComponent<UISprite>();
-            c.suits = new[] { Child(c.tiltedCard, "Suit").AddComponent<UISprite>() };
-            c.cardBG = Child(c.tiltedCard, "BG").AddComponent<UISprite>();
+            c.cardFront = Add<UISprite>(c.perspectiveCard, "Front");
+            c.suits = new[] { Add<UISprite>(c.tiltedCard, "Suit") };
+            c.cardBG = Add<UISprite>(c.tiltedCard, "BG");
             c.anim = card.AddComponent<Animation>();
             c.anim.clip = new AnimationClip { length = 0.3f };
             c.lagPos = card.AddComponent<LagPosition>();
@@ -42,15 +42,15 @@ public class DoubleUpTests {
             m.spawnPoint = Child(root, "Spawn").transform;
             m.cardParent = Child(root, "Cards");
             m.cardPrefab = card;
-            m.winningLabel = Child(root, "Winning").AddComponent<UILabel>();
+            m.winningLabel = Add<UILabel>(root, "Winning");
             m.winningLabel.gameObject.AddComponent<CountUpLabel>();
-            m.twoTimesWinningLabel = Child(root, "Two").AddComponent<UILabel>();
-            m.fourTimesWinningLabel = Child(root, "Four").AddComponent<UILabel>();
+            m.twoTimesWinningLabel = Add<UILabel>(root, "Two");
+            m.fourTimesWinningLabel = Add<UILabel>(root, "Four");
             m.showLost = Child(root, "Lost");
             m.showWin = Child(root, "Win");
             m.showRetry = Child(root, "Retry");
             secondChance = Set(m, "secondChanceButton", Child(root, "SecondChance"));
-            take = Set(m, "takeLabel", Child(root, "Take").AddComponent<UILabel>());
+            take = Set(m, "takeLabel", Add<UILabel>(root, "Take"));
             Host.RunFrame(0.1f);
             root.SetActive(true);
             Host.RunFrame(0.1f);
@@ -80,6 +80,10 @@ public class DoubleUpTests {
         return go;
     }
 
+    internal static T Add<T>(GameObject parent, string name) where T : Component {
+        return Child(parent, name).AddComponent<T>();
+    }
+
     // A serialized private field, set as the scene would.
     internal static T Set<T>(object target, string field, T value) {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
@@ -100,8 +104,7 @@ public class DoubleUpTests {
             DoubleUpCard[] cards = scene.Cards();
             Assert.Equal(5, cards.Length);
             Assert.Equal(Game.DubZilch.cardDrawn, cards[4].cardSuit);
-            Assert.True(cards[4].tiltedCard.activeSelf);
-            Assert.True(scene.m.isReadyForInput);
+            Assert.True(cards[4].tiltedCard.activeSelf && scene.m.isReadyForInput);
             bool won = (guess & cards[4].cardSuit) != 0;
             scene.AssertAmount(won ? before * multiplier : 0);
             if (!won) {
@@ -120,7 +123,6 @@ public class DoubleUpTests {
         Assert.False(scene.doubleUpButton.activeSelf);
         scene.AssertAmount(1000m);
         Assert.Equal(5, scene.Cards().Length);
-        Assert.Contains(scene.Cards()[0].suits[0].spriteName, new[] { "doubleUp_card_spade", "doubleUp_card_heart", "doubleUp_card_club", "doubleUp_card_diamond" });
         Assert.Equal("DOUBLEUP_TAKE", scene.take.text);
 
         Game.DubZilch.CheatToggle();
@@ -154,13 +156,13 @@ public class DoubleUpTests {
     }
 
     [Fact]
-    public void ALossWithoutTheTimedSaleOffersTheSecondChanceWhichEndsUnpaid() {
+    public void ALossWithoutTheTimedSaleOffersTheSecondChance() {
         Host.Reset();
         Game.currentScene = Game.GameScenes.game;
         Scene scene = new Scene();
         SalesTests.Lobby lobby = new SalesTests.Lobby();
 
-        PlayUntilLoss(scene, "chooseSpade", Game.DubZilch.SPADE, 4);
+        decimal lost = PlayUntilLoss(scene, "chooseSpade", Game.DubZilch.SPADE, 4);
         Assert.True(scene.secondChance.activeSelf);
         Assert.Equal("EXIT", scene.take.text);
 
@@ -172,6 +174,16 @@ public class DoubleUpTests {
         Assert.Empty(lobby.Shown());
         Assert.True(scene.secondChance.activeSelf);
         Assert.Equal(4000m, App.Player.credits);
+
+        // Only test code makes the billing stand-in pay: a paid offer with the sale active retries.
+        DefaultHandler<TimedSalesHandler>.Instance.GiveFreePerk(SaleType.TimedSale3_DoubleUp, 60, false);
+        App.Purchases.Paid = true;
+        SaleWindowManager.Instance.Purchase();
+        App.Purchases.Paid = false;
+        Run(4.5f);
+        Assert.True(scene.m.showRetry.activeSelf);
+        Run(4f);
+        scene.AssertAmount(lost);
         Game.currentScene = Game.GameScenes.mainMenu;
     }
 

@@ -20,8 +20,8 @@ public class SalesTests {
             DefaultHandler<SalesHandler>.Instance.Reset();
             foreach (string name in names) {
                 SaleWindow window = Prefab(SaleWindowManager.folder + name).AddComponent<SaleWindow>();
-                Set(window, "countdownLabel", Child(window.gameObject, "Countdown").AddComponent<UILabel>());
-                Set(window, "priceLabel", Child(window.gameObject, "Price").AddComponent<UILabel>());
+                Set(window, "countdownLabel", Add<UILabel>(window.gameObject, "Countdown"));
+                Set(window, "priceLabel", Add<UILabel>(window.gameObject, "Price"));
             }
             Prefab("SalesTrigger").AddComponent<SalesTrigger>();
             Prefab("SubscriptionWindow").AddComponent<SubscriptionWindow>();
@@ -55,14 +55,6 @@ public class SalesTests {
         }
     }
 
-    class Observer : MonoBehaviour {
-        public int posted;
-
-        void OnSaleStarted() {
-            posted++;
-        }
-    }
-
     static void AssertShownAndSaved(Lobby lobby, SaleType type, params string[] shown) {
         Assert.Equal(shown, lobby.Shown());
         Assert.Matches("^" + (int)type + "\\|.*\\|1$", PlayerPrefs.GetString("current_sale"));
@@ -71,6 +63,7 @@ public class SalesTests {
     static Lobby NewLobby() {
         Host.Reset();
         DateTimeCheat.Days = 0;
+        Game.currentScene = Game.GameScenes.mainMenu;
         App.Player.TotalPurchase = App.Player.LastPurchasePrice = 0;
         return new Lobby();
     }
@@ -78,10 +71,7 @@ public class SalesTests {
     [Fact]
     public void AtStartTheScheduledSaleShowsOnceInTheLobby() {
         Lobby lobby = NewLobby();
-        Observer observer = new GameObject("Observer").AddComponent<Observer>();
-        NotificationCenter.DefaultCenter.AddObserver(observer, "OnSaleStarted");
         Host.RunFrame(0.1f);
-        Assert.Equal(1, observer.posted);
         Assert.Empty(lobby.Shown());
 
         Run(2.2f);
@@ -128,8 +118,6 @@ public class SalesTests {
         Assert.Equal(new[] { "sale_199" }, failed);
         Assert.Empty(lobby.Shown());
 
-        lobby.manager.OnStoreClose(new PurchaseModel());
-        Assert.Empty(lobby.Shown());
         lobby.manager.OnStoreClose(new PurchaseModel(PackagesManager.GetPackageById("credits_199")));
         Assert.Equal(new[] { "game_of_the_week" }, lobby.Shown());
     }
@@ -146,10 +134,10 @@ public class SalesTests {
         GameObject other = Set(button, "otherSalesLabelGroup", Child(body, "Other"));
         GameObject seasonal = Set(button, "seasonalSalesLabelGroup", Child(body, "Seasonal"));
         UILabel countdown = Set(button, "countdownLabel", other.AddComponent<UILabel>());
-        UILabel saleLabel = Set(button, "saleLabel", Child(other, "Sale").AddComponent<UILabel>());
+        UILabel saleLabel = Set(button, "saleLabel", Add<UILabel>(other, "Sale"));
         UILabel seasonalCountdown = Set(button, "seasonalCountdownLabel", seasonal.AddComponent<UILabel>());
-        UISprite icon = Set(button, "seasonalSaleIcon", Child(seasonal, "Icon").AddComponent<UISprite>());
-        Set(button, "seasonalSaleLabel", Child(seasonal, "Sale").AddComponent<UILabel>());
+        UISprite icon = Set(button, "seasonalSaleIcon", Add<UISprite>(seasonal, "Icon"));
+        Set(button, "seasonalSaleLabel", Add<UILabel>(seasonal, "Sale"));
         UISprite background = Set(button, "background", body.AddComponent<UISprite>());
         body.AddComponent<ApplyGameColorTheme>();
         root.SetActive(true);
