@@ -88,10 +88,11 @@ public class SalesHandler {
     }
 
     Sale NewSale(SaleType type, float price, DateTime end, bool seen) {
-        if (seasonalHandler.IsSeasonal(type)) {
-            seasonalHandler.saleDefinition = seasonalHandler.Definition(type);
+        SeasonalSaleHandler.SaleDefinition definition = seasonalHandler.Definition(type);
+        if (definition != null) {
+            seasonalHandler.saleDefinition = definition;
         }
-        return new Sale { saleType = type, price = price, endTime = end, seen = seen, IsSeasonalSale = seasonalHandler.IsSeasonal(type) };
+        return new Sale { saleType = type, price = price, endTime = end, seen = seen, IsSeasonalSale = definition != null };
     }
 
     void Load() {

@@ -21,10 +21,6 @@ public class SeasonalSaleHandler {
     // The definition of the current seasonal sale, set by SalesHandler when one starts.
     public SaleDefinition saleDefinition;
 
-    public bool IsSeasonal(SaleType type) {
-        return Array.Exists(calendar, d => d.saleType == type);
-    }
-
     public SaleDefinition Definition(SaleType type) {
         return Array.Find(calendar, d => d.saleType == type);
     }
