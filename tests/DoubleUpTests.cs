@@ -119,11 +119,9 @@ public class DoubleUpTests {
     public void OpeningTakesTheWinDealsFiveCardsAndTakingPaysItBackOnce() {
         Host.Reset();
         Scene scene = new Scene();
-        Assert.Equal("4,000", scene.credits.text);
-        Assert.False(scene.doubleUpButton.activeSelf);
+        Assert.True(scene.credits.text == "4,000" && !scene.doubleUpButton.activeSelf && scene.take.text == "DOUBLEUP_TAKE");
         scene.AssertAmount(1000m);
         Assert.Equal(5, scene.Cards().Length);
-        Assert.Equal("DOUBLEUP_TAKE", scene.take.text);
 
         Game.DubZilch.CheatToggle();
         scene.Choose("chooseRed");
@@ -136,10 +134,8 @@ public class DoubleUpTests {
         scene.m.gameObject.SendMessage("takeWinnings");
         scene.m.gameObject.SendMessage("takeWinnings", null, SendMessageOptions.DontRequireReceiver);
         Run(0.5f);
-        Assert.Equal(12000m, App.Player.credits);
         Assert.Equal("12,000", scene.credits.text);
-        Assert.False(scene.m.gameObject.activeSelf);
-        Assert.Equal("0", scene.lastWin.text);
+        Assert.True(App.Player.credits == 12000m && !scene.m.gameObject.activeSelf && scene.lastWin.text == "0");
     }
 
     [Fact]
@@ -194,15 +190,13 @@ public class DoubleUpTests {
         DefaultHandler<TimedSalesHandler>.Instance.GiveFreePerk(SaleType.TimedSale3_DoubleUp, 60, false);
 
         decimal lost = PlayUntilLoss(scene, "chooseHeart", Game.DubZilch.HEART, 4);
-        Assert.True(scene.m.showRetry.activeSelf);
-        Assert.False(scene.m.showLost.activeSelf);
+        Assert.True(scene.m.showRetry.activeSelf && !scene.m.showLost.activeSelf);
         Run(3f);
         Assert.False(scene.m.showRetry.activeSelf);
         scene.AssertAmount(lost);
 
         PlayUntilLoss(scene, "chooseHeart", Game.DubZilch.HEART, 4);
-        Assert.True(scene.m.showLost.activeSelf);
-        Assert.False(scene.m.showRetry.activeSelf);
+        Assert.True(scene.m.showLost.activeSelf && !scene.m.showRetry.activeSelf);
         Assert.Equal("0", scene.lastWin.text);
         Run(3f);
         Assert.False(scene.m.gameObject.activeSelf);
