@@ -58,6 +58,7 @@ public class BonusPerk {
 		}
 
 		_receiveIdx = _bonusLevel <= playerLevel ? _bonusIdx : _bonusIdx - 1;
+		PlayerPrefs.SetInt(PLAYER_PREF_NAME, _receiveIdx);
 
 		Refresh();
 		

@@ -3,10 +3,12 @@ using UnityEngine;
 public class PopupCloseAnimation : MonoBehaviour {
     public UITweener openTween;
 
-    // Plays the popup's open tween backwards, then hides the popup (the one caller always asks for that).
+    // Plays the popup's open tween backwards, then hides the popup when asked.
     public void DoCloseAnimation(bool hideWhenDone) {
         openTween.Play(false);
-        Invoke("Hide", openTween.duration + openTween.delay);
+        if (hideWhenDone) {
+            Invoke("Hide", openTween.duration + openTween.delay);
+        }
     }
 
     private void Hide() {

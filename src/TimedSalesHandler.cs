@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+// The limited-time perks the player holds, each until its end time, kept in PlayerPrefs.
 public class TimedSalesHandler : DefaultHandler<TimedSalesHandler> {
     const string Key = "timed_sales";
 
     public bool IsFeatureEnabled = true;
-
-    List<TimedSale> sales;
 
     // Minutes a limited-time offer of the type stays active.
     public static int ChooseDurationForSaleType(SaleType type) {
@@ -23,9 +22,10 @@ public class TimedSalesHandler : DefaultHandler<TimedSalesHandler> {
     }
 
     public void GiveFreePerk(SaleType type, int minutes, bool isVipPerk) {
-        Active().RemoveAll(s => s.saleType == type);
+        List<TimedSale> sales = Active();
+        sales.RemoveAll(s => s.saleType == type);
         sales.Add(new TimedSale { saleType = type, endTime = DateTimeCheat.UtcNow.AddMinutes(minutes), isVipPerk = isVipPerk });
-        Save();
+        Save(sales);
     }
 
     public void GrantSale(SaleType type, int minutes, float price) {
@@ -37,23 +37,21 @@ public class TimedSalesHandler : DefaultHandler<TimedSalesHandler> {
     }
 
     public void QAHACK_resetAllLTO() {
-        sales = new List<TimedSale>();
-        Save();
+        Save(new List<TimedSale>());
     }
 
+    // The saved perks whose end time is still ahead on the game's clock.
     List<TimedSale> Active() {
-        if (sales == null) {
-            sales = new List<TimedSale>();
-            foreach (string entry in PlayerPrefs.GetString(Key, string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)) {
-                string[] parts = entry.Split(',');
-                sales.Add(new TimedSale { saleType = (SaleType)int.Parse(parts[0]), endTime = new DateTime(long.Parse(parts[1]), DateTimeKind.Utc), isVipPerk = parts[2] == "1" });
-            }
+        List<TimedSale> sales = new List<TimedSale>();
+        foreach (string entry in PlayerPrefs.GetString(Key, string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)) {
+            string[] parts = entry.Split(',');
+            sales.Add(new TimedSale { saleType = (SaleType)int.Parse(parts[0]), endTime = new DateTime(long.Parse(parts[1]), DateTimeKind.Utc), isVipPerk = parts[2] == "1" });
         }
         sales.RemoveAll(s => s.endTime <= DateTimeCheat.UtcNow);
         return sales;
     }
 
-    void Save() {
+    void Save(List<TimedSale> sales) {
         List<string> entries = new List<string>();
         foreach (TimedSale s in sales) {
             entries.Add((int)s.saleType + "," + s.endTime.Ticks + "," + (s.isVipPerk ? 1 : 0));
