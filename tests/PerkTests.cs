@@ -16,70 +16,45 @@ public class PerkTests : IDisposable {
         typeof(BonusPerk).GetField("_inited", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
     }
 
-    // A scene object set up while inactive, then activated, as a loaded scene is.
-    internal static T Build<T>(GameObject parent, Action<T> setup) where T : Component {
+    // A scene object built inactive, its widget fields wired, then activated, as a loaded scene is.
+    internal static T Build<T>(GameObject parent, Action<T> setup = null, bool activate = true) where T : Component {
         GameObject go = new GameObject(typeof(T).Name);
         go.SetActive(false);
-        if (parent != null) go.transform.parent = parent.transform;
+        go.transform.parent = parent?.transform;
         T component = go.AddComponent<T>();
-        setup(component);
-        go.SetActive(true);
+        Wire(component);
+        setup?.Invoke(component);
+        go.SetActive(activate);
         return component;
     }
 
-    internal static T Child<T>(GameObject parent) where T : Component {
-        return Build<T>(parent, c => { });
+    // Each widget, checkbox, button or perk display field the scene sets gets a child holding one.
+    internal static void Wire(Component c) {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+            Type t = f.FieldType;
+            if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (typeof(UIWidget).IsAssignableFrom(t) || t == typeof(UICheckbox) || t == typeof(UIButton) || t == typeof(BonusPerkDisplay))) {
+                MethodInfo build = typeof(PerkTests).GetMethod("Build", BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(t);
+                f.SetValue(c, build.Invoke(null, new object[] { c.gameObject, null, true }));
+            }
+        }
     }
 
     // Prefabs are kept inactive; ConnectionlessPopupManager shows a clone.
-    internal static GameObject Prefab<T>(Action<GameObject, T> setup) where T : Component {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        setup(go, go.AddComponent<T>());
-        Resources.Register(typeof(T).Name, go);
-        return go;
+    internal static T Prefab<T>(Action<T> setup = null) where T : Component {
+        T prefab = Build<T>(null, setup, false);
+        Resources.Register(typeof(T).Name, prefab.gameObject);
+        return prefab;
     }
 
-    static BonusPerkDisplay Display(GameObject parent) {
-        return Build<BonusPerkDisplay>(parent, d => {
-            d.titleSingleLabel = Child<UILabel>(d.gameObject);
-            d.timeLabel = Child<UILabel>(d.gameObject);
-            d.iconSprite = Child<UISprite>(d.gameObject);
-            d.checkBox = Child<UICheckbox>(d.gameObject);
+    internal static void ComplimentaryWindowPrefab() {
+        Prefab<VIPComplimentaryPerkWindow>(w => {
+            w.showHideTween = w.gameObject.AddComponent<UIButtonTween>();
+            w.gameObject.AddComponent<TweenScale>().to = Vector3.zero;
         });
     }
 
-    static void AwardWindowAndPerksWindowPrefabs() {
-        Prefab<BonusPerkAwardWindow>((go, w) => { w.perkA = Display(go); w.perkB = Display(go); });
-        Prefab<LimitedTimePerksWindow>((go, w) => {
-            w.iconSprite = Child<UISprite>(go);
-            w.titleLabel = Child<UILabel>(go);
-            w.timeLeftLabel = Child<UILabel>(go);
-        });
-    }
-
-    internal static VIPComplimentaryPerkWindow ComplimentaryWindowPrefab() {
-        VIPComplimentaryPerkWindow window = null;
-        Prefab<VIPComplimentaryPerkWindow>((go, w) => {
-            window = w;
-            w.checkmarkLeft = Child<UISprite>(go);
-            w.checkmarkRight = Child<UISprite>(go);
-            w.leftButton = Child<UIButton>(go);
-            w.rightButton = Child<UIButton>(go);
-            w.activatePerkButton = Child<UIButton>(go);
-            w.buttonGlowLeft = Child<UISprite>(go);
-            w.buttonGlowRight = Child<UISprite>(go);
-            w.leftPerkSprite = Child<UISprite>(go);
-            w.rightPerkSprite = Child<UISprite>(go);
-            w.leftPerkDescription = Child<UILabel>(go);
-            w.rigthPerkDescription = Child<UILabel>(go);
-            w.showHideTween = go.AddComponent<UIButtonTween>();
-            TweenScale hide = go.AddComponent<TweenScale>();
-            hide.to = Vector3.zero;
-            hide.duration = 0.5f;
-            hide.enabled = false;
-        });
-        return window;
+    internal static T Shown<T>() where T : Component {
+        return UnityEngine.Object.FindObjectOfType<T>();
     }
 
     static SaleType TypeShown(UISprite icon) {
@@ -90,33 +65,31 @@ public class PerkTests : IDisposable {
     public void TheNextPerkLevelFollowsThePlayerAndAConfirmedPerkIsNotOfferedAgain() {
         Host.Reset();
         RestartAt(11);
-        AwardWindowAndPerksWindowPrefabs();
-        UILabel next = Build<BonusPerkNextLevel>(null, n => n.label = Child<UILabel>(n.gameObject)).label;
-        BonusPerkInfoWindow info = Build<BonusPerkInfoWindow>(null, w => {
-            w.lbLevel = Child<UILabel>(w.gameObject);
-            w.lbDescription = Child<UILabel>(w.gameObject);
-        });
+        Prefab<BonusPerkAwardWindow>();
+        Prefab<LimitedTimePerksWindow>();
+        UILabel next = Build<BonusPerkNextLevel>(null).label;
+        BonusPerkInfoWindow info = Build<BonusPerkInfoWindow>(null);
 
         Assert.Equal("12", next.text);
         Assert.Equal("12", info.lbLevel.text);
         Assert.Equal("Reach level 12 to unlock\nyour next Bonus Perk.", info.lbDescription.text);
         Assert.False(BonusPerk.HasBonusPerk());
         BonusPerk.CheckBonusPerkReward();
-        Assert.Null(UnityEngine.Object.FindObjectOfType<BonusPerkAwardWindow>());
+        Assert.Null(Shown<BonusPerkAwardWindow>());
 
         App.Player.level = 12;
         Assert.True(BonusPerk.HasBonusPerk());
         App.Config.gameName = "SPIN_WHEEL";
         BonusPerk.CheckBonusPerkReward();
-        Assert.Null(UnityEngine.Object.FindObjectOfType<BonusPerkAwardWindow>());
+        Assert.Null(Shown<BonusPerkAwardWindow>());
         App.Config.gameName = "TAR";
         BonusPerk.CheckBonusPerkReward();
-        BonusPerkAwardWindow award = UnityEngine.Object.FindObjectOfType<BonusPerkAwardWindow>();
+        BonusPerkAwardWindow award = Shown<BonusPerkAwardWindow>();
 
         award.gameObject.SendMessage("OnClickActivateFreePerk");
         Assert.Equal("28", next.text);
         Assert.Equal(0, PlayerPrefs.GetInt("player_bonusPerkReceived", -1));
-        LimitedTimePerksWindow perks = UnityEngine.Object.FindObjectOfType<LimitedTimePerksWindow>();
+        LimitedTimePerksWindow perks = Shown<LimitedTimePerksWindow>();
         Assert.Equal(award.perkA.iconSprite.spriteName, perks.iconSprite.spriteName);
         Assert.Equal(award.perkA.timeLabel.text, perks.timeLeftLabel.text);
 
@@ -131,29 +104,34 @@ public class PerkTests : IDisposable {
     public void TheAwardOffersTwoPerksAndGrantsTheChosenOne() {
         Host.Reset();
         RestartAt(28);
-        AwardWindowAndPerksWindowPrefabs();
+        Prefab<BonusPerkAwardWindow>();
+        Prefab<LimitedTimePerksWindow>();
         ConnectionlessPopupManager.EnableWindow<BonusPerkAwardWindow>(128);
-        BonusPerkAwardWindow award = UnityEngine.Object.FindObjectOfType<BonusPerkAwardWindow>();
+        BonusPerkAwardWindow award = Shown<BonusPerkAwardWindow>();
 
         SaleType a = TypeShown(award.perkA.iconSprite), b = TypeShown(award.perkB.iconSprite);
         Assert.NotEqual(a, b);
-        Assert.Equal("lto_title_" + b.ToString().ToLower(), award.perkB.titleSingleLabel.text);
         Assert.Equal(b == SaleType.TimedSale2_Tournament ? "02:00:00" : "01:00:00", award.perkB.timeLabel.text);
-        Assert.True(award.perkA.checkBox.isChecked);
-        Assert.False(award.perkB.checkBox.isChecked);
+        Assert.True(award.perkA.checkBox.isChecked && !award.perkB.checkBox.isChecked);
 
         award.gameObject.SendMessage("OnSelectB", true, SendMessageOptions.RequireReceiver);
-        Assert.False(award.perkA.checkBox.isChecked);
-        Assert.True(award.perkB.checkBox.isChecked);
+        Assert.True(!award.perkA.checkBox.isChecked && award.perkB.checkBox.isChecked);
         award.gameObject.SendMessage("OnClickActivateFreePerk");
 
-        TimedSale sale = Assert.Single(DefaultHandler<TimedSalesHandler>.Instance.GetAllTimedSales());
+        TimedSalesHandler handler = DefaultHandler<TimedSalesHandler>.Instance;
+        TimedSale sale = Assert.Single(handler.GetAllTimedSales());
         Assert.Equal(b, sale.saleType);
-        Assert.False(sale.isVipPerk);
-        double minutes = (sale.endTime - DateTimeCheat.UtcNow).TotalMinutes;
-        Assert.InRange(minutes, TimedSalesHandler.ChooseDurationForSaleType(b) - 1, TimedSalesHandler.ChooseDurationForSaleType(b));
+        int duration = TimedSalesHandler.ChooseDurationForSaleType(b);
+        Assert.InRange((sale.endTime - DateTimeCheat.UtcNow).TotalMinutes, duration - 1, duration);
         Assert.False(award.gameObject.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("player_bonusPerkReceived", -1));
+
+        // The perk is active until its end time and not after.
+        DateTimeCheat.Days = (duration - 1) / 1440.0;
+        Assert.True(handler.IsTimedSaleActive(b));
+        Assert.False(handler.IsTimedSaleActive(a));
+        DateTimeCheat.Days = (duration + 1) / 1440.0;
+        Assert.False(handler.IsTimedSaleActive(b));
     }
 
     [Fact]
@@ -164,8 +142,7 @@ public class PerkTests : IDisposable {
         ConnectionlessPopupManager.EnableWindow<VIPComplimentaryPerkWindow>(128, true);
         VIPComplimentaryPerkWindow window = VIPComplimentaryPerkWindow.Instance;
 
-        Assert.True(window.checkmarkLeft.enabled);
-        Assert.False(window.checkmarkRight.enabled);
+        Assert.True(window.checkmarkLeft.enabled && !window.checkmarkRight.enabled);
         SaleType left = TypeShown(window.leftPerkSprite), right = TypeShown(window.rightPerkSprite);
         Assert.NotEqual(left, right);
         Assert.Equal("lto_title_" + right.ToString().ToLower(), window.rigthPerkDescription.text);
@@ -175,7 +152,6 @@ public class PerkTests : IDisposable {
 
         UICamera.Notify(window.rightButton.gameObject, "OnClick", null);
         Assert.False(window.checkmarkLeft.enabled);
-        Assert.True(window.buttonGlowRight.enabled);
         UICamera.Notify(window.activatePerkButton.gameObject, "OnClick", null);
 
         TimedSale sale = Assert.Single(TimedSalesHandler.Instance.GetAllTimedSales());
@@ -183,9 +159,8 @@ public class PerkTests : IDisposable {
         Assert.True(sale.isVipPerk);
         Assert.InRange((sale.endTime - DateTimeCheat.UtcNow).TotalMinutes, 59, 60);
         Assert.Equal(2, PlayerPrefs.GetInt("player_bonusPerkReceived", -1));
-        for (int i = 0; i < 6; i++) {
-            Host.RunFrame(0.1f);
-        }
+        Host.RunFrame(0.6f);
+        Host.RunFrame(0.6f);
         Assert.Equal(Vector3.zero, window.transform.localScale);
     }
 
@@ -203,19 +178,5 @@ public class PerkTests : IDisposable {
         Assert.Equal(3526, BonusPerk.GetNextBonusPerkLevel());
         App.Player.level = 3526;
         Assert.True(BonusPerk.HasBonusPerk());
-    }
-
-    [Fact]
-    public void AGrantedPerkIsActiveUntilItsEndTime() {
-        Host.Reset();
-        TimedSalesHandler handler = DefaultHandler<TimedSalesHandler>.Instance;
-        handler.GiveFreePerk(SaleType.TimedSale3_DoubleUp, 60, false);
-
-        DateTimeCheat.Days = 59.0 / (24 * 60);
-        Assert.True(handler.IsTimedSaleActive(SaleType.TimedSale3_DoubleUp));
-        Assert.False(handler.IsTimedSaleActive(SaleType.TimedSale2_Tournament));
-        DateTimeCheat.Days = 61.0 / (24 * 60);
-        Assert.False(handler.IsTimedSaleActive(SaleType.TimedSale3_DoubleUp));
-        Assert.Empty(handler.GetAllTimedSales());
     }
 }

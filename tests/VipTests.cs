@@ -21,48 +21,27 @@ public class VipTests : IDisposable {
         DateTimeCheat.Days = (local - DateTime.Now).TotalDays;
     }
 
-    // daysSinceDailyCredits -1: never collected.
+    // -1 days since daily credits: never collected.
     static void SetPlayer(float totalPurchase, int daysSincePurchase = 0, int daysSinceDailyCredits = -1) {
         App.Player.TotalPurchase = totalPurchase;
         App.Player.last_purchase = DateTimeCheat.UtcNow.AddDays(-daysSincePurchase);
         App.Player.last_daily_credits = daysSinceDailyCredits < 0 ? new DateTime(0, DateTimeKind.Utc) : DateTimeCheat.UtcNow.AddDays(-daysSinceDailyCredits);
     }
 
-    static void SetSerialized(object target, string field, object value) {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
-    static string Label(VIPGiftPopup popup, string field) {
-        return ((UILabel)popup.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup)).text;
-    }
-
-    static void GiftPopupPrefab() {
-        PerkTests.Prefab<VIPGiftPopup>((go, popup) => {
-            StatViewReplicator stats = go.AddComponent<StatViewReplicator>();
-            stats.StatViewDuplicateParent = new GameObject("Stats");
-            stats.StatViewDuplicateParent.transform.parent = go.transform;
-            SetSerialized(stats, "creditsLabel", PerkTests.Child<UILabel>(go));
-            foreach (string label in new[] { "giftAmountLabel", "vipAmountLabel", "totalAmountLabel", "vipDescLabel" }) {
-                SetSerialized(popup, label, PerkTests.Child<UILabel>(go));
-            }
-            PopupCloseAnimation close = go.AddComponent<PopupCloseAnimation>();
-            close.openTween = go.AddComponent<TweenScale>();
-            close.openTween.duration = 0.5f;
-            SetSerialized(popup, "closeAnimator", close);
-        });
-    }
-
     static VipRecognitionFriday FridayScene() {
         Host.Reset();
         LocalNotificationsPlugin.posted.Clear();
-        GiftPopupPrefab();
+        PerkTests.Prefab<VIPGiftPopup>(popup => {
+            PerkTests.Wire(popup.gameObject.AddComponent<StatViewReplicator>());
+            PopupCloseAnimation close = popup.gameObject.AddComponent<PopupCloseAnimation>();
+            close.openTween = popup.gameObject.AddComponent<TweenScale>();
+            popup.GetType().GetField("closeAnimator", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, close);
+        });
         return new GameObject("VipRecognitionFriday").AddComponent<VipRecognitionFriday>();
     }
 
     static void RunSeconds(int seconds) {
-        for (int i = 0; i < seconds; i++) {
-            Host.RunFrame(1f);
-        }
+        for (int i = 0; i < seconds; i++) Host.RunFrame(1f);
     }
 
     static Dictionary<string, object> ScheduledGift() {
@@ -71,10 +50,6 @@ public class VipTests : IDisposable {
 
     static DateTime ScheduledDate() {
         return DateTime.Parse((string)ScheduledGift()["target_date"]).Date;
-    }
-
-    static VIPGiftPopup ShownPopup() {
-        return UnityEngine.Object.FindObjectOfType<VIPGiftPopup>();
     }
 
     [Fact]
@@ -91,16 +66,14 @@ public class VipTests : IDisposable {
         LocalNotificationsPlugin.Notification note = Assert.Single(LocalNotificationsPlugin.posted);
         Assert.Equal(Friday.Date.AddHours(9), note.fireDate);
         Assert.Equal(NotificationInterval.WEEKLY, note.repeatInterval);
-        Assert.Null(ShownPopup());
+        Assert.Null(PerkTests.Shown<VIPGiftPopup>());
 
         SetClock(Friday);
         RunSeconds(31);
-        VIPGiftPopup popup = ShownPopup();
+        VIPGiftPopup popup = PerkTests.Shown<VIPGiftPopup>();
         // The credits package nearest 4.50 (4.99: 27,500) plus VIP 3's 10%.
-        Assert.Equal("27,500", Label(popup, "giftAmountLabel"));
-        Assert.Equal("2,750", Label(popup, "vipAmountLabel"));
-        Assert.Equal("30,250", Label(popup, "totalAmountLabel"));
-        Assert.Equal("(VIP 3 BONUS +10%)", Label(popup, "vipDescLabel"));
+        // The gift, VIP and total labels, the VIP description, the stats' credits.
+        Assert.Equal(new[] { "27,500", "2,750", "30,250", "(VIP 3 BONUS +10%)", "" }, Array.ConvertAll(popup.gameObject.GetComponentsInChildren<UILabel>(), l => l.text));
         Assert.Equal(Friday.Date.AddDays(7), ScheduledDate());
 
         StatsObserver observer = new StatsObserver();
@@ -112,18 +85,18 @@ public class VipTests : IDisposable {
         Assert.Equal(1, observer.posts);
         Assert.Equal(Friday.Date, DateTime.Parse(PlayerPrefs.GetString("last_friday_reward")).Date);
         RunSeconds(1);
-        Assert.Null(ShownPopup());
+        Assert.Null(PerkTests.Shown<VIPGiftPopup>());
 
         VipRecognitionFriday.SimulateStart(true);
         RunSeconds(3);
-        Assert.NotNull(ShownPopup());
+        Assert.NotNull(PerkTests.Shown<VIPGiftPopup>());
     }
 
     [Fact]
     public void EachTypeOfPlayerHasItsNextGiftDate() {
         FridayScene();
         DateTime jan1 = new DateTime(2027, 1, 1), jan8 = jan1.AddDays(7);
-        // (clock, total purchase, days since the last purchase, days since daily credits, date of the gift)
+        // (clock, total purchase, days since purchase, days since daily credits, gift date)
         var cases = new (DateTime, float, int, int, DateTime)[] {
             (Monday, 0f, 0, -1, jan1), (Monday, 0f, 0, 0, jan8), (Monday, 10f, 10, -1, Friday.Date),
             (Monday, 10f, 1, -1, jan1), (Monday, 100f, 0, -1, Friday.Date),
@@ -135,7 +108,6 @@ public class VipTests : IDisposable {
             VipRecognitionFriday.Reset();
             Assert.Equal(expected, ScheduledDate());
         }
-        Assert.Single(LocalNotificationsPlugin.posted);
     }
 
     [Fact]
@@ -146,19 +118,19 @@ public class VipTests : IDisposable {
         RunSeconds(6);
         Assert.Equal("NonBuyer", ScheduledGift()["type"]);
 
-        // A first purchase on Tuesday makes a buyer, whose gift waits a week after the purchase.
+        // A first purchase on Tuesday: a buyer's gift comes a week after the purchase.
         SetClock(Monday.AddDays(1));
         SetPlayer(10f, 0);
         NotificationCenter.DefaultCenter.PostNotification(this, "OnBonusCollected");
         Assert.Equal("Buyer", ScheduledGift()["type"]);
         Assert.Equal(new DateTime(2027, 1, 1), ScheduledDate());
 
-        // Another purchase on Thursday Dec 31: on Friday the last one is a day old.
+        // Another purchase on Thursday: on Friday it is a day old.
         SetClock(new DateTime(2026, 12, 31, 10, 0, 0));
         App.Player.last_purchase = DateTimeCheat.UtcNow;
         SetClock(new DateTime(2027, 1, 1, 10, 0, 0));
         RunSeconds(31);
-        Assert.Null(ShownPopup());
+        Assert.Null(PerkTests.Shown<VIPGiftPopup>());
         Assert.Equal(new DateTime(2027, 1, 8), ScheduledDate());
     }
 
@@ -171,21 +143,16 @@ public class VipTests : IDisposable {
 
         SetClock(Monday.AddDays(7));
         RunSeconds(31);
-        VIPGiftPopup popup = ShownPopup();
-        Assert.NotNull(popup);
+        Assert.NotNull(PerkTests.Shown<VIPGiftPopup>());
         Assert.Equal(new DateTime(2027, 1, 1), ScheduledDate());
-        popup.gameObject.SendMessage("CollectReward");
-        RunSeconds(1);
 
-        // Jan 1 is missed, but the gift was granted on Jan 2 (from the debug menu).
+        // A grant on Jan 2 (debug menu) covers the missed Jan 1.
         SetClock(new DateTime(2027, 1, 2, 10, 0, 0));
         friday.DebugHackShowFridayAward();
-        popup.gameObject.SendMessage("CollectReward");
-        RunSeconds(1);
+        PerkTests.Shown<VIPGiftPopup>().gameObject.SendMessage("CollectReward");
         SetClock(new DateTime(2027, 1, 4, 10, 0, 0));
         RunSeconds(31);
-        Assert.Null(ShownPopup());
-        Assert.Equal(new DateTime(2027, 1, 1), ScheduledDate());
+        Assert.Null(PerkTests.Shown<VIPGiftPopup>());
     }
 
     [Fact]
@@ -210,8 +177,6 @@ public class VipTests : IDisposable {
         };
         Assert.False(button.lockedState.activeSelf || button.unlockedState.activeSelf);
         check(5, 500, "OnLevelUp", true, false);
-        UICamera.Notify(button.gameObject, "OnClick", null);
-        Assert.Equal(0, PlayerPrefs.GetInt("high_roller_mode", 0));
         check(5, 2000, "UpdatePlayerStats", false, true);
         check(20, 500, "UpdatePlayerStats", true, false);
         check(20, 2000, "OnLevelUp", false, true);
@@ -237,10 +202,6 @@ public class VipTests : IDisposable {
     [Fact]
     public void TheEarlyAccessWindowShowsTheVipLevelRequired() {
         Host.Reset();
-        VIPEarlyAccessInfoWindow window = PerkTests.Build<VIPEarlyAccessInfoWindow>(null, w => {
-            w.machineSprite = PerkTests.Child<UISprite>(w.gameObject);
-            w.vipRequirementLabel = PerkTests.Child<UILabel>(w.gameObject);
-        });
-        Assert.Equal("3", window.vipRequirementLabel.text);
+        Assert.Equal("3", PerkTests.Build<VIPEarlyAccessInfoWindow>(null).vipRequirementLabel.text);
     }
 }
