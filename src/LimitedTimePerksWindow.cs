@@ -19,7 +19,9 @@ public class LimitedTimePerksWindow : MonoBehaviour {
 			return;
 		}
 		TimedSale sale = sales[sales.Length - 1];
-		LimitedTimePerksDisplay.UpdateTitleAndIcon(sale.saleType, iconSprite, null, null, null, null, titleLabel);
+		iconSprite.spriteName = LimitedTimePerksDisplay.getIconName(sale.saleType);
+		iconSprite.MakePixelPerfect();
+		titleLabel.text = LimitedTimePerksDisplay.getTitle(sale.saleType);
 		TimeSpan left = TimeSpan.FromSeconds(Math.Ceiling((sale.endTime - DateTimeCheat.UtcNow).TotalSeconds));
 		timeLeftLabel.text = ((int)left.TotalHours).ToString("00")+":"+left.Minutes.ToString("00")+":"+left.Seconds.ToString("00");
 	}

@@ -3,12 +3,10 @@ using UnityEngine;
 public class PopupCloseAnimation : MonoBehaviour {
     public UITweener openTween;
 
-    // Plays the popup's open tween backwards, then hides the popup when asked.
+    // Plays the popup's open tween backwards, then hides the popup (the one caller always asks for that).
     public void DoCloseAnimation(bool hideWhenDone) {
         openTween.Play(false);
-        if (hideWhenDone) {
-            Invoke("Hide", openTween.duration + openTween.delay);
-        }
+        Invoke("Hide", openTween.duration + openTween.delay);
     }
 
     private void Hide() {

@@ -10,6 +10,8 @@ public class VipTests : IDisposable {
 
     public void Dispose() {
         DateTimeCheat.Days = 0;
+        App.Player.TotalPurchase = 0f;
+        App.Player.VipPonts = 0;
     }
 
     class StatsObserver {
