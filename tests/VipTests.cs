@@ -65,16 +65,14 @@ public class VipTests : IDisposable {
 
         Assert.Equal("Whale", ScheduledGift()["type"]);
         Assert.Equal(Friday.Date, ScheduledDate());
-        LocalNotificationsPlugin.Notification note = Assert.Single(LocalNotificationsPlugin.posted);
-        Assert.Equal(Friday.Date.AddHours(9), note.fireDate);
-        Assert.Equal(NotificationInterval.WEEKLY, note.repeatInterval);
+        var note = Assert.Single(LocalNotificationsPlugin.posted);
+        Assert.Equal((Friday.Date.AddHours(9), (Enum)NotificationInterval.WEEKLY), (note.fireDate, note.repeatInterval));
         Assert.Null(PerkTests.Shown<VIPGiftPopup>());
 
         SetClock(Friday);
         RunSeconds(31);
         VIPGiftPopup popup = PerkTests.Shown<VIPGiftPopup>();
-        // The credits package nearest 4.50 (4.99: 27,500) plus VIP 3's 10%.
-        // The gift, VIP and total labels, the VIP description, the stats' credits.
+        // Gift (the 4.99 package, nearest 4.50), VIP 3's 10%, total, description, stats' credits.
         Assert.Equal(new[] { "27,500", "2,750", "30,250", "(VIP 3 BONUS +10%)", "" }, Array.ConvertAll(popup.gameObject.GetComponentsInChildren<UILabel>(), l => l.text));
         Assert.Equal(Friday.Date.AddDays(7), ScheduledDate());
 
