@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -55,56 +54,23 @@ public class DebugToolsTests {
 
     class PanelScene {
         public DebugTweakPanel panel;
-        public UILabel playerInfo, exitingLabel, timeScaleLabel, reelSpeedLabel, springLabel, carouselDamperLabel;
-        public UISlider timeScaleSlider, reelSpeedSlider, springSlider, carouselDamperSlider;
         public PlayerScore score;
 
         public PanelScene() {
             Levels("ReelsOne", "Birthday");
             new GameObject("SlotsEngine").AddComponent<SlotsEngine>();
-            score = new GameObject("PlayerScore").AddComponent<PlayerScore>();
-            score.creditsLabel = Child<UILabel>(score.gameObject, "Credits");
-            score.levelLabel = Child<UILabel>(score.gameObject, "Level");
+            ScenePart.Fill(score = new GameObject("PlayerScore").AddComponent<PlayerScore>());
             new GameObject("DragRigidbody").AddComponent<DragRigidbody>();
             new GameObject("Carousel").AddComponent<UICarousel>().hingeJoint.spring.damper = 20f;
 
             GameObject root = new GameObject("DebugTweakPanel");
             root.SetActive(false);
-            panel = root.AddComponent<DebugTweakPanel>();
-            panel.camera = Child<UICamera>(root, "Camera");
-            panel.draggablePanel = Child<UIDraggablePanel>(root, "Draggable");
-            panel.draggableRoot = new GameObject("DraggableRoot").transform;
-            panel.draggableRoot.parent = root.transform;
-            panel.levelSelector = new GameObject("LevelSelector").transform;
-            panel.cancelBG = new GameObject("CancelBG");
-            panel.DebugLanguageSelector = Child<UIPanel>(root, "Languages");
-            panel.githubLog = Child<UILabel>(root, "GitLog");
-            playerInfo = panel.playerInfoLabel = Child<UILabel>(root, "PlayerInfo");
-            timeScaleSlider = panel.timeScaleSlider = Child<UISlider>(root, "TimeScale");
-            timeScaleLabel = panel.timeScaleLabel = Child<UILabel>(root, "TimeScaleLabel");
-            reelSpeedSlider = panel.reelSpeedSlider = Child<UISlider>(root, "ReelSpeed");
-            reelSpeedLabel = panel.reelSpeedLabel = Child<UILabel>(root, "ReelSpeedLabel");
-            foreach (string name in new[] { "spring", "damper", "drag", "angularDrag" }) {
-                Set(name + "TweakSlider", Child<UISlider>(root, name));
-                Set(name + "TweakLabel", Child<UILabel>(root, name + "Label"));
-            }
-            foreach (string name in new[] { "carouselDamper", "carouselVCutoff", "carouselVSnap", "carouselSnapV", "carouselNonDragSpring" }) {
-                Set(name + "Slider", Child<UISlider>(root, name));
-                Set(name + "Label", Child<UILabel>(root, name + "Label"));
-            }
-            springSlider = panel.springTweakSlider;
-            springLabel = panel.springTweakLabel;
-            carouselDamperSlider = panel.carouselDamperSlider;
-            carouselDamperLabel = panel.carouselDamperLabel;
-            Set("exitingAppWindow", new GameObject("ExitingApp"));
-            exitingLabel = Child<UILabel>(root, "ExitingLabel");
-            Set("exitingAppLabel", exitingLabel);
+            ScenePart.Fill(panel = root.AddComponent<DebugTweakPanel>());
             root.SetActive(true);
         }
 
-        // What the scene sets on the panel's fields, private serialized ones included.
-        void Set(string field, object value) {
-            typeof(DebugTweakPanel).GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(panel, value);
+        public string Text(string label) {
+            return ScenePart.Text(panel, label);
         }
 
         // As a panel button does: the message by name to the panel.
@@ -137,21 +103,21 @@ public class DebugToolsTests {
         Assert.Equal("8", scene.score.levelLabel.text);
 
         scene.Click("OnSetReturningUserButtonClicked");
-        Assert.StartsWith("last load: 8 days ago\nRNG boosted spins: 20\n", scene.playerInfo.text);
-        Assert.Contains("next bonus wheel boosted? yes", scene.playerInfo.text);
+        Assert.StartsWith("last load: 8 days ago\nRNG boosted spins: 20\n", scene.Text("playerInfoLabel"));
+        Assert.Contains("next bonus wheel boosted? yes", scene.Text("playerInfoLabel"));
         scene.Click("OnSetEarlySessionButtonClicked");
-        Assert.Contains("early session spins: 10\n", scene.playerInfo.text);
+        Assert.Contains("early session spins: 10\n", scene.Text("playerInfoLabel"));
         scene.Click("OnAddEngagementDayButtonClicked");
-        Assert.Contains("engagement incentive day 1\n  force big win: yes", scene.playerInfo.text);
+        Assert.Contains("engagement incentive day 1\n  force big win: yes", scene.Text("playerInfoLabel"));
 
         PlayerPrefs.SetInt("player_level", 30);
         scene.Click("OnResetPlayerButtonClicked");
         Assert.False(PlayerPrefs.HasKey("player_level"));
-        Assert.Equal("Exiting App in... 3", scene.exitingLabel.text);
+        Assert.Equal("Exiting App in... 3", scene.Text("exitingAppLabel"));
         for (int i = 0; i < 25; i++) {
             Host.RunFrame(0.1f);
         }
-        Assert.Equal("Exiting App in... 1", scene.exitingLabel.text);
+        Assert.Equal("Exiting App in... 1", scene.Text("exitingAppLabel"));
     }
 
     [Fact]
@@ -182,33 +148,33 @@ public class DebugToolsTests {
     [Fact]
     public void SlidersSetTimeScaleReelSpeedAndTheTweaks() {
         PanelScene scene = OpenPanel();
-        Assert.Equal("50", scene.springLabel.text);
-        Assert.Equal("20", scene.carouselDamperLabel.text);
+        Assert.Equal("50", scene.Text("springTweakLabel"));
+        Assert.Equal("20", scene.Text("carouselDamperLabel"));
 
-        scene.timeScaleSlider.sliderValue = 0.5f;
+        scene.panel.timeScaleSlider.sliderValue = 0.5f;
         scene.Click("TimeScaleSliderChange");
-        Assert.Equal("5.05", scene.timeScaleLabel.text);
+        Assert.Equal("5.05", scene.Text("timeScaleLabel"));
         Assert.Equal(5.05f, Time.timeScale, 3);
-        scene.timeScaleSlider.sliderValue = 0.09f;
+        scene.panel.timeScaleSlider.sliderValue = 0.09f;
         scene.Click("TimeScaleSliderChange");
-        Assert.Equal("1.00", scene.timeScaleLabel.text);
-        Assert.Equal(0.9f / 9.9f, scene.timeScaleSlider.sliderValue, 4);
+        Assert.Equal("1.00", scene.Text("timeScaleLabel"));
+        Assert.Equal(0.9f / 9.9f, scene.panel.timeScaleSlider.sliderValue, 4);
 
-        scene.reelSpeedSlider.sliderValue = 1f / 3.5f;
+        scene.panel.reelSpeedSlider.sliderValue = 1f / 3.5f;
         scene.Click("ReelSpeedSliderChange");
-        Assert.Equal("1.50", scene.reelSpeedLabel.text);
+        Assert.Equal("1.50", scene.Text("reelSpeedLabel"));
 
-        scene.springSlider.sliderValue = 0.3f;
+        scene.panel.springTweakSlider.sliderValue = 0.3f;
         scene.Click("OnSpringSliderChange");
         Assert.Equal(30f, Object.FindObjectOfType<DragRigidbody>().spring, 3);
-        scene.carouselDamperSlider.sliderValue = 0.75f;
+        scene.panel.carouselDamperSlider.sliderValue = 0.75f;
         scene.Click("OnCarouselDampChange");
         Assert.Equal(75f, Object.FindObjectOfType<UICarousel>().hingeJoint.spring.damper, 3);
 
         scene.Click("ResetDragTweaks");
         scene.Click("ResetCarouselTweaks");
         Assert.Equal(50f, Object.FindObjectOfType<DragRigidbody>().spring, 3);
-        Assert.Equal("20", scene.carouselDamperLabel.text);
+        Assert.Equal("20", scene.Text("carouselDamperLabel"));
         Time.timeScale = 1f;
     }
 
@@ -237,5 +203,66 @@ public class DebugToolsTests {
         Assert.Equal("de", PlayerPrefs.GetString("Language"));
         scene.Click("NextLanguage");
         Assert.Equal("en", Localization.instance.currentLanguage);
+    }
+
+    [Fact]
+    public void QaHandlersResetTheFeaturesSavedState() {
+        PanelScene scene = OpenPanel();
+        GameObject store = new GameObject("Store");
+        store.SetActive(false);
+        ScenePart.Fill(store.AddComponent<StoreViewUI>());
+        store.SetActive(true);
+        PlayerPrefs.SetInt("player_got_free_item", 1);
+        App.Player.TotalPurchase = 20f;
+        App.Player.VipPonts = 5000;
+        scene.Click("OnResetFreePurchaseButtonClicked");
+        scene.Click("OnResetVipLevelButtonClicked");
+        Assert.Equal(0, PlayerPrefs.GetInt("player_got_free_item"));
+        Assert.Equal(0f, App.Player.TotalPurchase);
+        Assert.Equal(0, PlayerPrefs.GetInt("player_vip_points"));
+
+        App.Player.last_daily_credits = System.DateTime.UtcNow;
+        PlayerPrefs.SetString("bonus_wheel_next_free", System.DateTime.UtcNow.AddHours(5).Ticks.ToString());
+        scene.panel.ResetBonusCollect();
+        Assert.Equal(System.DateTime.MinValue, App.Player.last_daily_credits);
+        Assert.False(PlayerPrefs.HasKey("bonus_wheel_next_free"));
+
+        new GameObject("MachineLeveling").AddComponent<MachineLeveling>();
+        LevelManager.Instance.SetCurrentLevel("Birthday", false);
+        scene.panel.IncreaseMachineLevel();
+        scene.panel.IncreaseMachineLevel();
+        scene.panel.DecreaseMachineLevel();
+        Assert.Equal(2, PlayerPrefs.GetInt("machine_level_Birthday"));
+        scene.panel.ResetMachineLevels();
+        Assert.False(PlayerPrefs.HasKey("machine_level_Birthday"));
+
+        scene.panel.QueensAddWin();
+        scene.panel.QueensSubtractSpin();
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("queens_favor_progress"));
+        scene.panel.ResetQueensFavor();
+        Assert.Equal(0f, PlayerPrefs.GetFloat("queens_favor_progress"));
+
+        DefaultHandler<TimedSalesHandler>.Instance.GiveFreePerk(SaleType.TimedSale3_DoubleUp, 60, true);
+        scene.Click("ResetLTPerks");
+        Assert.False(DefaultHandler<TimedSalesHandler>.Instance.IsTimedSaleActive(SaleType.TimedSale3_DoubleUp));
+
+        scene.panel.ToggleDoubleUpCheat();
+        Game.DubZilch.last_awarded_amount = 100m;
+        scene.panel.ToggleDoubleUpCheat();
+        for (int i = 0; i < 4; i++) {
+            Game.DubZilch.draw(Game.DubZilch.SPADE);
+        }
+        Assert.Equal(25600m, Game.DubZilch.last_awarded_amount);
+        scene.panel.ToggleDoubleUpCheat();
+
+        scene.panel.ToggleScratcherIteration();
+        Assert.True(ScratchCardHandler.toggleIter);
+        scene.panel.ToggleScratcherIteration();
+        new GameObject("Instantiator").AddComponent<DebugTweakPanelInstantiator>();
+        scene.Click("OnDebugTweakPanelDontShowClicked");
+        Assert.Equal(1, PlayerPrefs.GetInt("debug_tweak_panel_dont_show"));
+        PlayerPrefs.SetString("PREFS_machineNameToTemporaryTestTime_Key", "ReelsOne");
+        scene.Click("deleteTemporaryUnlockedMachineDates");
+        Assert.Equal(string.Empty, PlayerPrefs.GetString("PREFS_machineNameToTemporaryTestTime_Key"));
     }
 }
