@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -81,8 +82,10 @@ public class DebugToolsTests {
 
     // The license-like device check stays in force: the panel hides itself here, and its handlers are
     // tried behind that by showing it again as a company device would.
-    static PanelScene OpenPanel() {
-        Host.Reset();
+    static PanelScene OpenPanel(bool reset = true) {
+        if (reset) {
+            Host.Reset();
+        }
         PanelScene scene = new PanelScene();
         Assert.False(scene.panel.gameObject.activeSelf);
         scene.panel.gameObject.SetActive(true);
@@ -264,5 +267,44 @@ public class DebugToolsTests {
         PlayerPrefs.SetString("PREFS_machineNameToTemporaryTestTime_Key", "ReelsOne");
         scene.Click("deleteTemporaryUnlockedMachineDates");
         Assert.Equal(string.Empty, PlayerPrefs.GetString("PREFS_machineNameToTemporaryTestTime_Key"));
+    }
+
+    [Fact]
+    public void QaHandlersReachSalesPurchasesNotificationsAndTheVipGift() {
+        VipRecognitionFriday friday = VipTests.FridayScene();
+        PanelScene scene = OpenPanel(false);
+        Game.currentScene = Game.GameScenes.mainMenu;
+        SalesTests.Lobby lobby = new SalesTests.Lobby();
+        Host.RunFrame(0.1f);
+        scene.Click("ProgressSale");
+        Assert.Equal(new[] { "SaleWindow_Default" }, lobby.Shown());
+        scene.Click("ProgressSale");
+        Assert.Equal(new[] { "ReminderWindow_non_purchasers_reminder" }, lobby.Shown());
+        scene.Click("ThreeMinutesSales");
+        Sale sale = DefaultHandler<SalesHandler>.Instance.GetCurrentSale();
+        Assert.Equal(SaleType.vip_reminder, sale.saleType);
+        Assert.InRange((sale.endTime - DateTimeCheat.UtcNow).TotalMinutes, 2.9, 3);
+        DefaultHandler<SalesHandler>.Instance.hackedTime = DefaultHandler<SalesHandler>.Instance.hackedProgression = false;
+
+        List<string> failed = new List<string>();
+        App.Purchases.addPurchaseListener(null, purchase => failed.Add(purchase.Sku));
+        new GameObject("BonusWheelManager").AddComponent<BonusWheelManager>();
+        scene.Click("PurchaseNoAds");
+        scene.Click("PurchaseSecondJackpotWedge");
+        Assert.Equal(new[] { "no_ads_upgrade", "special_jackpot1_wedge" }, failed);
+
+        scene.Click("PostAllNotifications");
+        Assert.Equal(2, LocalNotificationsPlugin.posted.Count);
+        scene.Click("ShowVIPRecognitionFriday");
+        Assert.NotNull(PerkTests.Shown<VIPGiftPopup>());
+
+        PlayerPrefs.SetInt("more_games_bonus_collected", 1);
+        scene.Click("ResetMoreGamesClick");
+        Assert.False(PlayerPrefs.HasKey("more_games_bonus_collected"));
+        scene.panel.DebugBackend();
+        scene.Click("DebugEvents");
+        Host.RunFrame(0.1f);
+        Assert.Contains("Server reachable: False", GUILayout.Drawn);
+        Assert.True(Object.FindObjectOfType<AuditTracker>().activate);
     }
 }

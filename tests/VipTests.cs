@@ -30,7 +30,7 @@ public class VipTests : IDisposable {
         App.Player.last_daily_credits = daysSinceDailyCredits < 0 ? new DateTime(0, DateTimeKind.Utc) : DateTimeCheat.UtcNow.AddDays(-daysSinceDailyCredits);
     }
 
-    static VipRecognitionFriday FridayScene() {
+    internal static VipRecognitionFriday FridayScene() {
         Host.Reset();
         LocalNotificationsPlugin.posted.Clear();
         PerkTests.Prefab<VIPGiftPopup>(popup => {
