@@ -24,6 +24,7 @@ public class BYOCTournament {
     public decimal playerScore;
     public string lastMachinePlayed;
     public int paidPlaces;
+    public List<decimal> payoutTable = new List<decimal>();
 
     private DateTime simulatedUntil;
     private double pendingBotSeconds;
@@ -41,6 +42,8 @@ public class BYOCTournament {
         playerScore = decimal.Parse((string)data["player_score"], CultureInfo.InvariantCulture);
         lastMachinePlayed = data.ContainsKey("last_machine") ? (string)data["last_machine"] : null;
         paidPlaces = Convert.ToInt32(data["paid_places"]);
+        foreach (object percent in (IList)data["payout_table"])
+            payoutTable.Add(decimal.Parse((string)percent, CultureInfo.InvariantCulture));
         foreach (IList entry in (IList)data["bots"]) {
             Bot bot = new Bot();
             bot.bet = Convert.ToInt32(entry[0]);
@@ -66,6 +69,7 @@ public class BYOCTournament {
         data["player_score"] = playerScore.ToString(CultureInfo.InvariantCulture);
         data["last_machine"] = lastMachinePlayed;
         data["paid_places"] = paidPlaces;
+        data["payout_table"] = payoutTable.ConvertAll(percent => (object)percent.ToString(CultureInfo.InvariantCulture));
         data["bots"] = botData;
         return data;
     }
@@ -87,10 +91,12 @@ public class BYOCTournament {
         pendingBotSeconds += advance;
     }
 
+    // Each bot wins, on average, its spin price on every spin it played in the time just simulated.
     public void runBots() {
+        SlotMachine machine = new SlotMachine();
         foreach (Bot bot in bots) {
             double spins = pendingBotSeconds / 60.0 * bot.spinsPerMinute;
-            bot.score += (decimal)(spins * bot.bet * random.NextDouble() * 2.0);
+            bot.score += (decimal)(spins * random.NextDouble() * 2.0) * machine.PlayPriceForBetLevel(bot.bet);
         }
         pendingBotSeconds = 0;
     }
@@ -111,13 +117,16 @@ public class BYOCTournament {
         return place;
     }
 
-    // The paid places share the prize, 1st taking paidPlaces parts, 2nd one less, and so on.
+    // A paid place takes its percent of the payout table, else the paid places share the prize,
+    // 1st taking paidPlaces parts, 2nd one less, and so on.
     public int getPlayerPayout() {
         if (playerScore <= 0)
             return 0;
         int place = getPlayerPlace();
         if (place > paidPlaces)
             return 0;
+        if (payoutTable.Count > 0)
+            return place <= payoutTable.Count ? (int)Math.Floor(prize * payoutTable[place - 1] / 100) : 0;
         decimal parts = paidPlaces * (paidPlaces + 1) / 2;
         return (int)Math.Floor(prize * (paidPlaces - place + 1) / parts);
     }

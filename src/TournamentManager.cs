@@ -1,5 +1,6 @@
 using UnityEngine;
 
+// Switches between the lobby and a tournament's game screen.
 public class TournamentManager : MonoSingleton<TournamentManager> {
     public GameObject winningsPanel;
     public GameObject tournamentModeUI;
@@ -17,5 +18,6 @@ public class TournamentManager : MonoSingleton<TournamentManager> {
     public void ExitToMenu() {
         NGUITools.SetActive(gameRoot, false);
         NGUITools.SetActive(menuRoot, true);
+        Game.currentScene = Game.GameScenes.mainMenu;
     }
 }
