@@ -58,7 +58,9 @@ public class DebugToolsTests {
         public PlayerScore score;
 
         public PanelScene() {
-            Levels("ReelsOne", "Birthday");
+            if (LevelManager.Instance == null) {
+                Levels("ReelsOne", "Birthday");
+            }
             new GameObject("SlotsEngine").AddComponent<SlotsEngine>();
             ScenePart.Fill(score = new GameObject("PlayerScore").AddComponent<PlayerScore>());
             new GameObject("DragRigidbody").AddComponent<DragRigidbody>();
@@ -210,7 +212,11 @@ public class DebugToolsTests {
 
     [Fact]
     public void QaHandlersResetTheFeaturesSavedState() {
-        PanelScene scene = OpenPanel();
+        BYOCTournamentManager tournaments = TournamentTests.NewManager("KINGOFTOMB", "EyeOfRa");
+        PanelScene scene = OpenPanel(false);
+        scene.Click("OnSpeedUpTourneysButtonClicked");
+        Assert.InRange((tournaments.getTournamentForMachine("EyeOfRa").timeEnd - System.DateTime.Now).TotalSeconds, 1, 90);
+        App.Config.gameName = "TAR";
         GameObject store = new GameObject("Store");
         store.SetActive(false);
         ScenePart.Fill(store.AddComponent<StoreViewUI>());
@@ -231,13 +237,13 @@ public class DebugToolsTests {
         Assert.False(PlayerPrefs.HasKey("bonus_wheel_next_free"));
 
         new GameObject("MachineLeveling").AddComponent<MachineLeveling>();
-        LevelManager.Instance.SetCurrentLevel("Birthday", false);
+        LevelManager.Instance.SetCurrentLevel("EyeOfRa", false);
         scene.panel.IncreaseMachineLevel();
         scene.panel.IncreaseMachineLevel();
         scene.panel.DecreaseMachineLevel();
-        Assert.Equal(2, PlayerPrefs.GetInt("machine_level_Birthday"));
+        Assert.Equal(2, PlayerPrefs.GetInt("machine_level_EyeOfRa"));
         scene.panel.ResetMachineLevels();
-        Assert.False(PlayerPrefs.HasKey("machine_level_Birthday"));
+        Assert.False(PlayerPrefs.HasKey("machine_level_EyeOfRa"));
 
         scene.panel.QueensAddWin();
         scene.panel.QueensSubtractSpin();

@@ -17,7 +17,7 @@ public class TournamentTests : IDisposable {
     }
 
     // The lobby's machines and the manager of a built-in game, run until its three tournaments exist.
-    static BYOCTournamentManager NewManager(string game, string machine) {
+    internal static BYOCTournamentManager NewManager(string game, string machine) {
         Host.Reset();
         App.Config.gameName = game;
         BYOCTournamentManager.tourneyBoost = 0;
