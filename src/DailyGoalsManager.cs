@@ -469,7 +469,7 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
             {
                 continue;
             }
-            if (tierList[i].identifier == goalInfo.identifier)
+            if (tierList[i].identifier == goalInfo.identifier && i / NUM_TIERS_IN_GROUP == index / NUM_TIERS_IN_GROUP)
             {
                 indexGoalInfo = i;
                 break;
@@ -646,7 +646,7 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
     // this is a public function that the DailyGoalButtonBase class calls to collect reward
     public void collectReward(int group, int completedIndex = 0)
     {
-        if (completedGoals(group) < 3)
+        if (completedGoals(group) < 3 || _rewardCollected[group])
             return;
 
         int lastCompletedGroup = GetLastCompletedGroup(completedIndex);

@@ -59,9 +59,9 @@ public class DailyGoalsWindow : MonoBehaviour
     {
         int checkcount = DGManager.completedGoals(0);
 
-        // All goals count as complete only when exactly 9 are completed; any other count leaves
-        // the button on "continue".
-        bool allGoalsComplete = checkcount == 9;
+        // The first group's goals count as complete when its 3 goals are; fewer leave the button
+        // on "continue".
+        bool allGoalsComplete = checkcount == DailyGoalsManager.NUM_TIERS_IN_GROUP;
 
         if (this.collected)
         {

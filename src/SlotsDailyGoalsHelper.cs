@@ -49,7 +49,7 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
             {"goal_win_num_free_spins","Win {0} Free Spins"},
             {"goal_win_above_num_in_free_spins","Win above {0} in Free Spins"},
             {"goal_earn_num_vip_points","Earn {0} VIP Points"},
-            {"goal_place_num_in_tournament","Place {0} or better in a Tournament"},
+            {"goal_place_num_in_tournament","Place {0} in a Tournament"},
             {"goal_win_num_double_ups","Win {0} Double Ups"},
             {"goal_retry_free_spins_num_times","Respin your Free Spins {0} times"},
             {"goal_level_up_num_times","Level Up {0} times"},
