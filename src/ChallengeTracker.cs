@@ -6,7 +6,6 @@ using UnityEngine;
 public class ChallengeTracker : MonoSingletonSelfGenerating<ChallengeTracker> {
     private const string TASKS_KEY = "challenge_tracker_tasks";
     private const string NEXT_ID_KEY = "challenge_tracker_next_id";
-    private const string SILVER_GOALS_KEY = "challenge_tracker_silver_daily_goals";
 
     private List<ChallengeTask> tasks;
 
@@ -67,8 +66,7 @@ public class ChallengeTracker : MonoSingletonSelfGenerating<ChallengeTracker> {
     }
 
     public void SilverDailyGoalsCompleted() {
-        PlayerPrefs.SetInt(SILVER_GOALS_KEY, PlayerPrefs.GetInt(SILVER_GOALS_KEY, 0) + 1);
-        PlayerPrefs.Save();
+        Progress(ChallengeType.CompleteSilverDailyGoals, 1, null);
     }
 
     private void OnSpinEnded() {

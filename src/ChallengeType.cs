@@ -27,6 +27,7 @@ public class ChallengeType {
     public static readonly ChallengeType RecordEmailAdded = new ChallengeType(18);
     public static readonly ChallengeType RecordFacebookConnected = new ChallengeType(19);
     public static readonly ChallengeType ShareToTwitter = new ChallengeType(20);
+    public static readonly ChallengeType CompleteSilverDailyGoals = new ChallengeType(21);
 
     private ChallengeType(int id, bool lowerIsBetter = false) {
         this.id = id;
