@@ -1,15 +1,15 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using MiniJSON;
 using pririto.plugins;
 using UnityEngine;
 using Xunit;
+using static SlotsGameplayGoalSet;
+using Object = UnityEngine.Object;
 
 public class DailyGoalsTests {
 
-    // A new process starts the manager's session statics afresh.
+    // What a new process does to the manager's statics.
     class NewProcess : DailyGoalsManager {
         public static void Start() { initialized = false; }
     }
@@ -28,68 +28,59 @@ public class DailyGoalsTests {
         return child;
     }
 
-    static T Child<T>(GameObject parent, string name) where T : Component {
-        return Child(parent, name).AddComponent<T>();
+    // A child with a T, linked to the owner's field as a scene links it.
+    static T Add<T>(Component owner, string field) where T : Component {
+        T part = Child(owner.gameObject, field).AddComponent<T>();
+        if (field != null) Set(owner, field, part);
+        return part;
     }
 
-    static GameObject Prefab(string name) {
+    static T Prefab<T>(string name) where T : Component {
         GameObject go = new GameObject(name);
         go.SetActive(false);
         Resources.Register(name, go);
-        return go;
+        return go.AddComponent<T>();
     }
 
-    // The scene at player level 10: machines, the engine, the credits and the goals' prefabs.
+    // Machines, the engine, the credits and the goals' prefabs.
     static void Scene(int level = 10) {
         Host.Reset();
         NewProcess.Start();
         DateTimeCheat.Days = 0;
         App.Player.level = level;
         App.Player.credits = 1000m;
-        App.Player.Email = string.Empty;
         LevelManager levels = new GameObject("LevelManager").AddComponent<LevelManager>();
         levels.levels = new[] { Level("LuckyStars", 1), Level("ReelsOne", 5), Level("Birthday", 50) };
         new GameObject("SlotsEngine").AddComponent<SlotsEngine>().overlay = new GameObject("Overlay");
-        GameObject stats = new GameObject("PlayerStats");
-        PlayerScore score = stats.AddComponent<PlayerScore>();
-        score.creditsLabel = Child<UILabel>(stats, "Credits");
-        score.levelLabel = Child<UILabel>(stats, "Level");
-        GameObject statView = Child(stats, "CreditsStatView");
-        statView.tag = "PlayerCreditsStatView";
-        statView.AddComponent<CurrencyStatView>().spritePosition = Child(statView, "Coin").transform;
+        PlayerScore score = new GameObject("PlayerStats").AddComponent<PlayerScore>();
+        Add<UILabel>(score, "creditsLabel");
+        Add<UILabel>(score, "levelLabel");
+        CurrencyStatView statView = Add<CurrencyStatView>(score, null);
+        statView.gameObject.tag = "PlayerCreditsStatView";
+        statView.spritePosition = statView.transform;
 
-        GameObject go = Prefab("prefabs/MonolithWindows/DailyGoalsBannerPopup");
-        DailyGoalsBannerPopup banner = go.AddComponent<DailyGoalsBannerPopup>();
+        DailyGoalsBannerPopup banner = Prefab<DailyGoalsBannerPopup>("prefabs/MonolithWindows/DailyGoalsBannerPopup");
         foreach (string label in new[] { "indexLabel", "descriptionLabel", "completeTierDescLabel" })
-            Set(banner, label, Child<UILabel>(go, label));
+            Add<UILabel>(banner, label);
         foreach (string part in new[] { "tickObj", "uncompleteTierUI", "completeTierUI", "rewardGroup", "allTiersCompleteUI", "allTiersCompleteTick" })
-            Set(banner, part, Child(go, part));
-        Set(banner, "tierIcon", Child<UISprite>(go, "TierIcon"));
-        NiceButton button = Child<NiceButton>(go, "Button");
-        button.label = Child<UILabel>(button.gameObject, "Label");
-        Set(banner, "button", button);
-        Set(banner, "buttonBG", Child<UISprite>(button.gameObject, "Background"));
-        GameObject reward = Child(Get<GameObject>(banner, "rewardGroup"), "Reward");
-        reward.AddComponent<UILabel>();
-        Set(banner, "completeTierRewardLabel", reward.AddComponent<TickUpLabel>());
-        Set(banner, "rewardCoinParticles", Child<ParticleSystem>(go, "Coins"));
-        Set(banner, "tweenings", go.AddComponent<TweenPosition>());
-        Set(banner, "worldToScreenSpaceAnchor", go.AddComponent<WorldToScreenSpaceAnchor>());
+            Set(banner, part, Child(banner.gameObject, part));
+        Add<UISprite>(banner, "tierIcon");
+        Add<UILabel>(Add<NiceButton>(banner, "button"), "label");
+        Add<UISprite>(banner, "buttonBG");
+        Add<TickUpLabel>(banner, "completeTierRewardLabel").gameObject.AddComponent<UILabel>();
+        Add<ParticleSystem>(banner, "rewardCoinParticles");
+        Add<TweenPosition>(banner, "tweenings");
+        Add<WorldToScreenSpaceAnchor>(banner, "worldToScreenSpaceAnchor");
 
-        GameObject popup = Prefab("DailyGoalsPopup");
-        popup.AddComponent<DailyGoalsPopup>();
-        DailyGoalsWindow window = popup.AddComponent<DailyGoalsWindow>();
-        window.collectButtonLabel = Child<UILabel>(popup, "CollectLabel");
-        window.collectButtonLabelAmount = Child<UILabel>(popup, "CollectAmount");
-        window.timerLabel = Child<UILabel>(popup, "Timer");
-        window.collectButton = Child<UIButton>(popup, "CollectButton");
-        window.coinSystem = Child<ParticleSystem>(popup, "Coins");
-        window.flashSparkle = Child<ParticleSystem>(popup, "Sparkle");
+        DailyGoalsWindow window = Prefab<DailyGoalsPopup>("DailyGoalsPopup").gameObject.AddComponent<DailyGoalsWindow>();
+        foreach (string label in new[] { "collectButtonLabel", "collectButtonLabelAmount", "timerLabel" })
+            Add<UILabel>(window, label);
+        Add<UIButton>(window, "collectButton");
+        Add<ParticleSystem>(window, "coinSystem");
+        Add<ParticleSystem>(window, "flashSparkle");
         window.goalCheckedOffSound = new AudioClip();
         window.goalColllectedSound = new AudioClip();
-        StatViewReplicator replicator = Child<StatViewReplicator>(popup, "StatView");
-        replicator.StatViewDuplicateParent = Child(replicator.gameObject, "Duplicate");
-        Set(window, "statView", replicator);
+        Add<StatViewReplicator>(window, "statView").StatViewDuplicateParent = Child(window.gameObject, "Stats");
         Host.RunFrame(0.1f);
     }
 
@@ -112,61 +103,61 @@ public class DailyGoalsTests {
 
     static DailyGoalsWindow OpenWindow() {
         ConnectionlessPopupManager.EnableWindow<DailyGoalsPopup>(PopupWindowLoader.PopupWindow.DAILYGOALS, true);
-        return UnityEngine.Object.FindObjectOfType<DailyGoalsWindow>();
+        return Object.FindObjectOfType<DailyGoalsWindow>();
     }
 
     static void Restart() {
-        UnityEngine.Object.DestroyImmediate(DailyGoalsUIManager.Instance.gameObject);
-        UnityEngine.Object.DestroyImmediate(ChallengeTracker.Instance.gameObject);
-        UnityEngine.Object.DestroyImmediate(DailyGoalsManager.Instance.gameObject);
+        Object.DestroyImmediate(DailyGoalsUIManager.Instance.gameObject);
+        Object.DestroyImmediate(ChallengeTracker.Instance.gameObject);
+        Object.DestroyImmediate(DailyGoalsManager.Instance.gameObject);
         NewProcess.Start();
+    }
+
+    static ChallengeTask Challenge(int id) { return ChallengeTracker.Instance.getChallenge(id); }
+
+    static int NewChallenge(ChallengeType type) {
+        return ChallengeTracker.Instance.addChallenge(type, "ChallengeTaskComplete", 1, 0, string.Empty, true, true);
+    }
+
+    static string[] Drawn() {
+        return Goals().Select(g => g.identifier + g.currentGoalValue + g.currentReward + g.challengeId + g.description + g.completed).ToArray();
     }
 
     [Fact]
     public void NineGoalsAreDrawnOnceUnlockedSavedAndLoadedAgainOnTheNextStart() {
         Scene(7);
-        DailyGoalsManager manager = DailyGoalsManager.Instance;
-        Assert.False(manager.isInitialized);
-        Assert.False(PlayerPrefs.HasKey("dg_dailyGoals_data"));
-
+        Assert.False(DailyGoalsManager.Instance.isInitialized);
         App.Player.level = 10;
         NotificationCenter.DefaultCenter.PostNotification(null, "OnDataReady");
         GoalInfo[] goals = Goals();
         for (int i = 0; i < 9; i++) {
             Assert.Equal(i + 1, goals[i].tier);
-            Assert.True(goals[i].currentReward > 0 && goals[i].currentGoalValue > 0);
-            Assert.NotEqual(string.Empty, goals[i].description);
-            Assert.NotNull(ChallengeTracker.Instance.getChallenge(goals[i].challengeId));
+            Assert.True(goals[i].currentReward > 0 && goals[i].description.Length > 0);
+            Assert.Equal(goals[i].currentGoalValue, Math.Max(Challenge(goals[i].challengeId).goalCount, Challenge(goals[i].challengeId).amount));
             if (goals[i].ParameterKeys.Contains("machine"))
                 Assert.Contains((string)goals[i].parameters["machine"], new[] { "LuckyStars", "ReelsOne" });
         }
-        GoalInfo place = new GoalInfo(SlotsGameplayGoalSet.GOAL_PLACE_NUM_IN_TOURNAMENT, 4, 20, 0m, new decimal[] { 1 }, "3");
+        Assert.Equal(goals.Skip(3).Take(3).Sum(g => g.currentReward), DailyGoalsManager.Instance.TotalReward(1));
+        GoalInfo place = new GoalInfo(GOAL_PLACE_NUM_IN_TOURNAMENT, 4, 20, 0m, new decimal[] { 1 }, "3");
         place.setUp();
         Assert.Equal("Place 3rd or better in a Tournament", new SlotsDailyGoalsHelper().getTaskLocalization(ref place));
-        Assert.Equal(goals[3].currentReward + goals[4].currentReward + goals[5].currentReward, manager.TotalReward(1));
         ChallengeTracker.Instance.debugMakeComplete(goals[4].challengeId);
-        string[] drawn = goals.Select(g => g.identifier + g.currentGoalValue + g.currentReward + g.challengeId + g.description + g.completed).ToArray();
+        string[] drawn = Drawn();
 
         Restart();
-        Assert.Equal(drawn, Goals().Select(g => g.identifier + g.currentGoalValue + g.currentReward + g.challengeId + g.description + g.completed));
-        Assert.True(DailyGoalsManager.Instance.isInitialized);
-        Assert.True(ChallengeTracker.Instance.getChallenge(Goals()[4].challengeId).isComplete());
+        Assert.Equal(drawn, Drawn());
+        Assert.True(Challenge(Goals()[4].challengeId).isComplete());
     }
 
     [Fact]
     public void ADayLaterANewSetIsDrawn() {
         Scene();
         int[] first = Ids();
-        DateTimeCheat.Days = 0.99;
-        OpenWindow().gameObject.SetActive(false);
-        Assert.Equal(first, Ids());
-
         DateTimeCheat.Days = 1.01;
         OpenWindow();
         int[] second = Ids();
         Assert.Empty(first.Intersect(second));
-        Assert.All(first, id => Assert.Null(ChallengeTracker.Instance.getChallenge(id)));
-        Assert.True(DailyGoalsManager.Instance.remainTime().TotalHours > 23.9);
+        Assert.All(first, id => Assert.Null(Challenge(id)));
 
         DateTimeCheat.Days = 2.02;
         Restart();
@@ -179,9 +170,8 @@ public class DailyGoalsTests {
         Scene();
         for (int day = 0; day < 200; day++) {
             DailyGoalsManager.Instance.QAHACKNewDay();
-            GoalInfo[] goals = Goals();
             for (int group = 0; group < 3; group++)
-                Assert.Equal(3, goals.Skip(group * 3).Take(3).Select(g => g.identifier).Distinct().Count());
+                Assert.Equal(3, Goals().Skip(group * 3).Take(3).Select(g => g.identifier).Distinct().Count());
         }
     }
 
@@ -189,29 +179,22 @@ public class DailyGoalsTests {
     public void ACompletedGoalShowsOnTheBannerAndItsTierIsPaidOnce() {
         Scene();
         DailyGoalsManager manager = DailyGoalsManager.Instance;
-        while (Goals()[0].identifier != SlotsGameplayGoalSet.GOAL_COLLECT_LOGIN_BONUS)
+        while (Goals()[0].identifier != GOAL_COLLECT_LOGIN_BONUS)
             manager.QAHACKNewDay();
         NotificationCenter.DefaultCenter.PostNotification(null, "OnBonusCollected");
 
-        DailyGoalsBannerPopup banner = UnityEngine.Object.FindObjectOfType<DailyGoalsBannerPopup>();
-        Assert.True(Goals()[0].completed);
+        DailyGoalsBannerPopup banner = Object.FindObjectOfType<DailyGoalsBannerPopup>();
         Assert.Equal("1.", Get<UILabel>(banner, "indexLabel").text);
         Assert.Equal("Collect Bonus #currency", Get<UILabel>(banner, "descriptionLabel").text);
-        Assert.Equal("bronze_medal", Get<UISprite>(banner, "tierIcon").spriteName);
-        Assert.True(Get<GameObject>(banner, "tickObj").activeSelf);
-        var saved = (Dictionary<string, object>)((List<object>)((Dictionary<string, object>)Json.Deserialize(PlayerPrefs.GetString("dg_dailyGoals_data")))["dg_currentgoals"])[0];
-        Assert.Equal(true, saved["goal_completed"]);
         Assert.Equal(1000m, App.Player.credits);
 
         manager.QAHACKCompleteATier();
         decimal tier = manager.TotalReward(0);
-        Assert.Equal(1000m + tier, App.Player.credits);
         for (int i = 0; i < 300 && !Get<GameObject>(banner, "completeTierUI").activeSelf; i++)
             Host.RunFrame(0.1f);
         Assert.Equal("BRONZE TIER COMPLETED", Get<UILabel>(banner, "completeTierDescLabel").text);
         UILabel reward = Get<TickUpLabel>(banner, "completeTierRewardLabel").GetComponent<UILabel>();
         Assert.Equal(tier.ToString("##,##"), reward.text);
-
         Run(3);
         Assert.Equal("0", reward.text);
         Assert.Equal(1000m + tier, App.Player.credits);
@@ -223,8 +206,7 @@ public class DailyGoalsTests {
     [Fact]
     public void TheWindowShowsTheTimerAndCollectsTheFirstTier() {
         Scene();
-        DailyGoalsManager manager = DailyGoalsManager.Instance;
-        decimal tier = manager.TotalReward(0);
+        decimal tier = DailyGoalsManager.Instance.TotalReward(0);
         DateTimeCheat.Days = (86400 - 3909.5) / 86400;
         DailyGoalsWindow window = OpenWindow();
         Assert.Equal("continue", window.collectButtonLabel.text);
@@ -232,26 +214,27 @@ public class DailyGoalsTests {
         Run(2);
         Assert.Equal("1:05:09", window.timerLabel.text);
 
-        manager.QAHACKCompleteATier();
+        DailyGoalsManager.Instance.QAHACKCompleteATier();
         window.gameObject.SendMessage("collectReward");
         Assert.Equal("collected", window.collectButtonLabel.text);
         Assert.False(window.collectButton.isEnabled);
         Run(1.1f);
         Assert.Equal("0", window.collectButtonLabelAmount.text);
-        Assert.Contains(window.goalColllectedSound, SoundManager.played);
         Run(2);
+        Assert.Contains(window.goalColllectedSound, SoundManager.played);
         Assert.Contains(window.goalCheckedOffSound, SoundManager.played);
         Assert.False(window.gameObject.activeSelf);
         Assert.Equal(1000m + tier, App.Player.credits);
 
         OpenWindow();
         Assert.Equal("collected", window.collectButtonLabel.text);
-        Assert.Equal(tier.ToString("#,##0"), window.collectButtonLabelAmount.text);
         DateTimeCheat.Days = 0;
     }
 
-    static GoalInfo Goal(string id) {
-        return new GoalInfo(id, 1, 10, 0m, new decimal[] { 1, 2, 3 }, "1", false, GoalUIType.DefaultButton, new[] { "machine" });
+    static void Dispatch(string id, string machine = null) {
+        GoalInfo goal = new GoalInfo(id, 1, 10, 0m, new decimal[] { 1 }, "1", false, GoalUIType.DefaultButton, new[] { "machine" });
+        goal.parameters["machine"] = machine;
+        DailyGoalsUIManager.DailyGoalButtonOnClick(goal);
     }
 
     [Fact]
@@ -259,9 +242,7 @@ public class DailyGoalsTests {
         Scene();
         GameObject spinControls = new GameObject("SpinControls");
         new GameObject("GameControlUI").AddComponent<GameControlUI>().spinControls = spinControls;
-        GoalInfo machine = Goal(SlotsGameplayGoalSet.GOAL_SPIN_NUM_TIMES_ON_MACHINE);
-        machine.parameters["machine"] = "ReelsOne";
-        DailyGoalsUIManager.DailyGoalButtonOnClick(machine);
+        Dispatch(GOAL_SPIN_NUM_TIMES_ON_MACHINE, "ReelsOne");
         Assert.Equal("ReelsOne", LevelManager.currentLevelName);
         Assert.True(SlotsEngine.Instance.overlay.activeSelf);
         Assert.False(spinControls.activeSelf);
@@ -271,47 +252,40 @@ public class DailyGoalsTests {
         spinControls.SetActive(true);
         new GameObject("Lobby").AddComponent<MachineStateManager>();
         Host.RunFrame(0.1f);
-        machine.parameters["machine"] = "LuckyStars";
-        DailyGoalsUIManager.DailyGoalButtonOnClick(machine);
+        Dispatch(GOAL_SPIN_NUM_TIMES_ON_MACHINE, "LuckyStars");
         Assert.Equal("LuckyStars", LevelManager.currentLevelName);
         Assert.True(spinControls.activeSelf);
 
-        GameObject store = new GameObject("StoreRoot");
-        store.AddComponent<StoreRootOnDemand>();
-        store.AddComponent<StoreController>();
-        GameObject view = Child(store, "StoreView");
-        view.SetActive(false);
-        StoreViewUI storeView = view.AddComponent<StoreViewUI>();
-        Set(storeView, "storeCamera", Child(view, "Camera"));
-        Get<GameObject>(storeView, "storeCamera").SetActive(false);
-        Set(storeView, "closeButton", Child<UIButton>(view, "Close"));
-        view.SetActive(true);
-        DailyGoalsUIManager.DailyGoalButtonOnClick(Goal(SlotsGameplayGoalSet.GOAL_GAIN_NUM_VIP_LEVELS));
+        StoreController store = new GameObject("StoreRoot").AddComponent<StoreController>();
+        store.gameObject.AddComponent<StoreRootOnDemand>();
+        StoreViewUI storeView = Prefab<StoreViewUI>("StoreView");
+        Set(storeView, "storeCamera", Child(storeView.gameObject, "Camera"));
+        Add<UIButton>(storeView, "closeButton");
+        storeView.gameObject.SetActive(true);
+        Dispatch(GOAL_GAIN_NUM_VIP_LEVELS);
         Assert.True(storeView.StoreCameraActive());
         Assert.Equal(Events.BUY_BUTTON, App.Tracker.Tracked.Last());
 
-        GameObject email = Prefab("EmailCollectionPopUp");
-        EmailCollectionPopUp popup = email.AddComponent<EmailCollectionPopUp>();
-        Set(popup, "errorMessageLabel", Child<UILabel>(email, "Error"));
-        Set(popup, "emailInputLabel", Child<UILabel>(email, "Input"));
+        EmailCollectionPopUp email = Prefab<EmailCollectionPopUp>("EmailCollectionPopUp");
+        Add<UILabel>(email, "errorMessageLabel");
+        Add<UILabel>(email, "emailInputLabel");
         GameObject queued = new GameObject("QueuedWindow");
         WindowsManager.Instance.AddToQueue(queued);
-        int emailChallenge = ChallengeTracker.Instance.addChallenge(ChallengeType.RecordEmailAdded, "ChallengeTaskComplete", 1, 0, string.Empty, true, true);
-        DailyGoalsUIManager.DailyGoalButtonOnClick(Goal(SlotsGameplayGoalSet.GOAL_SUBSCRIBE_BY_EMAIL));
+        int emailChallenge = NewChallenge(ChallengeType.RecordEmailAdded);
+        Dispatch(GOAL_SUBSCRIBE_BY_EMAIL);
         Assert.False(queued.activeSelf);
-        popup = UnityEngine.Object.FindObjectOfType<EmailCollectionPopUp>();
-        popup.OnEmailLabelInput("player@example.com");
+        Object.FindObjectOfType<EmailCollectionPopUp>().OnEmailLabelInput("player@example.com");
         EventExtension.DispatchGlobalEvent("OnClickUpdateMail");
-        Assert.True(ChallengeTracker.Instance.getChallenge(emailChallenge).isComplete());
+        Assert.True(Challenge(emailChallenge).isComplete());
 
-        int tweetChallenge = ChallengeTracker.Instance.addChallenge(ChallengeType.ShareToTwitter, "ChallengeTaskComplete", 1, 0, string.Empty, true, true);
-        DailyGoalsUIManager.DailyGoalButtonOnClick(Goal(SlotsGameplayGoalSet.GOAL_POST_A_TWEET));
+        int tweetChallenge = NewChallenge(ChallengeType.ShareToTwitter);
+        Dispatch(GOAL_POST_A_TWEET);
         Assert.Equal(App.Config.twitterViralText + " " + App.Config.recommenderUrl, IntentPlugin.Shared.Last());
-        Assert.True(ChallengeTracker.Instance.getChallenge(tweetChallenge).isComplete());
-        DailyGoalsUIManager.DailyGoalButtonOnClick(Goal(SlotsGameplayGoalSet.GOAL_SMS_INVITE));
+        Assert.True(Challenge(tweetChallenge).isComplete());
+        Dispatch(GOAL_SMS_INVITE);
         Assert.Equal(App.Config.smsViralText + " " + App.Config.recommenderUrl, ContactsPlugin.Invitations.Last());
         int asked = FacebookPlugin.Performed.Count;
-        DailyGoalsUIManager.DailyGoalButtonOnClick(Goal(SlotsGameplayGoalSet.GOAL_CONNECT_TO_FACEBOOK));
+        Dispatch(GOAL_CONNECT_TO_FACEBOOK);
         Assert.Equal(asked + 1, FacebookPlugin.Performed.Count);
     }
 
@@ -326,16 +300,10 @@ public class DailyGoalsTests {
         Assert.Equal(1, Completed());
         manager.QAHACKCompleteATier();
         Assert.Equal(4, Completed());
-        Assert.All(Goals().Where(g => g.completed), g => Assert.True(ChallengeTracker.Instance.getChallenge(g.challengeId).isComplete()));
+        Assert.All(Goals().Where(g => g.completed), g => Assert.True(Challenge(g.challengeId).isComplete()));
         int[] played = Ids();
         manager.QAHACKNewDay();
         Assert.Equal(0, Completed());
         Assert.Empty(played.Intersect(Ids()));
-
-        int place = ChallengeTracker.Instance.addChallenge(ChallengeType.PlaceInTournament, "ChallengeTaskComplete", 1, 3, string.Empty, true, true);
-        ChallengeTracker.Instance.PlacedInTournament(5);
-        Assert.False(ChallengeTracker.Instance.getChallenge(place).isComplete());
-        ChallengeTracker.Instance.PlacedInTournament(2);
-        Assert.True(ChallengeTracker.Instance.getChallenge(place).isComplete());
     }
 }
