@@ -9,11 +9,6 @@ using Object = UnityEngine.Object;
 
 public class DailyGoalsTests {
 
-    // What a new process does to the manager's statics.
-    class NewProcess : DailyGoalsManager {
-        public static void Start() { initialized = false; }
-    }
-
     static FieldInfo FieldOf(object target, string name) {
         return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
     }
@@ -45,7 +40,6 @@ public class DailyGoalsTests {
     // Machines, the engine, the credits and the goals' prefabs.
     static void Scene(int level = 10) {
         Host.Reset();
-        NewProcess.Start();
         DateTimeCheat.Days = 0;
         App.Player.level = level;
         App.Player.credits = 1000m;
@@ -110,7 +104,6 @@ public class DailyGoalsTests {
         Object.DestroyImmediate(DailyGoalsUIManager.Instance.gameObject);
         Object.DestroyImmediate(ChallengeTracker.Instance.gameObject);
         Object.DestroyImmediate(DailyGoalsManager.Instance.gameObject);
-        NewProcess.Start();
     }
 
     static ChallengeTask Challenge(int id) { return ChallengeTracker.Instance.getChallenge(id); }
