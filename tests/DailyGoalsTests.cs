@@ -252,11 +252,13 @@ public class DailyGoalsTests {
         StoreController store = new GameObject("StoreRoot").AddComponent<StoreController>();
         store.gameObject.AddComponent<StoreRootOnDemand>();
         StoreViewUI storeView = Prefab<StoreViewUI>("StoreView");
-        Set(storeView, "storeCamera", Child(storeView.gameObject, "Camera"));
+        GameObject storeCamera = Child(storeView.gameObject, "Camera");
+        storeCamera.SetActive(false);
+        Set(storeView, "storeCamera", storeCamera);
         Add<UIButton>(storeView, "closeButton");
         storeView.gameObject.SetActive(true);
         Dispatch(GOAL_GAIN_NUM_VIP_LEVELS);
-        Assert.True(storeView.StoreCameraActive());
+        Assert.True(storeCamera.activeSelf);
         Assert.Equal(Events.BUY_BUTTON, App.Tracker.Tracked.Last());
 
         EmailCollectionPopUp email = Prefab<EmailCollectionPopUp>("EmailCollectionPopUp");
