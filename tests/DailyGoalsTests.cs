@@ -235,6 +235,7 @@ public class DailyGoalsTests {
         Scene();
         GameObject spinControls = new GameObject("SpinControls");
         new GameObject("GameControlUI").AddComponent<GameControlUI>().spinControls = spinControls;
+        SlotsEngine.Instance.overlay.SetActive(false);
         Dispatch(GOAL_SPIN_NUM_TIMES_ON_MACHINE, "ReelsOne");
         Assert.Equal("ReelsOne", LevelManager.currentLevelName);
         Assert.True(SlotsEngine.Instance.overlay.activeSelf);
