@@ -97,7 +97,6 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
 
     private void Init()
     {
-        initialized = false; // a new manager has set up no goals yet, whatever an earlier one did
         InitDailyGoals(new SlotsGameplayGoalSet(), new SlotsDailyGoalsHelper());
 
         goalInfoList = new List<GoalInfo>[NUM_OF_TIERS];

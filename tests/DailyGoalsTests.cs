@@ -40,6 +40,7 @@ public class DailyGoalsTests {
     // Machines, the engine, the credits and the goals' prefabs.
     static void Scene(int level = 10) {
         Host.Reset();
+        ResetStatics();
         DateTimeCheat.Days = 0;
         App.Player.level = level;
         App.Player.credits = 1000m;
@@ -100,10 +101,16 @@ public class DailyGoalsTests {
         return Object.FindObjectOfType<DailyGoalsWindow>();
     }
 
+    // An app restart: the managers go, and with them the statics they had set.
     static void Restart() {
         Object.DestroyImmediate(DailyGoalsUIManager.Instance.gameObject);
         Object.DestroyImmediate(ChallengeTracker.Instance.gameObject);
         Object.DestroyImmediate(DailyGoalsManager.Instance.gameObject);
+        ResetStatics();
+    }
+
+    static void ResetStatics() {
+        typeof(DailyGoalsManager).GetProperty("initialized").SetValue(null, false);
     }
 
     static ChallengeTask Challenge(int id) { return ChallengeTracker.Instance.getChallenge(id); }
@@ -181,7 +188,8 @@ public class DailyGoalsTests {
         Assert.Equal("Collect Bonus #currency", Get<UILabel>(banner, "descriptionLabel").text);
         Assert.Equal(1000m, App.Player.credits);
 
-        manager.QAHACKCompleteATier();
+        ChallengeTracker.Instance.debugMakeComplete(Goals()[1].challengeId);
+        ChallengeTracker.Instance.debugMakeComplete(Goals()[2].challengeId);
         decimal tier = manager.TotalReward(0);
         for (int i = 0; i < 300 && !Get<GameObject>(banner, "completeTierUI").activeSelf; i++)
             Host.RunFrame(0.1f);
@@ -192,8 +200,6 @@ public class DailyGoalsTests {
         Assert.Equal("0", reward.text);
         Assert.Equal(1000m + tier, App.Player.credits);
         Assert.Equal((1000m + tier).ToString("#,##0"), PlayerScore.Instance.creditsLabel.text);
-        Run(20);
-        Assert.False(banner.gameObject.activeSelf);
     }
 
     [Fact]

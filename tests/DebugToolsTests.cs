@@ -293,10 +293,12 @@ public class DebugToolsTests {
         DefaultHandler<SalesHandler>.Instance.hackedTime = DefaultHandler<SalesHandler>.Instance.hackedProgression = false;
 
         List<string> failed = new List<string>();
-        App.Purchases.addPurchaseListener(null, purchase => failed.Add(purchase.Sku));
+        System.Action<NativePurchase> onFailed = purchase => failed.Add(purchase.Sku);
+        App.Purchases.addPurchaseListener(onFailed, onFailed);
         new GameObject("BonusWheelManager").AddComponent<BonusWheelManager>();
         scene.Click("PurchaseNoAds");
         scene.Click("PurchaseSecondJackpotWedge");
+        App.Purchases.RemovePurchaseListeners(onFailed, onFailed);
         Assert.Equal(new[] { "no_ads_upgrade", "special_jackpot1_wedge" }, failed);
 
         scene.Click("PostAllNotifications");
