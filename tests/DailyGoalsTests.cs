@@ -38,7 +38,7 @@ public class DailyGoalsTests {
     }
 
     // Machines, the engine, the credits and the goals' prefabs.
-    static void Scene(int level = 10) {
+    internal static void Scene(int level = 10) {
         Host.Reset();
         ResetStatics();
         DateTimeCheat.Days = 0;
@@ -90,7 +90,7 @@ public class DailyGoalsTests {
         for (int i = 0; i < seconds * 10; i++) Host.RunFrame(0.1f);
     }
 
-    static GoalInfo[] Goals() { return Get<GoalInfo[]>(DailyGoalsManager.Instance, "currentGoals"); }
+    internal static GoalInfo[] Goals() { return Get<GoalInfo[]>(DailyGoalsManager.Instance, "currentGoals"); }
 
     static int[] Ids() { return Goals().Select(g => g.challengeId).ToArray(); }
 

@@ -61,8 +61,10 @@ public class DebugToolsTests {
             if (LevelManager.Instance == null) {
                 Levels("ReelsOne", "Birthday");
             }
-            new GameObject("SlotsEngine").AddComponent<SlotsEngine>();
-            ScenePart.Fill(score = new GameObject("PlayerScore").AddComponent<PlayerScore>());
+            if (!Object.FindObjectOfType<SlotsEngine>()) {
+                new GameObject("SlotsEngine").AddComponent<SlotsEngine>();
+                ScenePart.Fill(score = new GameObject("PlayerScore").AddComponent<PlayerScore>());
+            }
             new GameObject("DragRigidbody").AddComponent<DragRigidbody>();
             new GameObject("Carousel").AddComponent<UICarousel>().hingeJoint.spring.damper = 20f;
 
@@ -314,5 +316,23 @@ public class DebugToolsTests {
         Host.RunFrame(0.1f);
         Assert.Contains("Server reachable: False", GUILayout.Drawn);
         Assert.True(Object.FindObjectOfType<AuditTracker>().activate);
+    }
+
+    [Fact]
+    public void QaDailyGoalHandlersDrawAndCompleteGoalsAndOpenTheWindow() {
+        DailyGoalsTests.Scene();
+        Resources.Register("DailyGoalsWindow", Resources.Load<GameObject>("DailyGoalsPopup"));
+        NotificationCenter.DefaultCenter.PostNotification(null, "OnDataReady");
+        PanelScene scene = OpenPanel(false);
+        string drawn = string.Join(",", System.Array.ConvertAll(DailyGoalsTests.Goals(), g => g.challengeId));
+        scene.Click("OnRandomDailyGoalButtonClicked");
+        Assert.NotEqual(drawn, string.Join(",", System.Array.ConvertAll(DailyGoalsTests.Goals(), g => g.challengeId)));
+        Assert.True(Object.FindObjectOfType<DailyGoalsWindow>().gameObject.activeInHierarchy);
+        scene.Click("OnFinishDailyGoalButtonClicked");
+        Assert.Single(DailyGoalsTests.Goals(), g => g.completed);
+        scene.Click("OnResetDailyGoalButtonClicked");
+        Assert.DoesNotContain(DailyGoalsTests.Goals(), g => g.completed);
+        scene.Click("ResetDailyGoals");
+        Assert.Equal(9, DailyGoalsTests.Goals().Length);
     }
 }
