@@ -26,6 +26,9 @@ public class BYOCTournament {
     public int paidPlaces;
     public List<decimal> payoutTable = new List<decimal>();
 
+    // Prices the bots' spins.
+    private static readonly SlotMachine machine = new SlotMachine();
+
     private DateTime simulatedUntil;
     private double pendingBotSeconds;
     private List<Bot> bots = new List<Bot>();
@@ -93,7 +96,6 @@ public class BYOCTournament {
 
     // Each bot wins, on average, its spin price on every spin it played in the time just simulated.
     public void runBots() {
-        SlotMachine machine = new SlotMachine();
         foreach (Bot bot in bots) {
             double spins = pendingBotSeconds / 60.0 * bot.spinsPerMinute;
             bot.score += (decimal)(spins * random.NextDouble() * 2.0) * machine.PlayPriceForBetLevel(bot.bet);

@@ -8,7 +8,6 @@ using MiniJSON;
 public class BYOCTournamentDef {
     public string name;
     public int durationSeconds;
-    public int index;
     public List<string> machineList = new List<string>();
     public decimal startingPrize;
     public int minBots;
@@ -29,7 +28,7 @@ public class BYOCTournamentDef {
     public void loadDefObject(IList def) {
         name = (string)def[0];                                  // [0] the tournament's name
         durationSeconds = Convert.ToInt32(def[1]);              // [1] how long one tournament runs, in seconds
-        index = Convert.ToInt32(def[2]);                        // [2] its index among the game's tournaments
+        // [2] its index among the game's tournaments: not read
         machineList.Clear();
         foreach (object machine in (IList)def[3])               // [3] the machines whose rounds count
             machineList.Add((string)machine);

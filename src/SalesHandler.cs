@@ -38,11 +38,13 @@ public class SalesHandler {
             currentSale = null;
             SaveCurrentSale();
         }
-        DateTime seasonEnd;
-        SeasonalSaleHandler.SaleDefinition season = seasonalHandler.Running(now, out seasonEnd);
-        if (currentSale == null && season != null) {
-            currentSale = NewSale(season.saleType, App.Player.LastPurchasePrice, seasonEnd, false);
-            SaveCurrentSale();
+        if (currentSale == null) {
+            DateTime seasonEnd;
+            SeasonalSaleHandler.SaleDefinition season = seasonalHandler.Running(now, out seasonEnd);
+            if (season != null) {
+                currentSale = NewSale(season.saleType, App.Player.LastPurchasePrice, seasonEnd, false);
+                SaveCurrentSale();
+            }
         }
         long next;
         long.TryParse(PlayerPrefs.GetString(NextSaleKey, "0"), out next);
