@@ -4,6 +4,7 @@ using System.Reflection;
 using pririto.plugins;
 using UnityEngine;
 using Xunit;
+using static ScenePart;
 using static SlotsGameplayGoalSet;
 using Object = UnityEngine.Object;
 
@@ -16,12 +17,6 @@ public class DailyGoalsTests {
     static T Get<T>(object target, string name) { return (T)FieldOf(target, name).GetValue(target); }
 
     static void Set(object target, string name, object value) { FieldOf(target, name).SetValue(target, value); }
-
-    static GameObject Child(GameObject parent, string name) {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
 
     // A child with a T, linked to the owner's field as a scene links it.
     static T Add<T>(Component owner, string field) where T : Component {

@@ -1,14 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static ScenePart;
 
 public class DebugToolsTests {
-
-    static T Child<T>(GameObject parent, string name) where T : Component {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child.AddComponent<T>();
-    }
 
     static LevelManager Levels(params string[] names) {
         LevelManager levelManager = new GameObject("LevelManager").AddComponent<LevelManager>();

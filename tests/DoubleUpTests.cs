@@ -1,6 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static ScenePart;
 
 public class DoubleUpTests {
 
@@ -28,9 +29,9 @@ public class DoubleUpTests {
             c.perspectiveCard = Child(card, "Perspective");
             c.tiltedCard = Child(card, "Tilted");
             c.tiltedCard.SetActive(false);
-            c.cardFront = Add<UISprite>(c.perspectiveCard, "Front");
-            c.suits = new[] { Add<UISprite>(c.tiltedCard, "Suit") };
-            c.cardBG = Add<UISprite>(c.tiltedCard, "BG");
+            c.cardFront = Child<UISprite>(c.perspectiveCard, "Front");
+            c.suits = new[] { Child<UISprite>(c.tiltedCard, "Suit") };
+            c.cardBG = Child<UISprite>(c.tiltedCard, "BG");
             c.anim = card.AddComponent<Animation>();
             c.anim.clip = new AnimationClip { length = 0.3f };
             c.lagPos = card.AddComponent<LagPosition>();
@@ -42,15 +43,15 @@ public class DoubleUpTests {
             m.spawnPoint = Child(root, "Spawn").transform;
             m.cardParent = Child(root, "Cards");
             m.cardPrefab = card;
-            m.winningLabel = Add<UILabel>(root, "Winning");
+            m.winningLabel = Child<UILabel>(root, "Winning");
             m.winningLabel.gameObject.AddComponent<CountUpLabel>();
-            m.twoTimesWinningLabel = Add<UILabel>(root, "Two");
-            m.fourTimesWinningLabel = Add<UILabel>(root, "Four");
+            m.twoTimesWinningLabel = Child<UILabel>(root, "Two");
+            m.fourTimesWinningLabel = Child<UILabel>(root, "Four");
             m.showLost = Child(root, "Lost");
             m.showWin = Child(root, "Win");
             m.showRetry = Child(root, "Retry");
             secondChance = Set(m, "secondChanceButton", Child(root, "SecondChance"));
-            take = Set(m, "takeLabel", Add<UILabel>(root, "Take"));
+            take = Set(m, "takeLabel", Child<UILabel>(root, "Take"));
             Host.RunFrame(0.1f);
             root.SetActive(true);
             Host.RunFrame(0.1f);
@@ -72,16 +73,6 @@ public class DoubleUpTests {
             Assert.Equal((amount * 2).ToString("#,##0"), m.twoTimesWinningLabel.text);
             Assert.Equal((amount * 4).ToString("#,##0"), m.fourTimesWinningLabel.text);
         }
-    }
-
-    internal static GameObject Child(GameObject parent, string name) {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
-    internal static T Add<T>(GameObject parent, string name) where T : Component {
-        return Child(parent, name).AddComponent<T>();
     }
 
     // A serialized private field, set as the scene would.

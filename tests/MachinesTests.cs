@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static ScenePart;
 
 public class MachinesTests {
 
@@ -35,12 +36,6 @@ public class MachinesTests {
         Seen seen = new Seen();
         NotificationCenter.DefaultCenter.AddObserver(seen, "OnLevelLoadingSoon");
         return seen;
-    }
-
-    static GameObject Child(GameObject parent, string name) {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
     }
 
     // What the scene's serializer sets on a private serialized field.

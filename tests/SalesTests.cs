@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static DoubleUpTests;
+using static ScenePart;
 
 public class SalesTests {
 
@@ -20,8 +21,8 @@ public class SalesTests {
             DefaultHandler<SalesHandler>.Instance.Reset();
             foreach (string name in names) {
                 SaleWindow window = Prefab(SaleWindowManager.folder + name).AddComponent<SaleWindow>();
-                Set(window, "countdownLabel", Add<UILabel>(window.gameObject, "Countdown"));
-                Set(window, "priceLabel", Add<UILabel>(window.gameObject, "Price"));
+                Set(window, "countdownLabel", Child<UILabel>(window.gameObject, "Countdown"));
+                Set(window, "priceLabel", Child<UILabel>(window.gameObject, "Price"));
             }
             Prefab("SalesTrigger").AddComponent<SalesTrigger>();
             Prefab("SubscriptionWindow").AddComponent<SubscriptionWindow>();
@@ -134,10 +135,10 @@ public class SalesTests {
         GameObject other = Set(button, "otherSalesLabelGroup", Child(body, "Other"));
         GameObject seasonal = Set(button, "seasonalSalesLabelGroup", Child(body, "Seasonal"));
         UILabel countdown = Set(button, "countdownLabel", other.AddComponent<UILabel>());
-        UILabel saleLabel = Set(button, "saleLabel", Add<UILabel>(other, "Sale"));
+        UILabel saleLabel = Set(button, "saleLabel", Child<UILabel>(other, "Sale"));
         UILabel seasonalCountdown = Set(button, "seasonalCountdownLabel", seasonal.AddComponent<UILabel>());
-        UISprite icon = Set(button, "seasonalSaleIcon", Add<UISprite>(seasonal, "Icon"));
-        Set(button, "seasonalSaleLabel", Add<UILabel>(seasonal, "Sale"));
+        UISprite icon = Set(button, "seasonalSaleIcon", Child<UISprite>(seasonal, "Icon"));
+        Set(button, "seasonalSaleLabel", Child<UILabel>(seasonal, "Sale"));
         UISprite background = Set(button, "background", body.AddComponent<UISprite>());
         body.AddComponent<ApplyGameColorTheme>();
         root.SetActive(true);

@@ -28,6 +28,16 @@ static class ScenePart {
         }
     }
 
+    public static GameObject Child(GameObject parent, string name) {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    public static T Child<T>(GameObject parent, string name) where T : Component {
+        return Child(parent, name).AddComponent<T>();
+    }
+
     public static object Get(object owner, string field) {
         return owner.GetType().GetField(field, Fields).GetValue(owner);
     }

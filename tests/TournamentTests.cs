@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
+using static ScenePart;
 
 public class TournamentTests : IDisposable {
     static readonly SlotsApp.GameData shipped = SlotsApp.Data;
@@ -38,12 +39,6 @@ public class TournamentTests : IDisposable {
         level.levelName = machine;
         new GameObject("LevelManager").AddComponent<LevelManager>().levels = new[] { level };
         return level;
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
     }
 
     [Fact]
