@@ -14,6 +14,7 @@ public static class PackagesManager {
     }
 
     // The store's packages by consumable type, cheapest first; amounts in credits, prices in dollars.
+    // The no-ads upgrade stands in a group of its own, so no store tab lists it.
     const string Catalog = @"{
         ""credits"": [
             {""id"": ""credits_199"", ""type"": ""credits"", ""sale_price"": 1.99, ""credits"": 10000, ""commands"": [""process_sale"", ""show_sale_after_store""]},
@@ -34,6 +35,9 @@ public static class PackagesManager {
             {""id"": ""special_wheel_10"", ""type"": ""special"", ""sale_price"": 4.99, ""chances"": 10},
             {""id"": ""special_wheel_25"", ""type"": ""special"", ""sale_price"": 9.99, ""chances"": 25},
             {""id"": ""special_jackpot1_wedge"", ""type"": ""special"", ""sale_price"": 4.99, ""chances"": 1}
+        ],
+        ""upgrades"": [
+            {""id"": ""no_ads_upgrade"", ""type"": ""credits"", ""sale_price"": 2.99, ""commands"": [""show_remove_ads_message""]}
         ]
     }";
 

@@ -293,7 +293,10 @@ public class DebugToolsTests {
         System.Action<NativePurchase> onFailed = purchase => failed.Add(purchase.Sku);
         App.Purchases.addPurchaseListener(onFailed, onFailed);
         new GameObject("BonusWheelManager").AddComponent<BonusWheelManager>();
+        StoreViewUI store = StoreTests.StoreRoot();
         scene.Click("PurchaseNoAds");
+        Assert.True(ScenePart.On(store, "notificationWindow"));
+        Assert.Equal("purchase_failed", ScenePart.Text(store, "notificationLabel"));
         scene.Click("PurchaseSecondJackpotWedge");
         App.Purchases.RemovePurchaseListeners(onFailed, onFailed);
         Assert.Equal(new[] { "no_ads_upgrade", "special_jackpot1_wedge" }, failed);

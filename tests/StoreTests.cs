@@ -22,24 +22,29 @@ public class StoreTests {
         App.Player.LastPurchasePrice = 0f;
         App.Player.VipPonts = 400;
         App.Player.credits = 0m;
-        GameObject root = new GameObject("StoreRoot");
-        root.SetActive(false);
-        root.AddComponent<StoreRootOnDemand>();
-        root.AddComponent<StoreController>();
-        Fill(view = root.AddComponent<StoreViewUI>());
-        foreach (string window in "storeCamera outOfCreditsWindow notificationWindow vipWindow receiptDisplay clubReceipt consolidatedReceipt idolBonusReceipt scratchCardWindow".Split(' ')) {
-            Go(view, window).SetActive(false);
-        }
-        // The out-of-credits window holds the store's place while the store is open.
-        Go(view, "outOfCreditsWindow").AddComponent<StoreQueuePlaceHolder>();
-        root.SetActive(true);
-
+        view = StoreRoot();
         new GameObject("Context").AddComponent<StoreClosedContextHandler>();
         GameObject videos = new GameObject("WatchVideos");
         videos.SetActive(false);
         videos.AddComponent<WatchVideosPopupStandalone>();
         Resources.Register("WatchVideosPopupStandalone", videos);
         Host.RunFrame(0.1f);
+    }
+
+    internal static StoreViewUI StoreRoot() {
+        GameObject root = new GameObject("StoreRoot");
+        root.SetActive(false);
+        root.AddComponent<StoreRootOnDemand>();
+        root.AddComponent<StoreController>();
+        StoreViewUI view = root.AddComponent<StoreViewUI>();
+        Fill(view);
+        foreach (string window in "storeCamera outOfCreditsWindow notificationWindow vipWindow receiptDisplay clubReceipt consolidatedReceipt idolBonusReceipt scratchCardWindow".Split(' ')) {
+            Go(view, window).SetActive(false);
+        }
+        // The out-of-credits window holds the store's place while the store is open.
+        Go(view, "outOfCreditsWindow").AddComponent<StoreQueuePlaceHolder>();
+        root.SetActive(true);
+        return view;
     }
 
     static string Ids(List<PurchaseModel> packages) {
@@ -135,13 +140,24 @@ public class StoreTests {
     public void TheReceiptIsChosenByBonusesAndAmountsThenItsNotesFollow() {
         OpenScene();
         Economy.idolPurchaseBonus = 0.1f;
-        HandlePurchased(new PurchaseModel(new JsonDictionary("{\"id\":\"two\",\"credits\":5000,\"special_ticket_01\":3,\"commands\":[\"show_remove_ads_message\"]}")) { ClubsApplied = true, ClubsContribution = 40m });
+        HandlePurchased(new PurchaseModel(PackagesManager.GetPackageById(App.Config.Key("noAdsUpgrade"))));
         Economy.idolPurchaseBonus = 0f;
         object receipt = Get(view, "receiptDisplay");
         Assert.True(On(view, "receiptDisplay"));
-        Assert.Equal("5,000", Text(receipt, "amountLabel"));
+        Assert.Equal("0", Text(receipt, "amountLabel"));
         Assert.Equal("store_credits", ((UISprite)Get(receipt, "icon")).spriteName);
+        Go(view, "receiptDisplay").SetActive(false);
+        Host.RunFrame(0.1f);
+        Assert.True(On(view, "notificationWindow"));
+        Assert.Equal("remove_ads_thank_you", Text(view, "notificationLabel"));
+        Go(view, "notificationWindow").SetActive(false);
+        Host.RunFrame(0.1f);
+        Assert.True(On(view, "idolBonusReceipt"));
+        Go(view, "idolBonusReceipt").SetActive(false);
 
+        // Club points with several amounts keep the plain receipt, then the club receipt follows.
+        HandlePurchased(new PurchaseModel(new JsonDictionary("{\"id\":\"two\",\"credits\":5000,\"special_ticket_01\":3}")) { ClubsApplied = true, ClubsContribution = 40m });
+        Assert.Equal("5,000", Text(receipt, "amountLabel"));
         Go(view, "receiptDisplay").SetActive(false);
         Host.RunFrame(0.1f);
         object club = Get(view, "clubReceipt");
@@ -150,12 +166,7 @@ public class StoreTests {
         Assert.Equal("40", Text(club, "clubPointsAmount"));
         Click(club, "collectButton");
         Host.RunFrame(0.1f);
-        Assert.True(On(view, "notificationWindow"));
-        Assert.Equal("remove_ads_thank_you", Text(view, "notificationLabel"));
-        Go(view, "notificationWindow").SetActive(false);
-        Host.RunFrame(0.1f);
-        Assert.True(On(view, "idolBonusReceipt"));
-        Assert.False(On(view, "consolidatedReceipt"));
+        Assert.False(On(view, "notificationWindow") || On(view, "consolidatedReceipt"));
     }
 
     [Fact]
