@@ -10,7 +10,6 @@ public class AverageBetBar : MonoBehaviour {
 	float timeToShowBar = 3.5f;
 	
 	void Awake () {
-		Destroy(this.gameObject);
 		NotificationCenter.DefaultCenter.AddObserver(this, "OnBetSelectionChange");
 		setUI((MonoSingletonSelfGenerating<SlotsEngine>.Instance.betLevelSelection >= Game.GetAverageBet()));
 	}

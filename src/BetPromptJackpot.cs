@@ -31,10 +31,12 @@ public class BetPromptJackpot : MonoBehaviour {
 
                     if (betAmount > 0) {
                         JackpotLabel[i].text = "$" + betAmount.ToString("#,##0");
+                        NGUITools.SetActive(JackpotLabel[i].gameObject.transform.parent.gameObject, true);
+                        NGUITools.SetActive(JackpotLabel[i].gameObject, true);
+                        NGUITools.SetActive(NoJackpotLabel[i].gameObject, false);
                     }
                     else {
-                        // A zero jackpot hides the label and its parent and shows NoJackpotLabel;
-                        // nothing here shows them again.
+                        // A zero jackpot hides the label and its parent and shows NoJackpotLabel.
                         NGUITools.SetActive(JackpotLabel[i].gameObject, false);
                         NGUITools.SetActive(JackpotLabel[i].gameObject.transform.parent.gameObject, false);
                         NGUITools.SetActive(NoJackpotLabel[i].gameObject, true);

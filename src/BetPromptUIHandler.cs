@@ -106,6 +106,7 @@ public class BetPromptUIHandler : MonoBehaviour {
         if (isInstantiated) {
             //sets bet to lowest state when instantiated
             betPrompt.SetLowestBetOption();
+            NGUITools.SetLayer(BetButtonGO, MonolithLayer);
         }
 
         if (BetPanelInstance) {

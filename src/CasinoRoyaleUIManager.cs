@@ -39,7 +39,7 @@ public class CasinoRoyaleUIManager : MonoBehaviour {
 		totalNumberOfTicketsLabel.text = SlotsEngine.Instance.currentGameEvent.hardCurrencyAmount.ToString();
 		spinExchangeRatesLabel.text = "+" + (SlotsEngine.Instance.GetGameEventCurrencyExchange ()).ToString() + " " + (SlotsEngine.Instance.GetGameEventCurrencyExchange () > 1 ? Localization.Localize("spins", "SPINS") : Localization.Localize("spin", "SPIN"));
 		spinExchangeRatesCostLabel.text = Localization.Localize ("cost", "COST") + ":  " + currRateCost.ToString();
-		scoreLabel.text = Localization.Localize("score", "SCORE") + ": " + SlotsEngine.Instance.GetGameEventScore(string.Empty).ToString("##,###");
+		scoreLabel.text = Localization.Localize("score", "SCORE") + ": " + SlotsEngine.Instance.GetGameEventScore(string.Empty).ToString("#,##0");
 		targetLabel.text = Localization.Localize("target_upper", "TARGET") + ": " 
 			+ SlotsEngine.Instance.currentGameEvent.getCurrentReward().softCurrencyTarget.ToString("##,###");
 		newScore = (float) SlotsEngine.Instance.currentGameEvent.getCurrentProgress();

@@ -636,7 +636,7 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
     // NOTE: There must only be 9 daily goals in total or else this calculation is wrong
     private int GetLastCompletedGroup(int completedGoalIndex)
     {
-        int lastCompletedGroup = (completedGoalIndex / 3) - 1;
+        int lastCompletedGroup = completedGoalIndex / 3;
 
         lastCompletedGroup = Math.Min(Math.Max(lastCompletedGroup, 0), 2);
 

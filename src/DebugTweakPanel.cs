@@ -224,6 +224,7 @@ public class DebugTweakPanel : MonoBehaviour {
     void OnLevelDownButtonClicked() {
         App.Player.level -= 1;
         App.Player.SaveState();
+        Economy.setLevel(App.Player.level);
         PlayerScore.Instance.UpdatePlayerLevelText();
         BonusPerk.Refresh();
         NotificationCenter.DefaultCenter.PostNotification(this, "OnLevelUp");

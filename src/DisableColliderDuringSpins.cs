@@ -69,7 +69,7 @@ public class DisableColliderDuringSpins : MonoBehaviour
 			return true;
 		}
 		
-		if(disableDuringFreeSpins && MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.NextToken() == SlotMachine.SpinType.FREESPIN)
+		if(disableDuringFreeSpins && (MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.NextToken() == SlotMachine.SpinType.FREESPIN || MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.NextToken() == SlotMachine.SpinType.RESPIN))
 		{
 			return true;
 		}

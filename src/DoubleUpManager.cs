@@ -242,12 +242,13 @@ public class DoubleUpManager : MonoBehaviour
 	{
 		// end double up
 		// get winnings
-		PlayerScore.Instance.AddCredits(Game.DubZilch.last_awarded_amount, 0.2f, false, true);
+		decimal winnings = Game.DubZilch.last_awarded_amount;
+		PlayerScore.Instance.AddCredits(winnings, 0.2f, false, true);
 		Game.DubZilch.last_awarded_amount = 0;
 
 		// exit double up
 		gameObject.SetActive(false);
-		MonoSingleton<LastWinLabel>.Instance.UpdateLastWin(Game.DubZilch.last_awarded_amount);
+		MonoSingleton<LastWinLabel>.Instance.UpdateLastWin(winnings);
 		NotificationCenter.DefaultCenter.PostNotification(this, "UpdatePlayerStats");
 	}
 	

@@ -288,7 +288,7 @@ public class LevelDefinition : ScriptableObject
         isTimedRelease = true;
         releaseDateTime = outDate;
 
-        DateTime MachineReleaseTime = AllowedDevices.CompanyDevice() ? DateTime.Now.AddDays(DateTimeCheat.Days) : DateTime.Now;
+        DateTime MachineReleaseTime = AllowedDevices.CompanyDevice() ? DateTime.UtcNow.AddDays(DateTimeCheat.Days) : DateTime.UtcNow;
 
         TimeSpan difference = releaseDateTime - MachineReleaseTime;
 

@@ -189,6 +189,7 @@ public class MachineUnlockedShowNextWindow : MonoBehaviour
         }
         else
         {
+            loadTexture(unlockedGame, gameTexture);
             NGUITools.SetActive(this.nextMachineAvailGroup, false);
             NGUITools.SetActive(this.nextMachineNoGroup, true);
         }

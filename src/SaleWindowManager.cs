@@ -59,7 +59,7 @@ public class SaleWindowManager : MonoSingleton<SaleWindowManager>
         this.forceOverMonolith = forceOverMonolith;
         DefaultHandler<SalesHandler>.Instance.ForceSpecificSale(saleType, price);
         CheckIn();
-        ShowCurrentSale(110);
+        ShowCurrentSale(priority);
     }
 
     public void SaleExpired()

@@ -302,9 +302,11 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 
     public override string getGoalsDefaultString(GoalInfo goalInfo)
     {
-        // Indexes directly, so an identifier with no entry, such as goal_sms_invite, throws
-        // KeyNotFoundException.
-        return _defaultDescriptions[goalInfo.identifier];
+        if (_defaultDescriptions.ContainsKey(goalInfo.identifier))
+        {
+            return _defaultDescriptions[goalInfo.identifier];
+        }
+        return string.Empty;
     }
 
     public override string getGoalsButtonDefaultString(GoalInfo goalInfo)

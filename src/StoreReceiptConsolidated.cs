@@ -191,7 +191,7 @@ public class StoreReceiptConsolidated : MonoBehaviour
 			purchasedParticleSystem.Play();
 		}
 
-		Invoke("Disable", purchasedParticleSystem.duration + purchasedParticleSystem.startLifetime + 0.35f);
+		Invoke("Disable", (null != purchasedParticleSystem ? purchasedParticleSystem.duration + purchasedParticleSystem.startLifetime : 0f) + 0.35f);
 	}
 
 	void Disable()

@@ -122,10 +122,10 @@ public class TournamentPlate : MonoBehaviour
 	System.Collections.IEnumerator ShowTip(string message)
 	{
 		NGUITools.SetActive(tip, true);
-		iconTexture.alpha = 0.5f;
+		if (iconTexture) iconTexture.alpha = 0.5f;
 		tipLabel.text = message;
 		yield return new WaitForSeconds(2);
-		iconTexture.alpha = 1.0f;
+		if (iconTexture) iconTexture.alpha = 1.0f;
 		NGUITools.SetActive(tip, false);
 	}
 

@@ -76,6 +76,7 @@ public class BetPromptTests {
         Color red = new Color(1f, 0f, 0f, 1f);
         LevelManager.CurrentLevel.buttons = red;
         Reopen(scene);
+        Assert.Equal(20, scene.betButton.layer);
 
         Assert.Equal(2.5m, SlotsEngine.Instance.betLevelSelection);
         Assert.Equal(red, scene.buttons[0].GetComponent<UISprite>().color);
@@ -96,6 +97,11 @@ public class BetPromptTests {
             Assert.False(scene.jackpot.JackpotLabel[i].transform.parent.gameObject.activeSelf);
             Assert.True(scene.jackpot.NoJackpotLabel[i].gameObject.activeSelf);
         }
+
+        LevelManager.CurrentLevel.jackpotSeed = 1234567;
+        Reopen(scene);
+        Assert.True(scene.jackpot.JackpotLabel[0].gameObject.activeInHierarchy);
+        Assert.False(scene.jackpot.NoJackpotLabel[0].gameObject.activeSelf);
     }
 
     [Fact]

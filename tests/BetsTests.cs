@@ -130,7 +130,7 @@ public class BetsTests {
     }
 
     [Fact]
-    public void TheAverageBetBarShowsAboveOrBelowAndFollowsTheBetUntilItsAwakeDestroysIt() {
+    public void TheAverageBetBarShowsAboveOrBelowAndFollowsTheBet() {
         OpenGame();
         popup.Press("5,000");
         GameObject go = new GameObject("AverageBetBar");
@@ -152,6 +152,7 @@ public class BetsTests {
         Assert.True(bar.belowAverage.enabled && bar.downChevrons[0].enabled);
 
         Host.RunFrame(0.1f);
-        Assert.False(go);
+        list.BetPlusButton();
+        Assert.True(go && bar.aboveAverage.enabled);
     }
 }

@@ -136,6 +136,9 @@ public class DailyGoalsTests {
         GoalInfo place = new GoalInfo(GOAL_PLACE_NUM_IN_TOURNAMENT, 4, 20, 0m, new decimal[] { 1 }, "3");
         place.setUp();
         Assert.Equal("Place 3rd or better in a Tournament", new SlotsDailyGoalsHelper().getTaskLocalization(ref place));
+        GoalInfo sms = new GoalInfo(GOAL_SMS_INVITE, 2, 10, 0m, new decimal[] { 1 }, "1");
+        new SlotsDailyGoalsHelper().UpdateGoal(ref sms);
+        Assert.Equal(GOAL_SMS_INVITE, sms.description);
         ChallengeTracker.Instance.debugMakeComplete(goals[4].challengeId);
         string[] drawn = Drawn();
 

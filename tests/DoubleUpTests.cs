@@ -126,7 +126,7 @@ public class DoubleUpTests {
         scene.m.gameObject.SendMessage("takeWinnings", null, SendMessageOptions.DontRequireReceiver);
         Run(0.5f);
         Assert.Equal("12,000", scene.credits.text);
-        Assert.True(App.Player.credits == 12000m && !scene.m.gameObject.activeSelf && scene.lastWin.text == "0");
+        Assert.True(App.Player.credits == 12000m && !scene.m.gameObject.activeSelf && scene.lastWin.text == "8,000");
     }
 
     [Fact]

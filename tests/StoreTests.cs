@@ -134,6 +134,14 @@ public class StoreTests {
         Assert.Same(Go(view.statViewReplicator, "StatViewDuplicateParent").transform, ((ParticleAttraction)Get(receipt, "particleAttraction")).endPoint);
         Frames(10.5f);
         Assert.False(receipt.gameObject.activeSelf);
+
+        // Without a purchased particle system the collect still closes the receipt.
+        typeof(StoreReceiptConsolidated).GetField("purchasedParticleSystem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(receipt, null);
+        HandlePurchased(new PurchaseModel(PackagesManager.GetPackageById("credits_999")) { VipApplied = true, ClubsApplied = true, VipContribution = 100m, ClubsContribution = 50m });
+        Frames(8f);
+        Click(receipt, "collectButton");
+        Frames(0.5f);
+        Assert.False(receipt.gameObject.activeSelf);
     }
 
     [Fact]

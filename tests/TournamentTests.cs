@@ -183,6 +183,14 @@ public class TournamentTests : IDisposable {
         UICamera.Notify(paid.gameObject, "OnClick", null);
         Assert.True(window.activeSelf);
         Assert.Equal("125,000 50,000", details.prizeLabels[0].text + " " + details.expLabels[0].text);
+
+        // A plate that shows its icon as a sprite has no texture to dim.
+        paid.iconTexture = null;
+        App.Player.credits = 1000m;
+        UICamera.Notify(paid.gameObject, "OnClick", null);
+        Assert.Equal("not_enough_credits_upper", paid.tipLabel.text);
+        Host.RunFrame(2.1f);
+        Assert.False(paid.tip.activeSelf);
     }
 
     [Fact]
