@@ -136,7 +136,7 @@ public class StoreTests {
         Assert.False(receipt.gameObject.activeSelf);
 
         // Without a purchased particle system the collect still closes the receipt.
-        typeof(StoreReceiptConsolidated).GetField("purchasedParticleSystem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(receipt, null);
+        DoubleUpTests.Set(receipt, "purchasedParticleSystem", (ParticleSystem)null);
         HandlePurchased(new PurchaseModel(PackagesManager.GetPackageById("credits_999")) { VipApplied = true, ClubsApplied = true, VipContribution = 100m, ClubsContribution = 50m });
         Frames(8f);
         Click(receipt, "collectButton");
