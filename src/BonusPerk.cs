@@ -162,7 +162,7 @@ public class BonusPerk {
 		}
 		
 		if (OnNextBonusPerkLevelChanged != null) {
-			OnNextBonusPerkLevelChanged((int)_bonusLevel);
+			OnNextBonusPerkLevelChanged(_bonusLevel);
 		}	
 	}
 
