@@ -125,11 +125,11 @@ public class BetPrompt : MonoBehaviour {
     }
 
     public void MaxBetAmount() {
-        decimal fMaxBetSelector = engine.machine.PlayPriceForBetLevel(Economy.getBet(Economy.getBetCount() - 1));
+        decimal maxBetPrice = engine.machine.PlayPriceForBetLevel(Economy.getBet(Economy.getBetCount() - 1));
         // Slot 4 is set here after ResetVar cleared it; SetBet(4) and the jackpot label for slot 4
         // read it.
         betBtnIndex[4] = Economy.getBetCount() - 1;
-        BetLabel[4].text = fMaxBetSelector.ToString("#,##0");
+        BetLabel[4].text = maxBetPrice.ToString("#,##0");
     }
 
 
