@@ -43,8 +43,8 @@ public class BirthdayPartyChoiceSelection : MonoBehaviour
         }
         // The as-cast yields null for any other machine type, so this screen requires a
         // BirthdaySlotMachine.
-        BirthdaySlotMachine b = SlotsEngine.Instance.machine as BirthdaySlotMachine;
-        b.SelectFeatureSet(chosenIndex);
+        BirthdaySlotMachine birthdayMachine = SlotsEngine.Instance.machine as BirthdaySlotMachine;
+        birthdayMachine.SelectFeatureSet(chosenIndex);
         NGUITools.SetActive(this.gameObject, false);
     }
 
