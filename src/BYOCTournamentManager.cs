@@ -555,9 +555,9 @@ public class BYOCTournamentManager : MonoSingleton<BYOCTournamentManager>
 		if (!activeTourneys.ContainsKey(LevelManager.currentLevelName))
 			return;
 
-		BYOCTournament ttt = activeTourneys[LevelManager.currentLevelName];
-		ttt.playerScore += won;
-		ttt.incPrize(spent);
+		BYOCTournament tourney = activeTourneys[LevelManager.currentLevelName];
+		tourney.playerScore += won;
+		tourney.incPrize(spent);
 		storeData();
 	}
 
