@@ -169,10 +169,10 @@ public class DailyGoalsBannerPopup : MonoBehaviour {
 	}
 
 	private void SetData(GoalInfo info, int index) {
-		indexLabel.text = ((index % 9) + 1).ToString() + ".";
+		indexLabel.text = ((index % DailyGoalsManager.NUM_OF_TIERS) + 1).ToString() + ".";
 		descriptionLabel.text = info.description;
 		DailyGoalTierManager.DailyGoalTier tier 
-			= (DailyGoalTierManager.DailyGoalTier)(index / 3);
+			= (DailyGoalTierManager.DailyGoalTier)(index / DailyGoalsManager.NUM_TIERS_IN_GROUP);
 		tierIcon.spriteName = string.Format(tabIconName, tier.ToString().ToLower());
 		GoalComplete(info.completed);
 		if(!info.completed) {
