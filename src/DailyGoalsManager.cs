@@ -636,7 +636,7 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
     // NOTE: There must only be 9 daily goals in total or else this calculation is wrong
     private int GetLastCompletedGroup(int completedGoalIndex)
     {
-        int lastCompletedGroup = completedGoalIndex / 3;
+        int lastCompletedGroup = completedGoalIndex / NUM_TIERS_IN_GROUP;
 
         lastCompletedGroup = Math.Min(Math.Max(lastCompletedGroup, 0), 2);
 
@@ -646,7 +646,7 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
     // this is a public function that the DailyGoalButtonBase class calls to collect reward
     public void collectReward(int group, int completedIndex = 0)
     {
-        if (completedGoals(group) < 3 || _rewardCollected[group])
+        if (completedGoals(group) < NUM_TIERS_IN_GROUP || _rewardCollected[group])
             return;
 
         int lastCompletedGroup = GetLastCompletedGroup(completedIndex);
@@ -693,12 +693,12 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
         int beenCompleted = 0;
         for (int i = 0; i < NUM_TIERS_IN_GROUP; i++)
         {
-            if (currentGoals[group * 3 + i] == null)
+            if (currentGoals[group * NUM_TIERS_IN_GROUP + i] == null)
             {
                 // Something went wrong with our goals setup
                 return 0;
             }
-            if (currentGoals[group * 3 + i].completed)
+            if (currentGoals[group * NUM_TIERS_IN_GROUP + i].completed)
             {
                 beenCompleted++;
             }
