@@ -448,11 +448,11 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
     }
 
     // this is a public function that the DailyGoalsUIManager class calls to send the players to a secondary page for additional functionality
-    public void DispatchAction(GoalInfo goalId)
+    public void DispatchAction(GoalInfo goal)
     {
         if (dailyGoalHelper == null)
             return;
-        dailyGoalHelper.dispatchAction(goalId);
+        dailyGoalHelper.dispatchAction(goal);
     }
 
     // checks whether the goal is already chosen within the same group
