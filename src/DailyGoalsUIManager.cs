@@ -29,7 +29,7 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 
 	public bool AllGroupsComplete {
 		get {
-			return completedTiers.Count == 3;
+			return completedTiers.Count == DailyGoalsManager.NUM_OF_GROUPS;
 		}
 	}
 	
@@ -69,8 +69,8 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 	private void SetCompletedGoalsAndTiers() {
 		int currTierIndex = -1;
 		int numCompletedInTier = 0;
-		for(int i = 0; i < 9; i++) {
-			if(i % 3 == 0) {
+		for(int i = 0; i < DailyGoalsManager.NUM_OF_TIERS; i++) {
+			if(i % DailyGoalsManager.NUM_TIERS_IN_GROUP == 0) {
 				currTierIndex++;
 				numCompletedInTier = 0;
 			}
@@ -78,7 +78,7 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 			if(goalInfo.completed) {
 				AddCompletedGoal(goalInfo);
 				numCompletedInTier++;
-				if(numCompletedInTier % 3 == 0) {
+				if(numCompletedInTier % DailyGoalsManager.NUM_TIERS_IN_GROUP == 0) {
 					DailyGoalTierManager.DailyGoalTier currTier 
 						= (DailyGoalTierManager.DailyGoalTier)currTierIndex;
 					AddCompleteGroup(currTier);
@@ -93,18 +93,18 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 
 	#region just completed methods
 	private void SendJustCompleted(GoalInfo goalInfo, int index) {
-		int tierIndex = index / 3;
+		int tierIndex = index / DailyGoalsManager.NUM_TIERS_IN_GROUP;
 		DailyGoalTierManager.DailyGoalTier currTier = (DailyGoalTierManager.DailyGoalTier)tierIndex;
 		AddCompletedGoal(goalInfo);
 		if(!completedTiers.Contains(currTier)) {
 			int numCompletedInTier = 0;
-			int currTierRowIndex = tierIndex * 3;
-			for(int i = currTierRowIndex; i < currTierRowIndex + 3; i++) {
+			int currTierRowIndex = tierIndex * DailyGoalsManager.NUM_TIERS_IN_GROUP;
+			for(int i = currTierRowIndex; i < currTierRowIndex + DailyGoalsManager.NUM_TIERS_IN_GROUP; i++) {
 				if(DailyGoalsManager.Instance.getCurrentGoalInfo(i).completed) {
 					numCompletedInTier++;
 				}
 			}
-			if(numCompletedInTier == 3) {
+			if(numCompletedInTier == DailyGoalsManager.NUM_TIERS_IN_GROUP) {
 				GoalBanner.SetupBanner(currTier);
 			} else {
 				GoalBanner.SetupBanner(new GoalInfoPair(goalInfo, index));
@@ -113,17 +113,17 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 	}
 
 	private void SendJustCompleteGroups(GoalInfo goalInfo, int index) {
-		int tierIndex = index / 3;
+		int tierIndex = index / DailyGoalsManager.NUM_TIERS_IN_GROUP;
 		DailyGoalTierManager.DailyGoalTier currTier = (DailyGoalTierManager.DailyGoalTier)tierIndex;
 		if(!completedTiers.Contains(currTier)) {
 			int numCompletedInTier = 0;
-			int currTierRowIndex = tierIndex * 3;
-			for(int i = currTierRowIndex; i < currTierRowIndex + 3; i++) {
+			int currTierRowIndex = tierIndex * DailyGoalsManager.NUM_TIERS_IN_GROUP;
+			for(int i = currTierRowIndex; i < currTierRowIndex + DailyGoalsManager.NUM_TIERS_IN_GROUP; i++) {
 				if(DailyGoalsManager.Instance.getCurrentGoalInfo(i).completed) {
 					numCompletedInTier++;
 				}
 			}
-			if(numCompletedInTier == 3) {
+			if(numCompletedInTier == DailyGoalsManager.NUM_TIERS_IN_GROUP) {
 				GoalBanner.SetupBanner(currTier);
 			}
 		}
@@ -150,7 +150,7 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 
 	public GoalInfoPair GetNextUncompletedGoal() {
 		GoalInfoPair gip = new GoalInfoPair();
-		for(int i = 0; i < 9; i++) {
+		for(int i = 0; i < DailyGoalsManager.NUM_OF_TIERS; i++) {
 			GoalInfo tempInfo = DailyGoalsManager.Instance.getCurrentGoalInfo(i);
 			if(!tempInfo.completed) {
 				gip.SetPair(tempInfo, i);
