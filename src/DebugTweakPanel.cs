@@ -354,13 +354,13 @@ public class DebugTweakPanel : MonoBehaviour {
     void OnResetDailyGoalButtonClicked() {
         DailyGoalsManager.Instance.QAHACKNewDay();
         OtherWindowsManager.Instance.ClearQueueAndDisableCurrentWindow();
-        ConnectionlessPopupManager.EnableWindow<DailyGoalsWindow>(119, true);
+        ConnectionlessPopupManager.EnableWindow<DailyGoalsWindow>(PopupWindowLoader.PopupWindow.DAILYGOALS, true);
     }
 
     void OnRandomDailyGoalButtonClicked() {
         DailyGoalsManager.Instance.QAHACKNextGoals();
         OtherWindowsManager.Instance.ClearQueueAndDisableCurrentWindow();
-        ConnectionlessPopupManager.EnableWindow<DailyGoalsWindow>(119, true);
+        ConnectionlessPopupManager.EnableWindow<DailyGoalsWindow>(PopupWindowLoader.PopupWindow.DAILYGOALS, true);
     }
 
     void OnFinishDailyGoalButtonClicked() {
@@ -651,7 +651,7 @@ public class DebugTweakPanel : MonoBehaviour {
     void ResetDailyGoals() {
         DailyGoalsManager.Instance.QAHACKNextGoals();
         OtherWindowsManager.Instance.ClearQueueAndDisableCurrentWindow();
-        ConnectionlessPopupManager.EnableWindow<DailyGoalsWindow>(119, true);
+        ConnectionlessPopupManager.EnableWindow<DailyGoalsWindow>(PopupWindowLoader.PopupWindow.DAILYGOALS, true);
     }
 
     void ResetLTPerks() {
