@@ -264,7 +264,7 @@ public class DebugTweakPanel : MonoBehaviour {
     }
 
     void OnSetInitCreditsButtonClicked() {
-        PlayerScore.Instance.SetCredits((decimal)Economy.initialCredits);
+        PlayerScore.Instance.SetCredits(Economy.initialCredits);
         // refresh coin balance area
         App.Player.SaveState();
         NotificationCenter.DefaultCenter.PostNotification(this, "UpdatePlayerStats");
