@@ -326,16 +326,16 @@ public class DebugTweakPanel : MonoBehaviour {
             return;
 
         string statusString = "last load: ";
-        TimeSpan averageTime = DateTime.UtcNow - App.Player.lastLoad;
+        TimeSpan timeSinceLoad = DateTime.UtcNow - App.Player.lastLoad;
 
-        if(averageTime.Days > 0) {
-            statusString += averageTime.Days + " days ago\n";
-        } else if(averageTime.Hours > 0) {
-            statusString += averageTime.Hours + " hours ago\n";
-        } else if(averageTime.Minutes > 0) {
-            statusString += averageTime.Minutes + " minutes ago\n";
+        if(timeSinceLoad.Days > 0) {
+            statusString += timeSinceLoad.Days + " days ago\n";
+        } else if(timeSinceLoad.Hours > 0) {
+            statusString += timeSinceLoad.Hours + " hours ago\n";
+        } else if(timeSinceLoad.Minutes > 0) {
+            statusString += timeSinceLoad.Minutes + " minutes ago\n";
         } else {
-            statusString += averageTime.Seconds + " seconds ago\n";
+            statusString += timeSinceLoad.Seconds + " seconds ago\n";
         }
 
         statusString += "RNG boosted spins: " + (SlotsRNGGod.boostedSpins + SlotsRNGGod.luckySpins) + "\n";
@@ -604,14 +604,14 @@ public class DebugTweakPanel : MonoBehaviour {
     private void DebugEvents() {
         Debug.Log("Debug Events");
 
-        AuditTracker audutTracker = FindObjectOfType(typeof(AuditTracker)) as AuditTracker;
-        if(audutTracker == null) {
+        AuditTracker auditTracker = FindObjectOfType(typeof(AuditTracker)) as AuditTracker;
+        if(auditTracker == null) {
             GameObject go = new GameObject();
             go.AddComponent<AuditTracker>();
-            audutTracker = go.GetComponent<AuditTracker>();
+            auditTracker = go.GetComponent<AuditTracker>();
         }
-        if(audutTracker != null) {
-            audutTracker.activate = true;
+        if(auditTracker != null) {
+            auditTracker.activate = true;
         }
     }
 
