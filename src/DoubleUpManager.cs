@@ -183,7 +183,7 @@ public class DoubleUpManager : MonoBehaviour
 	/// <param name="suit">Suit.</param>
 	DoubleUpCard addCard(int suit, bool convert=true, bool playSound=true)
 	{
-		DoubleUpCard temp = NGUITools.AddChild(cardParent, cardPrefab).GetComponent<DoubleUpCard>() as DoubleUpCard;
+		DoubleUpCard temp = NGUITools.AddChild(cardParent, cardPrefab).GetComponent<DoubleUpCard>();
 		temp.changeCardSuit(suit, convert);
 		temp.doubleUpManager = this;
 
