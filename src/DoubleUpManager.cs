@@ -168,9 +168,9 @@ public class DoubleUpManager : MonoBehaviour
 		// cards is loaded and reset from past plays
 		for(int i = 0; i < num; i++)
 		{
-			int anNum = RandomSet.singleInRange(0, 3);
+			int suit = RandomSet.singleInRange(0, 3);
 			
-			DoubleUpCard temp = addCard(anNum, true, false);
+			DoubleUpCard temp = addCard(suit, true, false);
 			temp.ToggleCardTypes();
 		}
 		rearrangeCardsDepthPosition();
