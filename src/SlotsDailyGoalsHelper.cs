@@ -103,7 +103,7 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
     {
         string str4;
         // The goal's own default description wins over the built-in one when it is not empty.
-        string str1 = (goal.defaultDescription == string.Empty) ? getGoalsDefaultString(goal) : goal.defaultDescription;
+        string defaultDescription = (goal.defaultDescription == string.Empty) ? getGoalsDefaultString(goal) : goal.defaultDescription;
         if (goal.identifier == "goal_spin_num_times_on_machine")
         {
             string machineName = string.Empty;
@@ -115,11 +115,11 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
             {
                 machineName = (string)goal.parameters["machine_first_locked"];
             }
-            return string.Format(Localization.Localize(goal.identifier, str1), goal.currentGoalValue.ToString(Game.numberFormatInt), getMachineDisplayName(machineName));
+            return string.Format(Localization.Localize(goal.identifier, defaultDescription), goal.currentGoalValue.ToString(Game.numberFormatInt), getMachineDisplayName(machineName));
         }
         if (goal.identifier == "goal_place_num_in_tournament")
         {
-            string str3 = "th ";
+            string ordinalSuffix = "th ";
             // Ordinal suffix from the last digit, with 11, 12 and 13 kept as "th". 3 gives "3rd or
             // better", 22 gives "22nd or better", and 1 gives "1st " with no "or better". The
             // decimal is truncated to int first.
@@ -128,31 +128,31 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
                 case 1:
                     if (goal.currentGoalValue != 11M)
                     {
-                        str3 = "st ";
+                        ordinalSuffix = "st ";
                     }
                     break;
 
                 case 2:
                     if (goal.currentGoalValue != 12M)
                     {
-                        str3 = "nd ";
+                        ordinalSuffix = "nd ";
                     }
                     break;
 
                 case 3:
                     if (goal.currentGoalValue != 13M)
                     {
-                        str3 = "rd ";
+                        ordinalSuffix = "rd ";
                     }
                     break;
             }
-            string str2 = (goal.currentGoalValue == 1M) ? string.Empty : Localization.Localize("or_better_lower", "or better");
-            string str5 = string.Format("{0}{1}{2}", goal.currentGoalValue.ToString(Game.numberFormatInt), str3, str2);
-            return string.Format(Localization.Localize(goal.identifier, str1), str5);
+            string orBetter = (goal.currentGoalValue == 1M) ? string.Empty : Localization.Localize("or_better_lower", "or better");
+            string place = string.Format("{0}{1}{2}", goal.currentGoalValue.ToString(Game.numberFormatInt), ordinalSuffix, orBetter);
+            return string.Format(Localization.Localize(goal.identifier, defaultDescription), place);
         }
         if ((((goal.identifier == "goal_spin_num_times") || (goal.identifier == "goal_get_num_big_wins")) || ((goal.identifier == "goal_win_num_free_spins") || (goal.identifier == "goal_win_num_double_ups"))) || ((goal.identifier == "goal_level_up_num_times") || (goal.identifier == "goal_earn_num_vip_points") || (goal.identifier == "goal_gain_num_vip_levels") || (goal.identifier == "goal_retry_free_spins_num_times")))
         {
-            return string.Format(Localization.Localize(goal.identifier, str1), goal.currentGoalValue.ToString(Game.numberFormatInt));
+            return string.Format(Localization.Localize(goal.identifier, defaultDescription), goal.currentGoalValue.ToString(Game.numberFormatInt));
         }
         if (((goal.identifier == "goal_win_above_num") || (goal.identifier == "goal_win_above_num_in_free_spins")) || ((goal.identifier == "goal_big_win_above_num") || (goal.identifier == "goal_bet_above_num")))
         {
@@ -160,9 +160,9 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
             // number format.
             if (Game.useMetricDisplay)
             {
-                return string.Format(Localization.Localize(goal.identifier, str1), MetricSystem.ConvertCurrencyToMetric(goal.currentGoalValue, 2, 0, 1, 3));
+                return string.Format(Localization.Localize(goal.identifier, defaultDescription), MetricSystem.ConvertCurrencyToMetric(goal.currentGoalValue, 2, 0, 1, 3));
             }
-            return string.Format(Localization.Localize(goal.identifier, str1), goal.currentGoalValue.ToString(Game.numberFormatInt));
+            return string.Format(Localization.Localize(goal.identifier, defaultDescription), goal.currentGoalValue.ToString(Game.numberFormatInt));
         }
         if ((goal.identifier == "goal_connect_to_facebook") || (goal.identifier == "goal_invite_on_facebook"))
         {
@@ -170,16 +170,16 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
             // shows the loading text.
             if (FacebookPlugin.AvailableTask == "task_invite")
             {
-                return Localization.Localize("goal_facebook_invite", str1);
+                return Localization.Localize("goal_facebook_invite", defaultDescription);
             }
             if (FacebookPlugin.AvailableTask == "task_login")
             {
-                return Localization.Localize("goal_facebook_connect", str1);
+                return Localization.Localize("goal_facebook_connect", defaultDescription);
             }
-            str4 = Localization.Localize("goal_facebook_loading", str1);
+            str4 = Localization.Localize("goal_facebook_loading", defaultDescription);
             return str4;
         }
-        str4 = Localization.Localize(goal.identifier, str1);
+        str4 = Localization.Localize(goal.identifier, defaultDescription);
         return str4;
     }
 
@@ -269,20 +269,20 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 
     public override void UpdateGoal(ref GoalInfo goal)
     {
-        string str = (goal.defaultDescription == string.Empty) ? getGoalsDefaultString(goal) : goal.defaultDescription;
+        string defaultDescription = (goal.defaultDescription == string.Empty) ? getGoalsDefaultString(goal) : goal.defaultDescription;
         if (((goal.identifier == "goal_invite_on_facebook") || (goal.identifier == "goal_connect_to_facebook")) && !goal.completed)
         {
             if (FacebookPlugin.AvailableTask == "task_invite")
             {
-                goal.description = Localization.Localize("goal_facebook_invite", str);
+                goal.description = Localization.Localize("goal_facebook_invite", defaultDescription);
             }
             else if (FacebookPlugin.AvailableTask == "task_login")
             {
-                goal.description = Localization.Localize("goal_facebook_connect", str);
+                goal.description = Localization.Localize("goal_facebook_connect", defaultDescription);
             }
             else
             {
-                goal.description = Localization.Localize("goal_facebook_loading", str);
+                goal.description = Localization.Localize("goal_facebook_loading", defaultDescription);
             }
         }
         // Whatever the Facebook branch set, description always ends up as the result of
