@@ -101,7 +101,6 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 
     public override string getTaskLocalization(ref GoalInfo goal)
     {
-        string str4;
         // The goal's own default description wins over the built-in one when it is not empty.
         string defaultDescription = (goal.defaultDescription == string.Empty) ? getGoalsDefaultString(goal) : goal.defaultDescription;
         if (goal.identifier == "goal_spin_num_times_on_machine")
@@ -176,11 +175,9 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
             {
                 return Localization.Localize("goal_facebook_connect", defaultDescription);
             }
-            str4 = Localization.Localize("goal_facebook_loading", defaultDescription);
-            return str4;
+            return Localization.Localize("goal_facebook_loading", defaultDescription);
         }
-        str4 = Localization.Localize(goal.identifier, defaultDescription);
-        return str4;
+        return Localization.Localize(goal.identifier, defaultDescription);
     }
 
     public override void dispatchAction(GoalInfo goal)
@@ -210,8 +207,7 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
                     LevelManager manager = (LevelManager)UnityEngine.Object.FindObjectOfType(typeof(LevelManager));
                     if (manager == null)
                     {
-                        string message = "Cannot switch machines when starting the game scene in editor, start from the main menu first";
-                        Debug.LogError(message);
+                        Debug.LogError("Cannot switch machines when starting the game scene in editor, start from the main menu first");
                     }
                     else
                     {
@@ -340,8 +336,7 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
         // Random.Range with int bounds excludes the maximum. With no level available right now the
         // list is empty, Range returns 0, and indexing throws.
         int index = UnityEngine.Random.Range(0, allUnlockedOrPremiumFreeDayLevels.Count);
-        string name = allUnlockedOrPremiumFreeDayLevels[index].levelName;
-        return name;
+        return allUnlockedOrPremiumFreeDayLevels[index].levelName;
     }
 
     private string getFirstLockedMachine()
