@@ -12,9 +12,7 @@ public class MachineTypeDefinition : ScriptableObject
       {
         string resourcePath = "prefabs/MachineTypeDefinitions/" + SlotsEngine.Instance.machine.type.ToString();
 
-        MachineTypeDefinition machineTypeDefinition = Resources.Load(resourcePath, typeof(MachineTypeDefinition)) as MachineTypeDefinition;
-
-        _current = machineTypeDefinition;
+        _current = Resources.Load(resourcePath, typeof(MachineTypeDefinition)) as MachineTypeDefinition;
       }
       return _current;
     }
