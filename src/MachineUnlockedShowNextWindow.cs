@@ -138,7 +138,6 @@ public class MachineUnlockedShowNextWindow : MonoBehaviour
             NGUITools.SetActive(this.machineSprite.gameObject, true);
             NGUITools.SetActive(this.machineTitleSprite.gameObject, true);
 
-            var s = SlotsApp.getGame().ToString();
             var a = GameColorTheme.currentGameColorTheme.gameLogos;
             this.machineSprite.atlas = a;
             this.machineTitleSprite.atlas = a;
@@ -157,7 +156,6 @@ public class MachineUnlockedShowNextWindow : MonoBehaviour
                 NGUITools.SetActive(this.nextMachineAvailGroup, true);
                 NGUITools.SetActive(this.nextMachineNoGroup, false);
                 
-                var n = SlotsApp.getGame().ToString();
                 var n2 = GameColorTheme.currentGameColorTheme.gameLogos;
                 this.nextMachineSprite.atlas = n2;
                 this.nextMachineTitleSprite.atlas = n2;

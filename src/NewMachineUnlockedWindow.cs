@@ -118,7 +118,6 @@ public class NewMachineUnlockedWindow : MonoBehaviour
             NGUITools.SetActive(this.machineSprite.gameObject, true);
             NGUITools.SetActive(this.machineTitleSprite.gameObject, currentGameSettings.useSpritesAndTitle);
 
-            var s = SlotsApp.getGame().ToString();
             var a = GameColorTheme.currentGameColorTheme.gameLogos;
             this.machineSprite.atlas = a;
             this.machineTitleSprite.atlas = a;
