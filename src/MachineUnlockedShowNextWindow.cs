@@ -138,9 +138,9 @@ public class MachineUnlockedShowNextWindow : MonoBehaviour
             NGUITools.SetActive(this.machineSprite.gameObject, true);
             NGUITools.SetActive(this.machineTitleSprite.gameObject, true);
 
-            var a = GameColorTheme.currentGameColorTheme.gameLogos;
-            this.machineSprite.atlas = a;
-            this.machineTitleSprite.atlas = a;
+            var logosAtlas = GameColorTheme.currentGameColorTheme.gameLogos;
+            this.machineSprite.atlas = logosAtlas;
+            this.machineTitleSprite.atlas = logosAtlas;
             this.machineSprite.spriteName = unlockedGame;
             this.machineTitleSprite.spriteName = unlockedGame + "_title";
             this.machineTitleSprite.depth = this.machineSprite.depth + 1;
@@ -156,9 +156,9 @@ public class MachineUnlockedShowNextWindow : MonoBehaviour
                 NGUITools.SetActive(this.nextMachineAvailGroup, true);
                 NGUITools.SetActive(this.nextMachineNoGroup, false);
                 
-                var n2 = GameColorTheme.currentGameColorTheme.gameLogos;
-                this.nextMachineSprite.atlas = n2;
-                this.nextMachineTitleSprite.atlas = n2;
+                var nextLogosAtlas = GameColorTheme.currentGameColorTheme.gameLogos;
+                this.nextMachineSprite.atlas = nextLogosAtlas;
+                this.nextMachineTitleSprite.atlas = nextLogosAtlas;
                 this.nextMachineSprite.spriteName = nextGame;
                 this.nextMachineTitleSprite.spriteName = nextGame + "_title";
                 this.nextMachineTitleSprite.depth = this.nextMachineSprite.depth + 1;

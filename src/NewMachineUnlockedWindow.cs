@@ -118,9 +118,9 @@ public class NewMachineUnlockedWindow : MonoBehaviour
             NGUITools.SetActive(this.machineSprite.gameObject, true);
             NGUITools.SetActive(this.machineTitleSprite.gameObject, currentGameSettings.useSpritesAndTitle);
 
-            var a = GameColorTheme.currentGameColorTheme.gameLogos;
-            this.machineSprite.atlas = a;
-            this.machineTitleSprite.atlas = a;
+            var logosAtlas = GameColorTheme.currentGameColorTheme.gameLogos;
+            this.machineSprite.atlas = logosAtlas;
+            this.machineTitleSprite.atlas = logosAtlas;
             this.machineSprite.spriteName = unlockedGame;
             this.machineTitleSprite.spriteName = unlockedGame + "_title";
             this.machineTitleSprite.depth = this.machineSprite.depth + 1;
