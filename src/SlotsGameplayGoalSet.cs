@@ -193,7 +193,7 @@ public class SlotsGameplayGoalSet : GoalSet
 		
 		{ // level-6 goals
 			int level = 6;
-			decimal[] rewards = rewards = CreateRewardArray(0.09M, 0.1m, 0.11M);
+			decimal[] rewards = CreateRewardArray(0.09M, 0.1m, 0.11M);
 			AddGoal(new GoalInfo(GOAL_GET_NUM_BIG_WINS, level, 10, 0.0m, rewards, "15-20"));
 			
 			decimal mult = 0.3333333333333333333333333333M;
