@@ -40,7 +40,7 @@ public class FloatyGlowBall : MonoBehaviour
 				// original; 1 or less makes none.
 				for(int i=1; i<numberOfDuplicates; i++)
 				{
-					(Instantiate(gameObject) as GameObject).transform.parent = gameObject.transform.parent;	
+					Instantiate(gameObject).transform.parent = gameObject.transform.parent;	
 				}
 			}
 		}
