@@ -28,9 +28,7 @@ public static class SlotsResources
 			// through. A missing texture here returns null without logging.
 			if (typeof(T) == typeof(Texture))
 			{
-				T tex =  Resources.Load(BackgroundsPath + fileName, typeof(T)) as T;
-
-				return tex;
+				return Resources.Load(BackgroundsPath + fileName, typeof(T)) as T;
 			}
 			
 			fileName = gameResourcesPath + fileName;

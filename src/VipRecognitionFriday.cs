@@ -14,8 +14,7 @@ public class VipRecognitionFriday : MonoBehaviour {
 			if (string.IsNullOrEmpty(dateTimeAsString)) {
 				return DateTimeCheat.UtcNow.AddDays(-15);
 			} else {
-				System.DateTime dateTime = System.DateTime.Parse(dateTimeAsString);
-				return dateTime;
+				return System.DateTime.Parse(dateTimeAsString);
 			}
 		} set {
 			PlayerPrefs.SetString(kLastFridayGrantedKey, value.ToString());
