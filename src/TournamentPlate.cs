@@ -134,8 +134,6 @@ public class TournamentPlate : MonoBehaviour
 	 */
 	private void loadTexture(string machineName)
 	{
-		string game = SlotsApp.getGame().ToString();
-		
 		// This local shadows the field set by SetLevelDefinition.
 		LevelDefinition levelDef = LevelManager.Instance.GetLevelDefinition(machineName);
 		

@@ -137,7 +137,6 @@ public class VipRecognitionFriday : MonoBehaviour {
 	}
 	
 	void OnPurchaseCompleted(NativePurchase purchased) {
-		string productID = purchased.Sku;
 		FridayGiftLogic();
 	}
 	
@@ -312,8 +311,6 @@ public class VipRecognitionFriday : MonoBehaviour {
 				futureGiftSettings.Add("type", typeOfUser.ToString());
 				break;
 		}
-
-		int notificationIntervalSeconds = 7*24*60*60; // 7 days 24 hours 60 min 60 seconds
 
 		// Schedule the new notification
 		PostNotification((System.DateTime) futureGiftSettings["target_date"], NotificationInterval.WEEKLY, Localization.Localize("NM2_DAILY_4", "Your VIP GIFT is here! Thanks for playing!"));
