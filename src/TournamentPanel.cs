@@ -114,7 +114,7 @@ public class TournamentPanel : MonoBehaviour
 				}
 				
 				// For example, 100 players at fee 1000 give 100 * 1000 * 0.9 = 90,000.
-				decimal prizePool = numPlayers * fee * (decimal)(1-payoutRake) ; //central pool 
+				decimal prizePool = numPlayers * fee * (1-payoutRake) ; //central pool 
 
 				// Applied after the pool and prizes are computed, so only the shown buy-in drops;
 				// with the 2-for-1 sale the buy-in is a quarter.

@@ -37,7 +37,7 @@ public class VipRecognitionFriday : MonoBehaviour {
 	
 	int FiveDollarCredits {
 		get {
-			return (int)System.Math.Min(FiveDollarPackage.Credits, int.MaxValue);
+			return System.Math.Min(FiveDollarPackage.Credits, int.MaxValue);
 		}
 	}
 	
