@@ -32,15 +32,15 @@ public static class SlotsResources
 			}
 			
 			fileName = gameResourcesPath + fileName;
-			T tex2 =  Resources.Load(fileName, typeof(T)) as T;
+			T resource =  Resources.Load(fileName, typeof(T)) as T;
 			
 			// Unity's Object truth test, so a missing result is logged only when errorLog is true.
-			if (errorLog && !tex2)
+			if (errorLog && !resource)
 			{
 				Debug.LogError("SlotsResources: Could not load " + fileName);
 			}
 
-			return tex2;
+			return resource;
 		}
 
 		/// <summary>
