@@ -59,7 +59,7 @@ public class TournamentPanel : MonoBehaviour
 				plate.TD = detailWindow;
 
 				Dictionary<string,object> tourney = SlotsApp.Data.tournaments[i];
-				string tournmentName = (string)tourney[NAME_KEY];
+				string tournamentName = (string)tourney[NAME_KEY];
 				decimal fee	= decimal.Parse(tourney[FEE_KEY].ToString());
 
 				// apply timed sales for 2 for 1 tournaments
@@ -123,7 +123,7 @@ public class TournamentPanel : MonoBehaviour
 					fee = fee * 0.5m;
 				}
 
-				plate.SetInfo(icon, tournmentName, numPlayers, prizePool, fee, PrizePerRank, exp, free);
+				plate.SetInfo(icon, tournamentName, numPlayers, prizePool, fee, PrizePerRank, exp, free);
 				plateObj.name = String.Format("{0}_tournament", order);
 
 				//Set up level definition
