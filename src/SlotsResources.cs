@@ -28,21 +28,19 @@ public static class SlotsResources
 			// through. A missing texture here returns null without logging.
 			if (typeof(T) == typeof(Texture))
 			{
-				T tex =  Resources.Load(BackgroundsPath + fileName, typeof(T)) as T;
-
-				return tex;
+				return Resources.Load(BackgroundsPath + fileName, typeof(T)) as T;
 			}
 			
 			fileName = gameResourcesPath + fileName;
-			T tex2 =  Resources.Load(fileName, typeof(T)) as T;
+			T resource =  Resources.Load(fileName, typeof(T)) as T;
 			
 			// Unity's Object truth test, so a missing result is logged only when errorLog is true.
-			if (errorLog && !tex2)
+			if (errorLog && !resource)
 			{
 				Debug.LogError("SlotsResources: Could not load " + fileName);
 			}
 
-			return tex2;
+			return resource;
 		}
 
 		/// <summary>

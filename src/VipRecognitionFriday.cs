@@ -14,8 +14,7 @@ public class VipRecognitionFriday : MonoBehaviour {
 			if (string.IsNullOrEmpty(dateTimeAsString)) {
 				return DateTimeCheat.UtcNow.AddDays(-15);
 			} else {
-				System.DateTime dateTime = System.DateTime.Parse(dateTimeAsString);
-				return dateTime;
+				return System.DateTime.Parse(dateTimeAsString);
 			}
 		} set {
 			PlayerPrefs.SetString(kLastFridayGrantedKey, value.ToString());
@@ -38,7 +37,7 @@ public class VipRecognitionFriday : MonoBehaviour {
 	
 	int FiveDollarCredits {
 		get {
-			return (int)System.Math.Min(FiveDollarPackage.Credits, int.MaxValue);
+			return System.Math.Min(FiveDollarPackage.Credits, int.MaxValue);
 		}
 	}
 	
@@ -138,7 +137,6 @@ public class VipRecognitionFriday : MonoBehaviour {
 	}
 	
 	void OnPurchaseCompleted(NativePurchase purchased) {
-		string productID = purchased.Sku;
 		FridayGiftLogic();
 	}
 	
@@ -313,8 +311,6 @@ public class VipRecognitionFriday : MonoBehaviour {
 				futureGiftSettings.Add("type", typeOfUser.ToString());
 				break;
 		}
-
-		int notificationIntervalSeconds = 7*24*60*60; // 7 days 24 hours 60 min 60 seconds
 
 		// Schedule the new notification
 		PostNotification((System.DateTime) futureGiftSettings["target_date"], NotificationInterval.WEEKLY, Localization.Localize("NM2_DAILY_4", "Your VIP GIFT is here! Thanks for playing!"));
