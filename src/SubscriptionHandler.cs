@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class SubscriptionHandler {
     // Asks the server for the subscription's reward and credits it.
     public void ForceCollectWithServer() {
-        App.ApiRequester.DoGet("/api/subscription/collect", new Action<string, Dictionary<string, object>>(OnCollected), false, false);
+        App.ApiRequester.DoGet("/api/subscription/collect", OnCollected, false, false);
     }
 
     void OnCollected(string method, Dictionary<string, object> data) {
