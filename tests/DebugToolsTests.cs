@@ -274,7 +274,7 @@ public class DebugToolsTests {
 
     [Fact]
     public void QaHandlersReachSalesPurchasesNotificationsAndTheVipGift() {
-        VipRecognitionFriday friday = VipTests.FridayScene();
+        VipTests.FridayScene();
         PanelScene scene = OpenPanel(false);
         Game.currentScene = Game.GameScenes.mainMenu;
         SalesTests.Lobby lobby = new SalesTests.Lobby();
