@@ -41,7 +41,7 @@ public class CoreTests {
         Host.Reset();
         Player fresh = new Player();
         Assert.True(fresh.isNew);
-        Assert.Equal((decimal)Economy.initialCredits, fresh.credits);
+        Assert.Equal(Economy.initialCredits, fresh.credits);
 
         fresh.credits = 1234.5m;
         fresh.level = 12;

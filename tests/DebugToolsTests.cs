@@ -144,7 +144,7 @@ public class DebugToolsTests {
         scene.panel.AdjustCredits(new GameObject("-20000"));
         Assert.Equal(0m, App.Player.credits);
         scene.Click("OnSetInitCreditsButtonClicked");
-        Assert.Equal((decimal)Economy.initialCredits, App.Player.credits);
+        Assert.Equal(Economy.initialCredits, App.Player.credits);
     }
 
     [Fact]
