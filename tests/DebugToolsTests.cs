@@ -144,7 +144,7 @@ public class DebugToolsTests {
         scene.panel.AdjustCredits(new GameObject("-20000"));
         Assert.Equal(0m, App.Player.credits);
         scene.Click("OnSetInitCreditsButtonClicked");
-        Assert.Equal((decimal)Economy.initialCredits, App.Player.credits);
+        Assert.Equal(Economy.initialCredits, App.Player.credits);
     }
 
     [Fact]
@@ -274,7 +274,7 @@ public class DebugToolsTests {
 
     [Fact]
     public void QaHandlersReachSalesPurchasesNotificationsAndTheVipGift() {
-        VipRecognitionFriday friday = VipTests.FridayScene();
+        VipTests.FridayScene();
         PanelScene scene = OpenPanel(false);
         Game.currentScene = Game.GameScenes.mainMenu;
         SalesTests.Lobby lobby = new SalesTests.Lobby();
