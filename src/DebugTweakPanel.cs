@@ -215,7 +215,7 @@ public class DebugTweakPanel : MonoBehaviour {
     }
 
     void OnResetVipLevelButtonClicked() {
-        App.Player.VipPonts = 0;
+        App.Player.VipPoints = 0;
         App.Player.SaveState();
         StoreViewUI.GetInstance().RefreshTabs();
         NotificationCenter.DefaultCenter.PostNotification(this, "UpdatePlayerStats");

@@ -31,7 +31,7 @@ public class Player {
     public int level;
     public long experience;
     public string Email;
-    public int VipPonts;
+    public int VipPoints;
     public float TotalPurchase;
     public float LastPurchasePrice;
     // Id of the largest item purchased; " " when none was.
@@ -51,7 +51,7 @@ public class Player {
         level = PlayerPrefs.GetInt(LEVEL_KEY, 1);
         experience = long.Parse(PlayerPrefs.GetString(EXPERIENCE_KEY, "0"), CultureInfo.InvariantCulture);
         Email = PlayerPrefs.GetString(EMAIL_KEY, string.Empty);
-        VipPonts = PlayerPrefs.GetInt(VIP_POINTS_KEY, 0);
+        VipPoints = PlayerPrefs.GetInt(VIP_POINTS_KEY, 0);
         TotalPurchase = float.Parse(PlayerPrefs.GetString(TOTAL_PURCHASE_KEY, "0"), CultureInfo.InvariantCulture);
         LastPurchasePrice = float.Parse(PlayerPrefs.GetString(LAST_PURCHASE_PRICE_KEY, "0"), CultureInfo.InvariantCulture);
         MaxItemPurchased = PlayerPrefs.GetString(MAX_ITEM_PURCHASED_KEY, " ");
@@ -82,7 +82,7 @@ public class Player {
         PlayerPrefs.SetInt(LEVEL_KEY, level);
         PlayerPrefs.SetString(EXPERIENCE_KEY, experience.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.SetString(EMAIL_KEY, Email);
-        PlayerPrefs.SetInt(VIP_POINTS_KEY, VipPonts);
+        PlayerPrefs.SetInt(VIP_POINTS_KEY, VipPoints);
         PlayerPrefs.SetString(TOTAL_PURCHASE_KEY, TotalPurchase.ToString("R", CultureInfo.InvariantCulture));
         PlayerPrefs.SetString(LAST_PURCHASE_PRICE_KEY, LastPurchasePrice.ToString("R", CultureInfo.InvariantCulture));
         PlayerPrefs.SetString(MAX_ITEM_PURCHASED_KEY, MaxItemPurchased);

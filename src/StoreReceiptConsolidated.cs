@@ -49,7 +49,7 @@ public class StoreReceiptConsolidated : MonoBehaviour
 		totalClubPoints.SetText(prePurchaseClubPoints, "#,##0");
 		NGUITools.SetActive(clubPointsGainedDisplay, true);
 		vipBarDisplay.Initialize();
-		vipPointsTotal.SetText(App.Player.VipPonts, "#,##0");
+		vipPointsTotal.SetText(App.Player.VipPoints, "#,##0");
 		initialVipLevel = DefaultHandler<VipHandler>.Instance.GetVIPLevel();
 		NGUITools.SetActive(vipPointsGainedDisplay, true);
 		NGUITools.SetActive(newVipLevelLabel, false);
@@ -127,7 +127,7 @@ public class StoreReceiptConsolidated : MonoBehaviour
 		// Update VIP spark, label and values
 		vipPointsGained.TickTo(0, "#,##0", TickUpLabel.TickOptions.TickDownOnly);
 		// count up Total Points
-		vipPointsTotal.TickTo(App.Player.VipPonts, "#,##0", TickUpLabel.TickOptions.TickUpOnly);
+		vipPointsTotal.TickTo(App.Player.VipPoints, "#,##0", TickUpLabel.TickOptions.TickUpOnly);
 		vipBarDisplay.Refresh();
 
 		yield return new WaitForSeconds(vipPointsGained.Duration);

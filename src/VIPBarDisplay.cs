@@ -10,6 +10,6 @@ public class VIPBarDisplay : MonoBehaviour {
 
     public void Refresh() {
         vipLevelLabel.text = DefaultHandler<VipHandler>.Instance.GetVIPLevel().ToString();
-        vipPointsLabel.text = App.Player.VipPonts.ToString(Game.numberFormatInt);
+        vipPointsLabel.text = App.Player.VipPoints.ToString(Game.numberFormatInt);
     }
 }

@@ -11,7 +11,7 @@ public class VipHandler : DefaultHandler<VipHandler> {
     private const int POINTS_PER_DOLLAR = 10;
 
     public int TotalPlayerPoints {
-        get { return App.Player.VipPonts; }
+        get { return App.Player.VipPoints; }
     }
 
     // The player's VIP level, from 1 (callers pass points -1 or nothing: the player's points).

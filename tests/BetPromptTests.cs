@@ -6,7 +6,7 @@ public class BetPromptTests {
     static BetPromptScene OpenPrompt(decimal credits, int vipPoints = 0, bool purchaserMode = true) {
         Host.Reset();
         App.Player.level = 1;
-        App.Player.VipPonts = vipPoints;
+        App.Player.VipPoints = vipPoints;
         Economy.setLevel(1);
         BetPromptScene scene = new BetPromptScene(credits, purchaserMode);
         Host.RunFrame(0.1f);

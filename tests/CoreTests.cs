@@ -45,7 +45,7 @@ public class CoreTests {
 
         fresh.credits = 1234.5m;
         fresh.level = 12;
-        fresh.VipPonts = 600;
+        fresh.VipPoints = 600;
         fresh.PLAYER_STATS["spins"] = 7;
         fresh.SaveState();
 
@@ -53,7 +53,7 @@ public class CoreTests {
         Assert.False(loaded.isNew);
         Assert.Equal(1234.5m, loaded.credits);
         Assert.Equal(12, loaded.level);
-        Assert.Equal(600, loaded.VipPonts);
+        Assert.Equal(600, loaded.VipPoints);
         Assert.Equal(7, loaded.PLAYER_STATS["spins"]);
     }
 

@@ -220,7 +220,7 @@ public class DebugToolsTests {
         store.SetActive(true);
         PlayerPrefs.SetInt("player_got_free_item", 1);
         App.Player.TotalPurchase = 20f;
-        App.Player.VipPonts = 5000;
+        App.Player.VipPoints = 5000;
         scene.Click("OnResetFreePurchaseButtonClicked");
         scene.Click("OnResetVipLevelButtonClicked");
         Assert.Equal(0, PlayerPrefs.GetInt("player_got_free_item"));

@@ -20,7 +20,7 @@ public class StoreTests {
         Host.Reset();
         App.Player.TotalPurchase = totalPurchase;
         App.Player.LastPurchasePrice = 0f;
-        App.Player.VipPonts = 400;
+        App.Player.VipPoints = 400;
         App.Player.credits = 0m;
         view = StoreRoot();
         new GameObject("Context").AddComponent<StoreClosedContextHandler>();
@@ -123,7 +123,7 @@ public class StoreTests {
         Assert.True(receipt.gameObject.activeSelf);
         Assert.Equal("60,000", Text(Get(receipt, "storeReceiptDisplay"), "amountLabel"));
 
-        App.Player.VipPonts += 100;
+        App.Player.VipPoints += 100;
         Frames(8f);
         Assert.Equal("1,050", Text(receipt, "totalClubPoints"));
         Assert.Equal("500", Text(receipt, "vipPointsTotal"));
@@ -198,7 +198,7 @@ public class StoreTests {
     public void TheStoreFrontShowsTheVipLevelAndThePurchaseBonuses() {
         Host.Reset();
         App.Player.TotalPurchase = 0f;
-        App.Player.VipPonts = 0;
+        App.Player.VipPoints = 0;
         GameObject go = new GameObject("StoreFront");
         go.SetActive(false);
         Fill(go.AddComponent<StoreFrontWindow>());
@@ -210,7 +210,7 @@ public class StoreTests {
 
         go.SetActive(false);
         App.Player.TotalPurchase = 4.99f;
-        App.Player.VipPonts = 600;
+        App.Player.VipPoints = 600;
         Economy.idolPurchaseBonus = 0.25f;
         go.SetActive(true);
         Economy.idolPurchaseBonus = 0f;

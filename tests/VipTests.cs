@@ -11,7 +11,7 @@ public class VipTests : IDisposable {
     public void Dispose() {
         DateTimeCheat.Days = 0;
         App.Player.TotalPurchase = 0f;
-        App.Player.VipPonts = 0;
+        App.Player.VipPoints = 0;
     }
 
     class StatsObserver {
@@ -59,7 +59,7 @@ public class VipTests : IDisposable {
         FridayScene();
         SetClock(Monday);
         SetPlayer(100f);
-        App.Player.VipPonts = 2000;
+        App.Player.VipPoints = 2000;
         App.Player.credits = 1000m;
         RunSeconds(6);
 
@@ -159,7 +159,7 @@ public class VipTests : IDisposable {
     public void TheHighRollerButtonFollowsLevelsAndOpensThePerkWindow() {
         Host.Reset();
         App.Player.level = 4;
-        App.Player.VipPonts = 2000;
+        App.Player.VipPoints = 2000;
         PerkTests.ComplimentaryWindowPrefab();
         GameObject balls = new GameObject("FloatyBalls");
         VIPHighRollerButtonUI button = PerkTests.Build<VIPHighRollerButtonUI>(null, b => {
@@ -170,7 +170,7 @@ public class VipTests : IDisposable {
         });
         Action<int, int, string, bool, bool> check = (level, vipPoints, notification, locked, unlocked) => {
             App.Player.level = level;
-            App.Player.VipPonts = vipPoints;
+            App.Player.VipPoints = vipPoints;
             NotificationCenter.DefaultCenter.PostNotification(this, notification);
             Assert.Equal(locked, button.lockedState.activeSelf);
             Assert.Equal(unlocked, button.unlockedState.activeSelf);
