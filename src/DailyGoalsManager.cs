@@ -194,7 +194,7 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
 
             RegisterGoalInChallengeTracker(currentGoals[i]);
 
-            _totalReward[i / NUM_OF_GROUPS] += currentGoals[i].currentReward;
+            _totalReward[i / NUM_TIERS_IN_GROUP] += currentGoals[i].currentReward;
         }
 
         initialized = true;
@@ -424,7 +424,7 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
                         RegisterGoalInChallengeTracker(currentGoals[i]);
                     }
 
-                    _totalReward[i / NUM_OF_GROUPS] += currentGoals[i].currentReward;
+                    _totalReward[i / NUM_TIERS_IN_GROUP] += currentGoals[i].currentReward;
                 }
             }
             if (currentGoals[i] == null)
@@ -651,9 +651,9 @@ public class DailyGoalsManager : MonoSingletonSelfGenerating<DailyGoalsManager>
 
         int lastCompletedGroup = GetLastCompletedGroup(completedIndex);
 
-        if (currentGoals[group * NUM_OF_GROUPS].firstGoal ||
-            currentGoals[group * NUM_OF_GROUPS + 1].firstGoal ||
-            currentGoals[group * NUM_OF_GROUPS + 2].firstGoal)
+        if (currentGoals[group * NUM_TIERS_IN_GROUP].firstGoal ||
+            currentGoals[group * NUM_TIERS_IN_GROUP + 1].firstGoal ||
+            currentGoals[group * NUM_TIERS_IN_GROUP + 2].firstGoal)
         {
             firstSetCompleted = true;
         }
